@@ -631,6 +631,29 @@ namespace MFireDLL
             GC.SuppressFinalize(this);
         }
 
+        /// <summary>
+        /// Disposes the model's elements and empties its lists. Safe on a half-built config and
+        /// when called twice.
+        /// </summary>
+        private void ReleaseResources()
+        {
+            foreach (System.Collections.IEnumerable list in new System.Collections.IEnumerable[] { Airways, Junctions, Fans, Fires, Meshes, ControlVolumes, AirwayNormalEvents, FanEvents, FireSourceEvents, ChangeFireSourceEvents, ClearFireEvents, ChangeTimeIncrementEvents, ChangeOutputTimeIntervalEvents, ShowDetailedJunctionOutputEvents, ChangeParameterEvents, SimulationEvents })
+            {
+                if (list == null) continue;
+                foreach (object item in list)
+                {
+                    (item as IDisposable)?.Dispose();
+                }
+            }
+            ClearLists();
+            SimulationEvents?.Clear();
+            Events?.Clear();
+            ControlVolumes = null;
+            Estimates = null;
+            DataTransfer = null;
+            AirwaysOmitted = null;
+        }
+
         #endregion
 
     }

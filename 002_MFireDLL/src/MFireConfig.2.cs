@@ -1,12 +1,6 @@
 using System.Collections.Generic;
 using MFireDLL.Events;
 using MFireDLL.Events.AirwayEvents;
-using MFireDLL.Events.FireEvents;
-using MFireDLL.Events.VentilationEvents;
-using MFireDLL.Iteration;
-using MFireDLL.Simulation.Airway;
-using MFireDLL.Simulation.Junction;
-using MFireDLL.Simulation.Node;
 
 namespace MFireDLL
 {

@@ -160,7 +160,7 @@ namespace MFireDLL
             // non-engineering input.
             switch (this.InputUnits)
             {
-                case EngineeringUnits.Engineering:
+                case EngineeringUnits.Imperial:
                     return value;
 
                 default:
@@ -275,7 +275,7 @@ namespace MFireDLL
             // OutputUnits, not InputUnits, so input and output can use different systems.
             switch (this.OutputUnits)
             {
-                case EngineeringUnits.Engineering:
+                case EngineeringUnits.Imperial:
                     return value;
 
                 default:
@@ -380,7 +380,7 @@ namespace MFireDLL
 
             switch (TargetUnits)
             {
-                case EngineeringUnits.Engineering:
+                case EngineeringUnits.Imperial:
                     {
                         switch (type)
                         {
