@@ -7,6 +7,5 @@ namespace MFireDLL
         internal bool DoMFire1a() { throw new NotImplementedException("Issue 4: The steady state is solved"); }
         internal void DoMFire1b(MFireEngine engine) { throw new NotImplementedException("Issue 4: The steady state is solved"); }
         private unsafe void MF1_CDJUNC(int* a0, int* a1, int* j, int mode) { throw new NotImplementedException("Issue 4: The steady state is solved"); }
-        internal bool DoMFire2() { throw new NotImplementedException("Issue 5: The fire is simulated over time"); }
     }
 }
