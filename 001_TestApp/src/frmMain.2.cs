@@ -100,7 +100,7 @@ namespace TestApp
                 // If it is still Inactive after 100 ms the status label stays hidden, but the end
                 // controls are enabled either way.
                 Thread.Sleep(100);
-                if (Engine.GetEngineState() != EngineState.Inactive)
+                if (Engine.GetEngineState() != EngineState.STOPPED)
                 {
                     lblModelStatus.Visible = true;
                 }
@@ -164,7 +164,7 @@ namespace TestApp
         {
             // Pause and continue share one button. Any state other than Running, including Paused,
             // queues a continue event.
-            if (Engine.GetEngineState() == EngineState.Running)
+            if (Engine.GetEngineState() == EngineState.RUNNING)
                 Engine.AddPauseEvent(0);
             else
                 Engine.AddContinueEvent(0);
@@ -316,7 +316,7 @@ namespace TestApp
         /// </summary>
         private bool LoadConfigFile(string configFile)
         {
-            if (Engine.GetEngineState() != EngineState.Inactive)
+            if (Engine.GetEngineState() != EngineState.STOPPED)
             {
                 Engine.EndSimulation();
             }
@@ -636,22 +636,22 @@ namespace TestApp
 
         private void inputImperialToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            UpdateInputUnits(EngineeringUnits.IMPERIAL);
+            UpdateInputUnits(EngineeringUnits.Imperial);
         }
 
         private void inputMetricToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            UpdateInputUnits(EngineeringUnits.METRIC);
+            UpdateInputUnits(EngineeringUnits.Metric);
         }
 
         private void outputImperialToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            UpdateOutputUnits(EngineeringUnits.IMPERIAL);
+            UpdateOutputUnits(EngineeringUnits.Imperial);
         }
 
         private void outputMetricToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            UpdateOutputUnits(EngineeringUnits.METRIC);
+            UpdateOutputUnits(EngineeringUnits.Metric);
         }
 
         private void txtConfigFile_KeyDown(object sender, KeyEventArgs e)
@@ -804,8 +804,8 @@ namespace TestApp
             _selectedInputUnits = units;
 
             // Toggle the check states of the menu items
-            inputImperialToolStripMenuItem.Checked = (units == EngineeringUnits.IMPERIAL);
-            inputMetricToolStripMenuItem.Checked = (units == EngineeringUnits.METRIC);
+            inputImperialToolStripMenuItem.Checked = (units == EngineeringUnits.Imperial);
+            inputMetricToolStripMenuItem.Checked = (units == EngineeringUnits.Metric);
 
             // Update the units label
             lblUnits.Text = string.Format("Units: IN={0}, OUT={1}", _selectedInputUnits, _selectedOutputUnits);
@@ -826,8 +826,8 @@ namespace TestApp
             _selectedOutputUnits = units;
 
             // Toggle the check states of the menu items
-            outputImperialToolStripMenuItem.Checked = (units == EngineeringUnits.IMPERIAL);
-            outputMetricToolStripMenuItem.Checked = (units == EngineeringUnits.METRIC);
+            outputImperialToolStripMenuItem.Checked = (units == EngineeringUnits.Imperial);
+            outputMetricToolStripMenuItem.Checked = (units == EngineeringUnits.Metric);
             
             // Update the units label
             lblUnits.Text = string.Format("Units: IN={0}, OUT={1}", _selectedInputUnits, _selectedOutputUnits);
@@ -922,7 +922,7 @@ namespace TestApp
                 // Legacy files are read as imperial. Only the output unit system differs between
                 // the two converters. A null result means the conversion failed and the engine log
                 // holds the reason.
-                MFireDLL.MFireConfig tempObj = MFireDLL.MFireConfig.ConvertMFire(openFileDialog2.FileName, MFireDLL.EngineeringUnits.IMPERIAL, MFireDLL.EngineeringUnits.IMPERIAL);
+                MFireDLL.MFireConfig tempObj = MFireDLL.MFireConfig.ConvertMFire(openFileDialog2.FileName, MFireDLL.EngineeringUnits.Imperial, MFireDLL.EngineeringUnits.Imperial);
 
                 if (tempObj == null)
                 {
@@ -964,7 +964,7 @@ namespace TestApp
             openFileDialog2.Filter = "Legacy files (.txt)|*.txt";
             if (openFileDialog2.ShowDialog(this) == DialogResult.OK)
             {
-                MFireDLL.MFireConfig tempObj = MFireDLL.MFireConfig.ConvertMFire(openFileDialog2.FileName, MFireDLL.EngineeringUnits.IMPERIAL, MFireDLL.EngineeringUnits.METRIC);
+                MFireDLL.MFireConfig tempObj = MFireDLL.MFireConfig.ConvertMFire(openFileDialog2.FileName, MFireDLL.EngineeringUnits.Imperial, MFireDLL.EngineeringUnits.Metric);
 
                 if (tempObj == null)
                 {

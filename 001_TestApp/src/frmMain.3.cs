@@ -306,7 +306,7 @@ namespace TestApp
             // Invoke blocks the engine thread until the UI thread has handled the snapshot. The
             // Disposing check above only narrows the shutdown window; Invoke can still be called
             // on a form that is being torn down.
-            this.Invoke(new ModelPublishedEventHandler(MonitorPublishedUISafeHandler), new object[] { model });            
+            this.Invoke(new EngineModelPublishedHandler(MonitorPublishedUISafeHandler), new object[] { model });            
         }                
 
         private void MonitorPublishedUISafeHandler(System.Collections.Generic.Dictionary<string, object> model)
@@ -357,6 +357,11 @@ namespace TestApp
             f.Show();
         }
 
+        private void openAMSMonitorToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            AMSIntegration.LaunchAMSMonitor();
+        }
+
         private void tabPage1_Click(object sender, EventArgs e)
         {
 
@@ -387,7 +392,7 @@ namespace TestApp
             // paused, is only queued as a heat input change at that time. Because NaN > 0 is
             // false, a NaN time on a stopped engine falls to the else branch, which replaces the
             // fire from time 0.
-            if ( Engine.GetEngineState() == EngineState.Running || Engine.GetEngineState() == EngineState.Paused || item.OccurredAt > 0 )
+            if ( Engine.GetEngineState() == EngineState.RUNNING || Engine.GetEngineState() == EngineState.PAUSED || item.OccurredAt > 0 )
             {
                 double TimeForEvent = 0;
 
@@ -404,7 +409,7 @@ namespace TestApp
 
                 Engine.AddChangeFireEvent(TimeForEvent, item.Airway, item.HeatInput_Btu);
 
-                LogReceivedUISafeHandler(LogSeverityLevel.Info, Util.LogFormatter.Format(Util.LogLevel.INFO, $"An AddChangeFireEvent was added with Time: {TimeForEvent} Airway: {item.Airway} HeatInput_Btu: {item.HeatInput_Btu}"));
+                LogReceivedUISafeHandler(LogSeverityLevel.INFO, Util.LogFormatter.Format(LogSeverityLevel.INFO, $"An AddChangeFireEvent was added with Time: {TimeForEvent} Airway: {item.Airway} HeatInput_Btu: {item.HeatInput_Btu}"));
             }                                                                                                        //I cloned the primary fire from the Config and modified the heatinput to run the set fire event
 
             else
@@ -434,7 +439,7 @@ namespace TestApp
                 // Fires[0] exists because of the Count < 1 check above.
                 Engine.AddFireSourceEvent(0,  item.Airway, ClonedFirePrimary.ContamFlowRate, ClonedFirePrimary.ContamConcentration, item.HeatInput_Btu, ClonedFirePrimary.O2ConcLeavingFire, ClonedFirePrimary.ContamPerCuFtO2, ClonedFirePrimary.HeatPerCuFtO2, ClonedFirePrimary.StandardAirFlow, ClonedFirePrimary.TransitionTime, 0, 0, 0, 0, 0, 0);
 
-                LogReceivedUISafeHandler(LogSeverityLevel.Info, Util.LogFormatter.Format(Util.LogLevel.INFO, $"An event to remove a Fire on Airway {ClonedFirePrimary.AirwayNo} with HeatInput {ClonedFirePrimary.HeatInput} was added and a new AddFire event was added for Airway {item.Airway} with HeatInput_Btu: {item.HeatInput_Btu} at {item.OccurredAt}"));
+                LogReceivedUISafeHandler(LogSeverityLevel.INFO, Util.LogFormatter.Format(LogSeverityLevel.INFO, $"An event to remove a Fire on Airway {ClonedFirePrimary.AirwayNo} with HeatInput {ClonedFirePrimary.HeatInput} was added and a new AddFire event was added for Airway {item.Airway} with HeatInput_Btu: {item.HeatInput_Btu} at {item.OccurredAt}"));
             }
 
 

@@ -16,7 +16,6 @@ using System.Windows.Forms;
 
 using MFireDLL;
 using MFireDLL.Events;
-using MFireDLL.Tools;
 
 using Newtonsoft.Json;
 
@@ -25,6 +24,19 @@ namespace TestApp
     public partial class frmMain : System.Windows.Forms.Form
     {
         #region #region Declarations ========================================================================================== 
+        // Folders under Documents\MFIRE; EXAMPLES_FOLDER is also the folder beside the executable that Form1_Load copies from.
+        private const string EXAMPLES_FOLDER = "Examples";
+        private const string SIMULATION_FOLDER = "Simulations";
+        private const string DATA_REPORT_FOLDER = "DataReports";
+        private const string MODEL_SNAPSHOTS_FOLDER = "ModelSnapshots";
+
+        private const int MM_ANISOTROPIC = 8;
+
+        private enum EmfToWmfBitsFlags
+        {
+            EmfToWmfBitsFlagsDefault = 0x00000000
+        }
+
         Bitmap _warningImage = null;
         Bitmap _errorImage = null;
         Hashtable _loggingLists = null;
@@ -32,8 +44,8 @@ namespace TestApp
         TextWriter _simulationWriter = null;
         string _previousSimulationConfigFile = null;
 
-        EngineeringUnits _selectedInputUnits = EngineeringUnits.IMPERIAL;  // 0 = IMPERIAL, 1 = METRIC
-        EngineeringUnits _selectedOutputUnits = EngineeringUnits.IMPERIAL; // 0 = IMPERIAL, 1 = METRIC
+        EngineeringUnits _selectedInputUnits = EngineeringUnits.Imperial;  // 0 = IMPERIAL, 1 = METRIC
+        EngineeringUnits _selectedOutputUnits = EngineeringUnits.Imperial; // 0 = IMPERIAL, 1 = METRIC
 
         private Mutex _mutex;
         private Process helpProcess;
@@ -276,8 +288,8 @@ namespace TestApp
 
             _previousSimulationConfigFile = "";
 
-            _selectedInputUnits = EngineeringUnits.IMPERIAL;
-            _selectedOutputUnits = EngineeringUnits.IMPERIAL;
+            _selectedInputUnits = EngineeringUnits.Imperial;
+            _selectedOutputUnits = EngineeringUnits.Imperial;
 
             _mutex = new Mutex();
         }
@@ -413,7 +425,7 @@ namespace TestApp
             // the form is being disposed.
             if (this.Disposing)
                 return;
-            this.Invoke(new EngineStateChangedEventHandler(EngineStateChangedUISafeHandler), new object[] { state });
+            this.Invoke(new EngineStateChangedHandler(EngineStateChangedUISafeHandler), new object[] { state });
         }
         /// <summary>
         /// This is the UI safe code that applies an engine state change across threads
@@ -483,7 +495,7 @@ namespace TestApp
         {
             if (this.Disposing)
                 return;
-            this.Invoke(new ModelPublishedEventHandler(ModelPublishedUISafeHandler), new object[] { model });
+            this.Invoke(new EngineModelPublishedHandler(ModelPublishedUISafeHandler), new object[] { model });
         }
         /// <summary>
         /// This is the UI safe code that may execute a background data model across threads
@@ -507,7 +519,7 @@ namespace TestApp
         {
             if (this.Disposing)
                 return;
-            this.Invoke(new LogReceivedEventHandler(LogReceivedUISafeHandler), new object[] { severity, message });
+            this.Invoke(new LogEventHandler(LogReceivedUISafeHandler), new object[] { severity, message });
         }
 
         private string _warningImageRTF;
@@ -548,7 +560,17 @@ namespace TestApp
             IntPtr hEmf = metaFile.GetHenhmetafile();
             // First call passes a null buffer and size zero so GDI+ returns only the byte count
             // needed for the WMF data; the second call fills a buffer of exactly that size.
-            uint bufferSize = GdipEmfToWmfBits(hEmf, (uint)0, null, MM_ANISOTROPIC, EmfToWmfBitsFlags.EmfToWmfBitsFlagsDefault);
+            uint bufferSize;
+            try
+            {
+                bufferSize = GdipEmfToWmfBits(hEmf, (uint)0, null, MM_ANISOTROPIC, EmfToWmfBitsFlags.EmfToWmfBitsFlagsDefault);
+            }
+            catch (EntryPointNotFoundException)
+            {
+                // GDI+ without GdipEmfToWmfBits (Mono's libgdiplus): no icon, as when the
+                // conversion falls short below.
+                return "";
+            }
             byte[] buffer = new byte[bufferSize];
 
             // If the second conversion does not write the full expected size, an empty string is

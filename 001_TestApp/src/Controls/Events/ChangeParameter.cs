@@ -1,0 +1,66 @@
+using System;
+using System.Windows.Forms;
+using MFireDLL;
+
+namespace TestApp.Controls.Events
+{
+    public partial class ChangeParameter : UserControl
+    {
+        public ChangeParameter()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Initializes the control
+        /// </summary>
+        public void InitControl()
+        {
+            this.cbParameter.DataSource = Enum.GetValues(typeof(SimulationParameter));
+        }
+
+        #region Events
+
+        /// <summary>
+        /// Event fired when the "Add" button is pressed
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void btnAddEvent_Click(object sender, EventArgs e)
+        {
+            // Make sure that all textboxes have text
+            CommonFunctions.PrefillBoxOnNullOrEmpty(txtEventTimestamp, "0");
+            CommonFunctions.PrefillBoxOnNullOrEmpty(txtValue, "0");
+
+            try
+            {
+                double value = Double.Parse(txtValue.Text);
+
+                try
+                {
+                    var timestamp = CommonFunctions.ParseMinutes(txtEventTimestamp.Text);
+
+                    // Check that event goes into the valid time range
+                    if (frmMain.Engine.IsContinuousMode() || timestamp <= frmMain.Engine.GetConfig().TimeSpan)
+                    {
+                        frmMain.Engine.AddChangeParameterEvent(timestamp, (SimulationParameter)cbParameter.SelectedItem, value);
+                    }
+                    else // Alert the user.
+                    {
+                        MessageBox.Show("Event timestamp is past the end of the simulation.", "Invalid Event Timestamp");
+                    }
+                }
+                catch (ArgumentException ex)
+                {
+                    MessageBox.Show(ex.Message, "Invalid Time Format");
+                }
+            }
+            catch (FormatException ex)
+            {
+                MessageBox.Show(ex.Message, "Invalid Input Format");
+            }
+        }
+
+        #endregion Events
+    }
+}
