@@ -2,7 +2,7 @@
 # Builds the library, the TestApp and the tests, then runs the tests under Mono and a virtual display.
 set -euo pipefail
 cd "$(dirname "$0")"
-dotnet build Tests/MFire.Tests.csproj -c Release -nologo -v q
+dotnet build Tests/MFire.Tests.csproj -c Release -nologo -v q -clp:ErrorsOnly
 export MONO_IOMAP=all
 runner="$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 set +e
