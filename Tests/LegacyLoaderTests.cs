@@ -204,6 +204,25 @@ namespace MFire.Tests
         }
 
         [Fact]
+        public void EveryTimeTableCodeGoesToItsEventList()
+        {
+            MFireConfig config = LoadText(ExampleText().Replace("90 4 2\n", "90 4 2\n10 2 6 2 50000 5 150000 1\n20 3 4 100 50 1000 0 0 0 52000 5 0 2 0 0 500\n" +
+                "40 5 10\n50 6 30\n60 7 3\n70 8 2 60000\n80 9 TimeSpan 200\n85 10 DataReport 1 15\n"));
+            Assert.Equal(new[] { 1, 2, 3, 8, 4, 5, 6, 7, 9, 12 }, config.Events.ConvertAll(e => e.EventType).ToArray());
+            Assert.Equal(150000, config.FanEvents[0].Data[1].AirFlowData);
+            Assert.Equal(2, config.FanEvents[0].Count);
+            Assert.Equal(500, config.FireSourceEvents[0].Qmax);
+            Assert.Equal(10, config.ChangeTimeIncrementEvents[0].TimeIncrement);
+            Assert.Equal(30, config.ChangeOutputTimeIntervalEvents[0].TimeIntervalForReport);
+            Assert.Equal(3, config.ShowDetailedJunctionOutputEvents[0].JunctionNo);
+            Assert.Equal(60000, config.ChangeFireSourceEvents[0].HeatInput);
+            Assert.Equal(SimulationParameter.TimeSpan, config.ChangeParameterEvents[0].Parameter);
+            Assert.Equal(200, config.ChangeParameterEvents[0].Value);
+            Assert.True(config.SimulationEvents[0].Periodic);
+            Assert.Equal(15, config.SimulationEvents[0].RecurringInterval);
+        }
+
+        [Fact]
         public void AtmosphereJunctionsAreMarked()
         {
             MFireConfig config = LoadText(ExampleText().Replace("no list)\n1\n", "no list)\n2\n1\n5\n"));
