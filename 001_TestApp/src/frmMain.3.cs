@@ -359,7 +359,15 @@ namespace TestApp
 
         private void openAMSMonitorToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            AMSIntegration.LaunchAMSMonitor();
+            // The monitor is a Windows program; where it cannot be started, say so.
+            try
+            {
+                AMSIntegration.LaunchAMSMonitor();
+            }
+            catch (Win32Exception ex)
+            {
+                MessageBox.Show(this, "Unable to open the AMS Monitor: " + ex.Message, "MFire", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
 
         private void tabPage1_Click(object sender, EventArgs e)

@@ -89,6 +89,9 @@ namespace TestApp
             this.changeOutputTimeIntervalEvent1 = new TestApp.Controls.Events.ChangeOutputTimeIntervalEvent();
             this.tabPage4 = new System.Windows.Forms.TabPage();
             this.dgEventQueue = new System.Windows.Forms.DataGridView();
+            this.TimestampCol = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.EventTypeCol = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.EventObjectCol = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.panel2 = new System.Windows.Forms.Panel();
             this.btnRemoveEvent = new System.Windows.Forms.Button();
             this.btnClearEventQueue = new System.Windows.Forms.Button();
@@ -781,7 +784,12 @@ namespace TestApp
             // 
             this.dgEventQueue.AllowUserToAddRows = false;
             this.dgEventQueue.AllowUserToDeleteRows = false;
+            this.dgEventQueue.AutoGenerateColumns = false;
             this.dgEventQueue.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.Fill;
+            this.dgEventQueue.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
+            this.TimestampCol,
+            this.EventTypeCol,
+            this.EventObjectCol});
             this.dgEventQueue.Dock = System.Windows.Forms.DockStyle.Fill;
             this.dgEventQueue.Location = new System.Drawing.Point(3, 3);
             this.dgEventQueue.Name = "dgEventQueue";
@@ -790,6 +798,26 @@ namespace TestApp
             this.dgEventQueue.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
             this.dgEventQueue.Size = new System.Drawing.Size(446, 502);
             this.dgEventQueue.TabIndex = 0;
+            // 
+            // TimestampCol
+            // 
+            this.TimestampCol.DataPropertyName = "Timestamp";
+            this.TimestampCol.HeaderText = "Timestamp";
+            this.TimestampCol.Name = "TimestampCol";
+            this.TimestampCol.ReadOnly = true;
+            // 
+            // EventTypeCol
+            // 
+            this.EventTypeCol.DataPropertyName = "EventType";
+            this.EventTypeCol.HeaderText = "Event Type";
+            this.EventTypeCol.Name = "EventTypeCol";
+            this.EventTypeCol.ReadOnly = true;
+            // 
+            // EventObjectCol
+            // 
+            this.EventObjectCol.DataPropertyName = "EventObject";
+            this.EventObjectCol.Name = "EventObject";
+            this.EventObjectCol.ReadOnly = true;
             // 
             // panel2
             // 
@@ -1251,5 +1279,9 @@ namespace TestApp
         }
 
         #endregion
+
+        // The grid's columns are fixed here: Mono regenerates automatic columns on every reset of
+        // the bound table, which would show the EventObject column again.
+        private System.Windows.Forms.DataGridViewTextBoxColumn EventObjectCol;
     }
 }

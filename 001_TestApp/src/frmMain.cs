@@ -609,6 +609,10 @@ namespace TestApp
         /// </summary>
         private void AppendRTF (RichTextBox rtb, string text)
         {
+            // An icon ImageToRTF could not build is empty; Mono's RichTextBox throws on an empty
+            // RTF group, and there is nothing to insert.
+            if (text.Length == 0)
+                return;
             rtb.Select(rtb.TextLength, 0);
             string rtfString = String.Format("{{\\rtf1\\ansi\\deff0\\uc1 {0}}}\r\n", text);
             rtb.SelectedRtf = rtfString;
@@ -650,7 +654,9 @@ namespace TestApp
                 case LogSeverityLevel.ERROR:
                     _font = _fontError;
                     log.SelectionBackColor = Color.Red;
-                    log.SelectionColor = Color.White;
+                    // Mono's RichTextBox does not paint SelectionBackColor, so white text would not
+                    // show there.
+                    log.SelectionColor = Type.GetType("Mono.Runtime") == null ? Color.White : Color.Red;
                     break;
                 default:
                     _font = _fontDefault;
