@@ -4,8 +4,334 @@ namespace MFireDLL
 
     public partial class MFireConfig
     {
+        /// <summary>
+        /// Steady state before the event. False (the engine then ends in FATAL_ERROR) when the
+        /// configuration failed validation, the network cannot be set up or is not connected, or
+        /// the solution breaks down.
+        /// </summary>
         internal bool DoMFire1a() { throw new NotImplementedException("Issue 4: The steady state is solved"); }
+
         internal void DoMFire1b(MFireEngine engine) { throw new NotImplementedException("Issue 4: The steady state is solved"); }
+
         private unsafe void MF1_CDJUNC(int* a0, int* a1, int* j, int mode) { throw new NotImplementedException("Issue 4: The steady state is solved"); }
+
+        /// <summary>
+        /// Sets up what no other routine sets: the work arrays, the estimates, MaxJunctionNumber,
+        /// each airway's ElevationDifference and the thermal data left at zero (taken from the
+        /// averages). The junctions are sorted by Number, because MF1_FWCT and MF2_FWCTA index
+        /// Junctions by the position in SortedJunctionsNo. False when an airway ends at a junction
+        /// that is not in the list.
+        /// </summary>
+        private bool PrepareNetwork()
+        {
+            int airwayIndex;
+            int startIndex;
+            int endIndex;
+
+            AirwaysSortedByRQ = new int[NumOfAirways];
+            SortedJunctionsNo = new int[NumOfJunctions];
+            SortedJunctionsIx = new int[NumOfJunctions];
+            RecircAirways = new int[NumOfAirways];
+            Estimates = new Estimate[NumOfAirways];
+            for (airwayIndex = 0; airwayIndex < NumOfAirways; airwayIndex++)
+            {
+                Estimates[airwayIndex] = new Estimate();
+            }
+
+            Junctions.Sort((first, second) => first.Number.CompareTo(second.Number));
+            MaxJunctionNumber = 0;
+            for (int junctionIndex = 0; junctionIndex < NumOfJunctions; junctionIndex++)
+            {
+                MaxJunctionNumber = Math.Max(MaxJunctionNumber, Junctions[junctionIndex].Number);
+            }
+
+            for (airwayIndex = 0; airwayIndex < NumOfAirways; airwayIndex++)
+            {
+                Airway airway = Airways[airwayIndex];
+                startIndex = GetJunctionIndex(airway.StartJunction);
+                endIndex = GetJunctionIndex(airway.EndJunction);
+                if (startIndex < 0 || endIndex < 0)
+                {
+                    CLogger.LogMsg(LogSeverityLevel.ERROR, "\r\n * ERROR *  AIRWAY " + airway.Number.ToString("0") + " ENDS AT A JUNCTION THAT IS NOT IN THE JUNCTION LIST.\r\n", true);
+                    return false;
+                }
+
+                airway.ElevationDifference = Junctions[endIndex].Elevation - Junctions[startIndex].Elevation;
+                if (airway.ThermalConductivity <= 0.0) airway.ThermalConductivity = AverageConductivity;
+                if (airway.ThermalDefusivity <= 0.0) airway.ThermalDefusivity = AverageDiffusivity;
+                if (airway.FrictionFactor <= 0.0) airway.FrictionFactor = AverageFrictionFactor;
+                if (airway.Length <= 0.0) airway.Length = AverageLength;
+                airway.AverageTemperature = ReferenceTemperature;
+            }
+
+            Module1.bh = 0;
+            return true;
+        }
+
+        /// <summary>
+        /// Types the airways (fireMode > 0 gives fire airways Type 10), builds the spanning tree and
+        /// the meshes. False on a tree error or when the tree does not reach every junction (the
+        /// network is not connected).
+        /// </summary>
+        private unsafe bool FormMeshes(int fireMode)
+        {
+            int errorFlag = 0;
+
+            MF_ARR(fireMode, false);
+            // The last branch of a tree that reaches every junction is stored in slot 0.
+            BaseEndJunctions[0] = 0;
+            MF_BASE(&errorFlag);
+            if (errorFlag != 0)
+            {
+                return false;
+            }
+
+            MF_MSLIST(&errorFlag);
+            if (errorFlag != 0)
+            {
+                return false;
+            }
+
+            if (NumOfMeshes != NumOfAirways - NumOfJunctions + 1 || BaseEndJunctions[0] == 0)
+            {
+                CLogger.LogMsg(LogSeverityLevel.ERROR, "\r\n * ERROR *  THE NETWORK IS NOT CONNECTED.\r\n", true);
+                return false;
+            }
+
+            return true;
+        }
+
+        /// <summary>
+        /// Mesh-flow (Hardy Cross) balance: each mesh's chord flow is corrected by -F/D until every
+        /// mesh's pressure residual is within 0.0002 in. w.g. Fan airways take their pressure from
+        /// the fitted curve, fixed-pressure fans (Type 1 without a curve) a constant pressure;
+        /// meshes closed by a fixed-flow airway (Type -1) are left alone. Ends with MF1_MBLNC, or
+        /// MF2_MBLNC when transient. False on a zero derivative or a flow that is not a number.
+        /// </summary>
+        private unsafe bool BalanceMeshes(bool transient)
+        {
+            double pressure = 0.0;
+            double largest = 1.0;
+
+            for (int sweep = 0; sweep < 500 && largest > 0.0002; sweep++)
+            {
+                largest = 0.0;
+                for (int meshIndex = 0; meshIndex < NumOfMeshes; meshIndex++)
+                {
+                    Mesh mesh = Meshes[meshIndex];
+                    if (Airways[mesh.MeshList[0].AirwayIndex].Type < 0) continue;
+
+                    double residual = -mesh.AccumulatedNVP;
+                    double derivative = 0.0;
+                    for (int entryIndex = 0; entryIndex < mesh.MeshListCount; entryIndex++)
+                    {
+                        Airway airway = Airways[mesh.MeshList[entryIndex].AirwayIndex];
+                        int direction = mesh.MeshList[entryIndex].FlowDirection;
+                        int fanIndex = airway.Type == 1 ? GetFanIndex(airway.Number) : -1;
+                        if (fanIndex >= 0)
+                        {
+                            // MF1_FWCT may have turned the airway against the fan.
+                            int sense = airway.StartJunction == airway.StartJunctionBkp ? 1 : -1;
+                            MF_LSFAN(fanIndex, sense * airway.FlowRate, &pressure, airway.AverageTemperature, 1, 0);
+                            airway.Resistance = sense * pressure;
+                            residual -= direction * airway.Resistance;
+                            derivative -= Fans[fanIndex].Slope;
+                        }
+                        else if (airway.Type == 1)
+                        {
+                            residual -= direction * airway.Resistance;
+                        }
+                        else
+                        {
+                            residual += direction * airway.Resistance * airway.FlowRate * Math.Abs(airway.FlowRate) * 1.0E-10;
+                            derivative += 2.0 * airway.Resistance * Math.Abs(airway.FlowRate) * 1.0E-10;
+                        }
+                    }
+
+                    if (!(derivative > 0.0) || double.IsNaN(residual))
+                    {
+                        CLogger.LogMsg(LogSeverityLevel.ERROR, "\r\n * ERROR *  THE FLOW OF MESH " + mesh.Number.ToString("0") + " CANNOT BE BALANCED.\r\n", true);
+                        return false;
+                    }
+
+                    double correction = -residual / derivative;
+                    for (int entryIndex = 0; entryIndex < mesh.MeshListCount; entryIndex++)
+                    {
+                        Airways[mesh.MeshList[entryIndex].AirwayIndex].FlowRate += mesh.MeshList[entryIndex].FlowDirection * correction;
+                    }
+                    largest = Math.Max(largest, Math.Abs(residual));
+                }
+            }
+
+            if (largest > 0.0002)
+            {
+                CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  MESH FLOWS NOT BALANCED WITHIN 0.0002 IN.W.G.; LARGEST RESIDUAL " + largest.ToString("0.000000") + "\r\n", true);
+            }
+
+            for (int fanIndex = 0; fanIndex < NumOfFans; fanIndex++)
+            {
+                if (Fans[fanIndex].CharacteristicsExceeded != 0)
+                {
+                    CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  FAN " + Fans[fanIndex].AirwayNo.ToString("0") + " OPERATES BEYOND ITS CHARACTERISTIC CURVE.\r\n", true);
+                }
+            }
+
+            if (transient)
+            {
+                MF2_MBLNC();
+            }
+            else
+            {
+                MF1_MBLNC();
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Step 1 of MF1_CDJUNC: mixes the air of the airways that end at the junction with
+        /// positive flow (their RoadEnd values) into the junction's totals, temperature and
+        /// concentrations. A source junction (the StartJunction, a junction in the atmosphere or
+        /// one without inflow) keeps its fixed values; its totals are those of its outflow.
+        /// </summary>
+        private void MixJunction(int junctionIndex)
+        {
+            Junction junction = Junctions[junctionIndex];
+            int number = Math.Abs(junction.Number);
+            double inflow = 0.0;
+            double outflow = 0.0;
+            double contaminant = 0.0;
+            double methane = 0.0;
+            double heat = 0.0;
+
+            for (int airwayIndex = 0; airwayIndex < NumOfAirways; airwayIndex++)
+            {
+                Airway airway = Airways[airwayIndex];
+                if (airway.FlowRate <= 0.0) continue;
+                if (Math.Abs(airway.StartJunction) == number) outflow += airway.FlowRate;
+                if (Math.Abs(airway.EndJunction) != number) continue;
+                inflow += airway.FlowRate;
+                contaminant += airway.FlowRate * airway.RoadEndContamConc;
+                methane += airway.FlowRate * airway.RoadEndCH4Conc;
+                heat += airway.FlowRate * airway.RoadEndTemperature;
+            }
+
+            if (number == StartJunction || junction.IsInAtmosphere || inflow <= 0.0)
+            {
+                if (number == StartJunction)
+                {
+                    junction.Temperature = StartJunctionTemperature;
+                    junction.ContamConcentration = 0.0;
+                }
+                junction.CH4Concentration = junction.CH4InitialConc / 100.0;
+                junction.TotalAirFlow = outflow;
+                junction.TotalContaminant = outflow * junction.ContamConcentration;
+                junction.TotalCH4 = outflow * junction.CH4Concentration;
+                junction.TotalHeat = outflow * junction.Temperature;
+                return;
+            }
+
+            junction.TotalAirFlow = inflow;
+            junction.TotalContaminant = contaminant;
+            junction.TotalCH4 = methane;
+            junction.TotalHeat = heat;
+            junction.Temperature = heat / inflow;
+            junction.ContamConcentration = contaminant / inflow;
+            junction.CH4Concentration = methane / inflow;
+        }
+
+        /// <summary>
+        /// Writes the airway and junction tables under the heading: to the verbose output (OutMsg)
+        /// and, as quoted text and comma-separated rows, to the data report (OutData). Values are
+        /// in the output units; a '*' flags a value above FumeWarningLimit, CH4WarningLimit or
+        /// TemperatureLimit.
+        /// </summary>
+        private void ReportState(string heading)
+        {
+            bool metric = OutputUnits != EngineeringUnits.Imperial;
+            string flowUnit = metric ? "M3/S" : "CFM";
+            string pressureUnit = metric ? "PA" : "IN.W.G.";
+            string temperatureUnit = metric ? "C" : "F";
+            string line;
+
+            COutput.OutMsg("\r\n\r\n\r\n                  " + heading + "\r\n");
+            COutput.OutData("\"" + heading + "\"\r\n");
+
+            COutput.OutMsg("\r\n AIRWAY  FROM    TO TYPE  " + RJ("Q(" + flowUnit + ")", 12) + RJ("R", 12) + RJ("DP(" + pressureUnit + ")", 13) +
+                RJ("T-BEG(" + temperatureUnit + ")", 11) + RJ("T-END(" + temperatureUnit + ")", 11) + RJ("T-AVG(" + temperatureUnit + ")", 11) + "   FUME(%)    CH4(%)\r\n");
+            COutput.OutData("\"AIRWAY\",\"FROM\",\"TO\",\"TYPE\",\"Q (" + flowUnit + ")\",\"R\",\"PRESSURE DROP (" + pressureUnit + ")\",\"T-BEG (" + temperatureUnit +
+                ")\",\"T-END (" + temperatureUnit + ")\",\"T-AVG (" + temperatureUnit + ")\",\"FUME (%)\",\"CH4 (%)\"\r\n");
+            for (int airwayIndex = 0; airwayIndex < NumOfAirways; airwayIndex++)
+            {
+                Airway airway = Airways[airwayIndex];
+                airway.PressureLoss = airway.Type == 1 ? -airway.Resistance : airway.Resistance * airway.FlowRate * Math.Abs(airway.FlowRate) * 1.0E-10;
+                double[] values =
+                {
+                    ConvertOutputUnits(ConversionType.Airflow, airway.FlowRate),
+                    ConvertOutputUnits(airway.Type == 1 ? ConversionType.Pressure : ConversionType.Resistance, airway.Resistance),
+                    ConvertOutputUnits(ConversionType.Pressure, airway.PressureLoss),
+                    ConvertOutputUnits(ConversionType.Temperature, airway.RoadBegTemperature),
+                    ConvertOutputUnits(ConversionType.Temperature, airway.RoadEndTemperature),
+                    ConvertOutputUnits(ConversionType.Temperature, airway.AverageTemperature),
+                    ConvertOutputUnits(ConversionType.Concentration, airway.RoadEndContamConc * 100.0),
+                    ConvertOutputUnits(ConversionType.Concentration, airway.RoadEndCH4Conc * 100.0)
+                };
+                line = RJ(airway.Number.ToString("0"), 7) + RJ(Math.Abs(airway.StartJunction).ToString("0"), 6) + RJ(Math.Abs(airway.EndJunction).ToString("0"), 6) + RJ(airway.Type.ToString("0"), 5) + "  " +
+                    RJ(values[0].ToString("0.0"), 12) + RJ(values[1].ToString("0.0000"), 12) + RJ(values[2].ToString("0.00000"), 13) +
+                    RJ(values[3].ToString("0.00"), 11) + RJ(values[4].ToString("0.00"), 11) + RJ(values[5].ToString("0.00"), 11) +
+                    RJ(values[6].ToString("0.00000"), 10) + WarningMark(airway.RoadEndContamConc * 100.0 > FumeWarningLimit) +
+                    RJ(values[7].ToString("0.00000"), 9) + WarningMark(airway.RoadEndCH4Conc * 100.0 > CH4WarningLimit);
+                COutput.OutMsg(line + WarningMark(airway.RoadEndTemperature > TemperatureLimit) + "\r\n");
+                COutput.OutData(airway.Number.ToString("0") + "," + Math.Abs(airway.StartJunction).ToString("0") + "," + Math.Abs(airway.EndJunction).ToString("0") + "," + airway.Type.ToString("0") + "," + string.Join(",", Array.ConvertAll(values, value => value.ToString("G8"))) + "\r\n");
+            }
+
+            COutput.OutMsg("\r\n JUNCTION" + RJ("T(" + temperatureUnit + ")", 11) + "   FUME(%)    CH4(%)\r\n");
+            COutput.OutData("\"JUNCTION\",\"T (" + temperatureUnit + ")\",\"FUME (%)\",\"CH4 (%)\"\r\n");
+            for (int junctionIndex = 0; junctionIndex < NumOfJunctions; junctionIndex++)
+            {
+                Junction junction = Junctions[junctionIndex];
+                double temperature = ConvertOutputUnits(ConversionType.Temperature, junction.Temperature);
+                double fume = ConvertOutputUnits(ConversionType.Concentration, junction.ContamConcentration * 100.0);
+                double methane = ConvertOutputUnits(ConversionType.Concentration, junction.CH4Concentration * 100.0);
+                COutput.OutMsg(RJ(Math.Abs(junction.Number).ToString("0"), 9) + RJ(temperature.ToString("0.00"), 11) + WarningMark(junction.Temperature > TemperatureLimit) +
+                    RJ(fume.ToString("0.00000"), 9) + WarningMark(junction.ContamConcentration * 100.0 > FumeWarningLimit) +
+                    RJ(methane.ToString("0.00000"), 9) + WarningMark(junction.CH4Concentration * 100.0 > CH4WarningLimit) + "\r\n");
+                COutput.OutData(Math.Abs(junction.Number).ToString("0") + "," + temperature.ToString("G8") + "," + fume.ToString("G8") + "," + methane.ToString("G8") + "\r\n");
+            }
+        }
+
+        private static string WarningMark(bool exceeded)
+        {
+            return exceeded ? "*" : " ";
+        }
+
+        /// <summary>
+        /// Index in Junctions of the junction with this number (sign ignored), or -1.
+        /// </summary>
+        private int GetJunctionIndex(int number)
+        {
+            for (int junctionIndex = 0; junctionIndex < NumOfJunctions; junctionIndex++)
+            {
+                if (Math.Abs(Junctions[junctionIndex].Number) == Math.Abs(number))
+                {
+                    return junctionIndex;
+                }
+            }
+            return -1;
+        }
+
+        /// <summary>
+        /// Index in Fans of the fan on the airway with this number, or -1.
+        /// </summary>
+        private int GetFanIndex(int airwayNumber)
+        {
+            for (int fanIndex = 0; fanIndex < NumOfFans; fanIndex++)
+            {
+                if (Fans[fanIndex].AirwayNo == airwayNumber)
+                {
+                    return fanIndex;
+                }
+            }
+            return -1;
+        }
     }
 }
