@@ -102,7 +102,7 @@ namespace MFireDLL
                 double T3Quad = ((4.0 * YY2 * YY2) / Module1.pow(ZZ1, 3.0)) + ((920.0 * YY2 + 2.0 * YY2 * this.Airways[JQ].RoadBegTemperature) / (ZZ1 * ZZ1)) - 2.0 * TAB * TBER / ZZ1;
                 double T2Quad = 2.0 * YY2 * YY2 / ZZ1 + 4.0 * YY2 * YY2 / (ZZ1 * ZZ1) + (920.0 * YY2 + 2.0 * YY2 * this.Airways[JQ].RoadBegTemperature) / ZZ1;
                 double T1Quad = YY2 * YY2 / (2.0 * ZZ1) + 2.0 * YY2 * YY2 / (4.0 * ZZ1 * ZZ1) + YY2 * TBER / ZZ1;
-                double T0Quad = TAB * TAB - TAB * YY2 - YY2 * this.Airways[JQ].Length / 3.0 + T4Quad * (RA3 - 1.0) + T3Quad * (RA2 - 1.0) + T2Quad * RA2 + T1Quad * RA3;
+                double T0Quad = TAB * TAB - TAB * YY2 - YY2 * YY2 / 3.0 + T4Quad * (RA3 - 1.0) + T3Quad * (RA2 - 1.0) + T2Quad * RA2 + T1Quad * RA3;
 
                 // Airways of type 1 keep their stored resistance; all others are scaled from the
                 // standard resistance.

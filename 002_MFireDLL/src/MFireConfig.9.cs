@@ -553,7 +553,6 @@ namespace MFireDLL
             ActivePhase = MFirePhase.MFire2;
 
             DynamicIterationCounter = 0;
-            MARKR = 0;
             MARKX = 1;
             MARKY = 0;
             DynamicIterationOutputOmittedFlag = 1;

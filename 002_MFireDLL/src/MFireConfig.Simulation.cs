@@ -1,6 +1,7 @@
 namespace MFireDLL
 {
     using System;
+    using MFireDLL.Events;
 
     public partial class MFireConfig
     {
@@ -9,11 +10,265 @@ namespace MFireDLL
         /// configuration failed validation, the network cannot be set up or is not connected, or
         /// the solution breaks down.
         /// </summary>
-        internal bool DoMFire1a() { throw new NotImplementedException("Issue 4: The steady state is solved"); }
+        internal bool DoMFire1a()
+        {
+            if (!ValidationSuccessful)
+            {
+                CLogger.LogMsg(LogSeverityLevel.ERROR, "\r\n * ERROR *  THE CONFIGURATION DID NOT PASS VALIDATION.\r\n", true);
+                return false;
+            }
 
-        internal void DoMFire1b(MFireEngine engine) { throw new NotImplementedException("Issue 4: The steady state is solved"); }
+            COutput.OutMsg("\r\n\r\n                  STEADY STATE SIMULATION OUTPUT\r\n");
+            return PrepareNetwork() && SteadyState(0, "STEADY STATE BEFORE THE EVENT");
+        }
 
-        private unsafe void MF1_CDJUNC(int* a0, int* a1, int* j, int mode) { throw new NotImplementedException("Issue 4: The steady state is solved"); }
+        /// <summary>
+        /// Final steady state: the legacy events processed during the run (the engine's queue at
+        /// this point) are applied, then the network is solved with the fires burning at their
+        /// steady power.
+        /// </summary>
+        internal void DoMFire1b(MFireEngine engine)
+        {
+            foreach (SimulationEvent simulationEvent in engine.GetEventQueue())
+            {
+                ProcessLegacyEvent(simulationEvent);
+            }
+
+            COutput.OutMsg("\r\n\r\n                  FINAL STEADY STATE SIMULATION OUTPUT\r\n");
+            if (!ValidationSuccessful || !PrepareNetwork() || !SteadyState(1, "FINAL STEADY STATE AT " + TimeAfterEvent.ToString("0.00") + " MIN. AFTER EVENT"))
+            {
+                CLogger.LogMsg(LogSeverityLevel.ERROR, "\r\n * ERROR *  THE FINAL STEADY STATE COULD NOT BE COMPUTED.\r\n", true);
+            }
+        }
+
+        /// <summary>
+        /// Junction step of the sweep: mixes the inflows at junction *j (MixJunction), marks it done
+        /// (negative Number), counts it in *a0, sets the progress flag *a1, and gives each airway
+        /// leaving it its end values (known: negative EndJunction). mode 1 is the steady state, the
+        /// only mode used.
+        /// </summary>
+        private unsafe void MF1_CDJUNC(int* a0, int* a1, int* j, int mode)
+        {
+            Junction junction = Junctions[*j];
+            MixJunction(*j);
+            junction.Number = -Math.Abs(junction.Number);
+            *a0 = *a0 + 1;
+            *a1 = 1;
+
+            for (int airwayIndex = 0; airwayIndex < NumOfAirways; airwayIndex++)
+            {
+                Airway airway = Airways[airwayIndex];
+                if (Math.Abs(airway.StartJunction) != -junction.Number) continue;
+                airway.RoadBegTemperature = junction.Temperature;
+                airway.RoadEndTemperature = junction.Temperature;
+                airway.RoadEndContamConc = junction.ContamConcentration;
+                airway.RoadEndCH4Conc = junction.CH4Concentration;
+                airway.EndJunction = -Math.Abs(airway.EndJunction);
+                if (airway.FlowRate <= 0.0) continue;
+
+                // The profile Tr + (Tbeg - Tr)e^(-Zx) - YY2 x (1 + e^(-Zx)) whose mean is
+                // MF1_TEVAL's AverageTemperature; cp depends on both end temperatures.
+                for (int pass = 0; pass < 3; pass++)
+                {
+                    double specificHeat = 0.2376 + 0.000012 * (airway.RoadBegTemperature + airway.RoadEndTemperature);
+                    double exponent = airway.TemperatureExponent * airway.Length / specificHeat;
+                    double decay = exponent >= 25.0 ? 0.0 : Math.Exp(-exponent);
+                    double elevationTerm = airway.ElevationDifference / (1556.52 * specificHeat);
+                    airway.RoadEndTemperature = airway.RockTemperature + (airway.RoadBegTemperature - airway.RockTemperature) * decay - elevationTerm * (1.0 + decay);
+                }
+                airway.RoadEndCH4Conc += (airway.CH4EmissionRateAirway + airway.CH4EmissionRateSurfArea * airway.Perimeter * airway.Length) / airway.FlowRate;
+
+                if (airway.Type != 10) continue;
+                for (int fireIndex = 0; fireIndex < NumOfFires; fireIndex++)
+                {
+                    Fire fire = Fires[fireIndex];
+                    if (fire.AirwayNo != airway.Number) continue;
+                    // Enthalpy balance with cp = 0.2376 + 2.4E-5 T, as Validate estimates it.
+                    double heatInput = fire.FireType == FireType.TSquaredFire ? fire.Qmax : fire.HeatInput;
+                    airway.RoadEndTemperature = -9900.0 + Math.Sqrt(Math.Pow(9900.0 + airway.RoadEndTemperature, 2) + 2.0 * heatInput / (airway.FlowRate * ReferenceDensity * 2.4E-5));
+                    airway.RoadEndContamConc += fire.ContamFlowRate * fire.ContamConcentration / 100.0 / airway.FlowRate;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Steps 3 to 9 of the steady state, shared by DoMFire1a (fireMode 0) and DoMFire1b
+        /// (fireMode 1, fire airways Type 10): meshes, fan curves, natural ventilation, then the
+        /// temperature iterations, the recirculation report, the fixed-flow airways and the report.
+        /// </summary>
+        private unsafe bool SteadyState(int fireMode, string heading)
+        {
+            double pressure = 0.0;
+            int flag;
+            int badCount = 0;
+            int estimateCount = 0;
+            bool converged = false;
+
+            if (!FormMeshes(fireMode))
+            {
+                return false;
+            }
+            for (int fanIndex = 0; fanIndex < NumOfFans; fanIndex++)
+            {
+                MF_LSFAN(fanIndex, 0.0, &pressure, ReferenceTemperature, 0, 0);
+            }
+
+            if (OmitJunctions <= 0)
+            {
+                MF_NVP1();
+            }
+            else
+            {
+                foreach (Mesh mesh in Meshes)
+                {
+                    mesh.AccumulatedNVP = 0.0;
+                }
+            }
+            MF1_MBLNC();
+            if (OutputDetail >= 0)
+            {
+                ListMesh();
+            }
+
+            for (int iteration = 1; iteration <= MaxTemperatureIterations && !converged; iteration++)
+            {
+                if (!BalanceMeshes(false))
+                {
+                    return false;
+                }
+
+                // All flows become positive; turned airways need new meshes.
+                MF1_PREP(0, &badCount);
+                flag = 1;
+                MF1_FWCT(&flag, 0);
+                if (flag == 0)
+                {
+                    estimateCount = 0;
+                    if (!FormMeshes(fireMode))
+                    {
+                        return false;
+                    }
+                }
+
+                if (NetworkOnly >= 1)
+                {
+                    converged = true;
+                    break;
+                }
+
+                TransferHeat();
+                badCount = SweepJunctions(&estimateCount);
+                MF1_TEVAL();
+                MF_NVP2();
+                IterNVPVariation[Math.Min(iteration - 1, 14)] = SumOfNVPCorrection;
+                if (double.IsNaN(SumOfNVPCorrection))
+                {
+                    CLogger.LogMsg(LogSeverityLevel.ERROR, "\r\n * ERROR *  THE TEMPERATURE ITERATION BROKE DOWN.\r\n", true);
+                    return false;
+                }
+                converged = SumOfNVPCorrection <= 0.0002 * NumOfMeshes && badCount == 0;
+            }
+
+            if (!converged)
+            {
+                CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  THE STEADY STATE DID NOT CONVERGE WITHIN " + MaxTemperatureIterations.ToString("0") + " TEMPERATURE ITERATIONS.\r\n", true);
+            }
+
+            MF1_PREP(0, &badCount);
+            flag = 1;
+            MF1_FWCT(&flag, 1);
+            MF1_RGLT(0);
+
+            if (OutputDetail >= 0)
+            {
+                // '*' marks the airways whose end values were estimated for recirculation.
+                MF1_PREP(estimateCount, &badCount);
+                ListJunctionAndAirways();
+            }
+            MF1_PREP(0, &badCount);
+            ReportState(heading);
+            MARKR = converged ? 0 : 1;
+            return true;
+        }
+
+        /// <summary>
+        /// Heat transfer to the rock: MF1_KALPHA's factor F gives CoeffOfAge = Biot (1 - F) and the
+        /// exponent per foot over cp, TemperatureExponent = k CoeffOfAge P^2 / (120 A rho Q).
+        /// </summary>
+        private unsafe void TransferHeat()
+        {
+            double factor = 0.0;
+            double specificHeat = 0.0;
+
+            for (int airwayIndex = 0; airwayIndex < NumOfAirways; airwayIndex++)
+            {
+                Airway airway = Airways[airwayIndex];
+                if (airway.FlowRate <= 0.0) continue;
+                MF1_KALPHA(airway.AverageTemperature, &factor, &specificHeat, airwayIndex);
+                airway.CoeffOfAge = airway.Biot * (1.0 - factor);
+                airway.TemperatureExponent = airway.ThermalConductivity * airway.CoeffOfAge * airway.Perimeter * airway.Perimeter /
+                    (120.0 * airway.CrossSectionalArea * ReferenceDensity * airway.FlowRate);
+            }
+        }
+
+        /// <summary>
+        /// Junction sweep: junctions are processed (MF1_CDJUNC) once all their inflows are known;
+        /// where a recirculation leaves none ready, MF1_RECIRC estimates the unknown inflows of one
+        /// junction. The sweep is repeated until MF1_PREP finds every estimate within the criteria.
+        /// The *estimateCount estimates of the previous sweep are kept, with their last computed
+        /// values. Returns the count of estimates off the criteria.
+        /// </summary>
+        private unsafe int SweepJunctions(int* estimateCount)
+        {
+            int badCount = 0;
+            int doneCount;
+            int progress;
+            int junctionIndex;
+
+            MF1_PREP(*estimateCount, &badCount);
+            for (int pass = 1; pass <= MaxTemperatureIterations; pass++)
+            {
+                doneCount = 0;
+                while (doneCount < NumOfJunctions)
+                {
+                    for (junctionIndex = 0; junctionIndex < NumOfJunctions; junctionIndex++)
+                    {
+                        if (Junctions[junctionIndex].Number > 0 && IsReadyJunction(junctionIndex)) break;
+                    }
+
+                    progress = 0;
+                    if (junctionIndex < NumOfJunctions)
+                    {
+                        MF1_CDJUNC(&doneCount, &progress, &junctionIndex, 1);
+                    }
+                    else
+                    {
+                        MF1_RECIRC(estimateCount, &progress, &doneCount, &junctionIndex);
+                    }
+                    if (progress == 0) break;
+                }
+
+                badCount = 0;
+                MF1_PREP(*estimateCount, &badCount);
+                if (badCount == 0) break;
+            }
+            return badCount;
+        }
+
+        /// <summary>
+        /// A junction is ready for MF1_CDJUNC when it is a source (StartJunction, in the atmosphere)
+        /// or no airway still unknown (positive EndJunction) ends at it.
+        /// </summary>
+        private bool IsReadyJunction(int junctionIndex)
+        {
+            Junction junction = Junctions[junctionIndex];
+            if (junction.Number == StartJunction || junction.IsInAtmosphere) return true;
+            for (int airwayIndex = 0; airwayIndex < NumOfAirways; airwayIndex++)
+            {
+                if (Airways[airwayIndex].EndJunction == junction.Number) return false;
+            }
+            return true;
+        }
 
         /// <summary>
         /// Sets up what no other routine sets: the work arrays, the estimates, MaxJunctionNumber,
@@ -110,7 +365,6 @@ namespace MFireDLL
         /// </summary>
         private unsafe bool BalanceMeshes(bool transient)
         {
-            double pressure = 0.0;
             double largest = 1.0;
 
             for (int sweep = 0; sweep < 500 && largest > 0.0002; sweep++)
@@ -127,13 +381,9 @@ namespace MFireDLL
                     {
                         Airway airway = Airways[mesh.MeshList[entryIndex].AirwayIndex];
                         int direction = mesh.MeshList[entryIndex].FlowDirection;
-                        int fanIndex = airway.Type == 1 ? GetFanIndex(airway.Number) : -1;
+                        int fanIndex = SetFanPressure(mesh.MeshList[entryIndex].AirwayIndex);
                         if (fanIndex >= 0)
                         {
-                            // MF1_FWCT may have turned the airway against the fan.
-                            int sense = airway.StartJunction == airway.StartJunctionBkp ? 1 : -1;
-                            MF_LSFAN(fanIndex, sense * airway.FlowRate, &pressure, airway.AverageTemperature, 1, 0);
-                            airway.Resistance = sense * pressure;
                             residual -= direction * airway.Resistance;
                             derivative -= Fans[fanIndex].Slope;
                         }
@@ -163,6 +413,12 @@ namespace MFireDLL
                 }
             }
 
+            // The fans' pressures at the final flows.
+            for (int airwayIndex = 0; airwayIndex < NumOfAirways; airwayIndex++)
+            {
+                SetFanPressure(airwayIndex);
+            }
+
             if (largest > 0.0002)
             {
                 CLogger.LogMsg(LogSeverityLevel.WARNING, "\r\n * WARNING *  MESH FLOWS NOT BALANCED WITHIN 0.0002 IN.W.G.; LARGEST RESIDUAL " + largest.ToString("0.000000") + "\r\n", true);
@@ -185,6 +441,25 @@ namespace MFireDLL
                 MF1_MBLNC();
             }
             return true;
+        }
+
+        /// <summary>
+        /// For a fan airway (Type 1 with a fan curve), sets Resistance to the fan pressure at its flow
+        /// (signed as the airway now runs: MF1_FWCT may have turned it against the fan) and returns
+        /// the fan's index; -1 for any other airway.
+        /// </summary>
+        private unsafe int SetFanPressure(int airwayIndex)
+        {
+            Airway airway = Airways[airwayIndex];
+            double pressure = 0.0;
+            int fanIndex = airway.Type == 1 ? GetFanIndex(airway.Number) : -1;
+            if (fanIndex >= 0)
+            {
+                int sense = airway.StartJunction == airway.StartJunctionBkp ? 1 : -1;
+                MF_LSFAN(fanIndex, sense * airway.FlowRate, &pressure, airway.AverageTemperature, 1, 0);
+                airway.Resistance = sense * pressure;
+            }
+            return fanIndex;
         }
 
         /// <summary>
