@@ -92,9 +92,10 @@ namespace MFireDLL
         }
 
         /// <summary>
-        /// Steps 3 to 9 of the steady state, shared by DoMFire1a (fireMode 0) and DoMFire1b
-        /// (fireMode 1, fire airways Type 10): meshes, fan curves, natural ventilation, then the
-        /// temperature iterations, the recirculation report, the fixed-flow airways and the report.
+        /// The steady state shared by DoMFire1a (fireMode 0) and DoMFire1b (fireMode 1, fire
+        /// airways Type 10): meshes, fan curves, natural ventilation, then up to
+        /// MaxTemperatureIterations of flow balance, heat transfer, junction sweep and temperature
+        /// corrections, then the recirculation report, the fixed-flow airways and the report.
         /// </summary>
         private unsafe bool SteadyState(int fireMode, string heading)
         {
@@ -272,8 +273,8 @@ namespace MFireDLL
 
         /// <summary>
         /// Sets up what no other routine sets: the work arrays, the estimates, MaxJunctionNumber,
-        /// each airway's ElevationDifference and the thermal data left at zero (taken from the
-        /// averages). The junctions are sorted by Number, because MF1_FWCT and MF2_FWCTA index
+        /// each airway's ElevationDifference, the thermal data left at zero (taken from the
+        /// averages) and a first AverageTemperature (the reference temperature). The junctions are sorted by Number, because MF1_FWCT and MF2_FWCTA index
         /// Junctions by the position in SortedJunctionsNo. False when an airway ends at a junction
         /// that is not in the list.
         /// </summary>
@@ -382,14 +383,10 @@ namespace MFireDLL
                         Airway airway = Airways[mesh.MeshList[entryIndex].AirwayIndex];
                         int direction = mesh.MeshList[entryIndex].FlowDirection;
                         int fanIndex = SetFanPressure(mesh.MeshList[entryIndex].AirwayIndex);
-                        if (fanIndex >= 0)
+                        if (airway.Type == 1)
                         {
                             residual -= direction * airway.Resistance;
-                            derivative -= Fans[fanIndex].Slope;
-                        }
-                        else if (airway.Type == 1)
-                        {
-                            residual -= direction * airway.Resistance;
+                            if (fanIndex >= 0) derivative -= Fans[fanIndex].Slope;
                         }
                         else
                         {
