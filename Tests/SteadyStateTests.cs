@@ -28,7 +28,7 @@ namespace MFire.Tests
             private readonly OutputEventHandler onData;
             private readonly LogEventHandler onLog;
 
-            public Run(string xml)
+            public Run(string xml, ConfigType type = ConfigType.XML)
             {
                 onOutput = text => Output.Append(text);
                 onData = text => Data.Append(text);
@@ -36,7 +36,7 @@ namespace MFire.Tests
                 Engine.RegisterOutputCallback(onOutput);
                 Engine.RegisterDataReportCallback(onData);
                 Engine.RegisterLoggerCallback(onLog);
-                Assert.True(Engine.LoadConfigFromString(xml, ConfigType.XML));
+                Assert.True(Engine.LoadConfigFromString(xml, type));
             }
 
             public MFireConfig Config { get { return Engine.GetConfig(); } }
@@ -105,10 +105,12 @@ namespace MFire.Tests
             }
         }
 
-        [Fact]
-        public void ExampleSteadyStateIsSolvedAndReported()
+        [Theory]
+        [InlineData("example.xml", ConfigType.XML)]
+        [InlineData("example.txt", ConfigType.Legacy)]
+        public void ExampleSteadyStateIsSolvedAndReported(string file, ConfigType type)
         {
-            using (Run run = new Run(File.ReadAllText(ConfigTests.Example("example.xml"))))
+            using (Run run = new Run(File.ReadAllText(ConfigTests.Example(file)), type))
             {
                 run.Engine.SyncBeginSimulation();
                 Assert.Equal(EngineState.STOPPED, run.Engine.GetEngineState());
