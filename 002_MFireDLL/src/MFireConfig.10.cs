@@ -145,7 +145,7 @@ namespace MFireDLL
 
                             else if (Tb == 1)
                             {
-                                HTFPO = FE.Count;
+                                HTFPO = FE.Data[0].PressureData;
 
                                 if (NumOfFans > 0)
                                 {
@@ -153,18 +153,10 @@ namespace MFireDLL
                                     {
                                         if (Fans[i_].AirwayNo == FE.AirwayNo)
                                         {
-                                            for (j_ = i_; j_ <= NumOfFans - 2; j_ += 1)
-                                            {
-                                                Fans[j_].AirwayNo = Fans[j_ + 1].AirwayNo;
-                                                Fans[j_].DataCount = Fans[j_ + 1].DataCount;
-                                                for (l_ = 0; l_ <= 14; l_ += 1)
-                                                {
-                                                    Fans[j_].AirFlowData[l_] = Fans[j_ + 1].AirFlowData[l_];
-                                                    Fans[j_].PressureData[l_] = Fans[j_ + 1].PressureData[l_];
-                                                }
-                                            }
-
-                                            NumOfFans += 1;
+                                            // The fan curve gives way to the fixed pressure.
+                                            Fans.RemoveAt(i_);
+                                            NumOfFans -= 1;
+                                            break;
                                         }
                                     }
                                 }
@@ -212,6 +204,8 @@ namespace MFireDLL
                                             if (ActivePhase == MFirePhase.MFire2)
                                             {
                                                 m = i_;
+                                                Fans[i_].CurveFittingDone = 0;
+                                                MeshReformFlag = 1;
                                             }
                                             FTF = true;
                                             break;
@@ -520,24 +514,7 @@ namespace MFireDLL
                         {
                             if (Fires[i_].AirwayNo == CF.AirwayNo)
                             {
-                                // Later fires are shifted down one slot by copying their fields,
-                                // and then the last list entry is removed. Only the fields listed
-                                // here move down, so the remaining fire fields of each entry stay
-                                // where they were.
-                                for (j_ = i_; j_ <= NumOfFires - 2; j_ += 1)
-                                {
-                                    Fires[j_].AirwayNo = Fires[j_ + 1].AirwayNo;
-                                    Fires[j_].ContamFlowRate = Fires[j_ + 1].ContamFlowRate;
-                                    Fires[j_].ContamConcentration = Fires[j_ + 1].ContamConcentration;
-                                    Fires[j_].HeatInput = Fires[j_ + 1].HeatInput;
-                                    Fires[j_].O2ConcLeavingFire = Fires[j_ + 1].O2ConcLeavingFire;
-                                    Fires[j_].ContamPerCuFtO2 = Fires[j_ + 1].ContamPerCuFtO2;
-                                    Fires[j_].HeatPerCuFtO2 = Fires[j_ + 1].HeatPerCuFtO2;
-                                    Fires[j_].StandardAirFlow = Fires[j_ + 1].StandardAirFlow;
-                                    Fires[j_].TransitionTime = Fires[j_ + 1].TransitionTime;
-                                }
-
-                                Fires.Remove(Fires[NumOfFires - 1]);
+                                Fires.RemoveAt(i_);
                                 NumOfFires -= 1;
                                 // Clearing a fire always makes the airway an ordinary airway with
                                 // Type 0.
@@ -597,15 +574,30 @@ namespace MFireDLL
                     break;
                 case EventConstants.ChangeJunctionProperties:
 
-                    // we need to flag that detailed output should be shown for this junction
+                    // we need to flag that detailed output should be shown for this junction:
+                    // the airways entering it collect the detail of its inflows
                     var detailedJunctionOutputEvt =
                         (ShowDetailedJunctionOutputEvent)e;
 
-                    // JunctionNo is used directly as an index into Airways; there is no
-                    // GetAirwayIndex lookup and no bounds check.
-                    var airway = Airways[detailedJunctionOutputEvt.JunctionNo];
-
-                    airway.CollectDetailedData = true;
+                    foreach (var airway in Airways.FindAll(a => a.EndJunction == detailedJunctionOutputEvt.JunctionNo))
+                        airway.CollectDetailedData = true;
+                    break;
+                case EventConstants.ChangeFire:
+                    // Only the heat input of the fire already in the airway changes.
+                    var changeFireEvt = (ChangeFireSourceEvent)e;
+                    Fire_Renamed = Fires.Find(f => f.AirwayNo == changeFireEvt.AirwayNo);
+                    if (Fire_Renamed == null)
+                    {
+                        COutput.OutMsg($"\r\n * ATTENTION *  NO FIRE IN AIRWAY {changeFireEvt.AirwayNo}" + ", DATA IGNORED.\r\n");
+                    }
+                    else
+                    {
+                        Fire_Renamed.HeatInput = changeFireEvt.HeatInput;
+                        if (ActivePhase == MFirePhase.MFire2)
+                        {
+                            COutput.OutMsg($"\r\n * ATTENTION *  HEAT INPUT OF FIRE {changeFireEvt.AirwayNo}" + " CHANGED TO " + $"{changeFireEvt.HeatInput:.000E+00}" + " AT " + $"{e.TS:0000.00}" + " MIN.\r\n");
+                        }
+                    }
                     break;
             }
 

@@ -382,12 +382,17 @@ namespace MFireDLL
                                     {
                                         // Each reversed parcel takes its temperature from the
                                         // segment boundary data, not from the parcel's own old
-                                        // temperature.
+                                        // temperature, and its concentrations from the parcel
+                                        // that now lies behind the interface.
                                         ControlVolumes[P].Iteration[Z3].Temperature = ControlVolumes[P].AirTempFirstSegment;
+                                        ControlVolumes[P].Iteration[Z3].FumeConc = Airways[I].RoadEndContamConc;
+                                        ControlVolumes[P].Iteration[Z3].CH4Conc = Airways[I].RoadEndCH4Conc;
                                     }
                                     else
                                     {
                                         ControlVolumes[P].Iteration[Z3].Temperature = ControlVolumes[P].AirTempRearSegment[T - 1];
+                                        ControlVolumes[P].Iteration[Z3].FumeConc = DataTransfer[T - 1].FumeConc;
+                                        ControlVolumes[P].Iteration[Z3].CH4Conc = DataTransfer[T - 1].CH4Conc;
                                     }
                                     T = T + 1;
                                 }
@@ -405,10 +410,10 @@ namespace MFireDLL
                                     else
                                     {
                                         ControlVolumes[P].AirTempRearSegment[V] = DataTransfer[T - 1].Temperature;
-                                        if (T == Q - 1)
-                                        {
-                                            ControlVolumes[P].AirTempFirstSegment = DataTransfer[T].Temperature;
-                                        }
+                                    }
+                                    if (T == Q - 1)
+                                    {
+                                        ControlVolumes[P].AirTempFirstSegment = DataTransfer[T].Temperature;
                                     }
                                     T = T + 1;
                                 }
@@ -436,10 +441,10 @@ namespace MFireDLL
                                 // The old first parcel's mass is kept as the new first-segment
                                 // mass, so the mass moves between ends instead of being lost.
                                 ControlVolumes[P].AirMassFirstSegment = Y1;
-                                Airways[I].RoadEndContamConc = ControlVolumes[P].Iteration[0].FumeConc;
-                                Airways[I].RoadEndCH4Conc = ControlVolumes[P].Iteration[0].CH4Conc;
-                                Airways[I].RoadEndContamConcBkp = ControlVolumes[P].Iteration[0].FumeConc;
-                                Airways[I].RoadEndCH4ConcBkp = ControlVolumes[P].Iteration[0].CH4Conc;
+                                Airways[I].RoadEndContamConc = DataTransfer[Q - 1].FumeConc;
+                                Airways[I].RoadEndCH4Conc = DataTransfer[Q - 1].CH4Conc;
+                                Airways[I].RoadEndContamConcBkp = DataTransfer[Q - 1].FumeConc;
+                                Airways[I].RoadEndCH4ConcBkp = DataTransfer[Q - 1].CH4Conc;
                             }
                             else
                             {
@@ -484,10 +489,14 @@ namespace MFireDLL
                                     if (L == 0)
                                     {
                                         ControlVolumes[P].IterationBkp[Z3].Temperature = ControlVolumes[P].AirTempFirstSegmentBkp;
+                                        ControlVolumes[P].IterationBkp[Z3].FumeConc = Airways[I].RoadEndContamConcBkp;
+                                        ControlVolumes[P].IterationBkp[Z3].CH4Conc = Airways[I].RoadEndCH4ConcBkp;
                                     }
                                     else
                                     {
                                         ControlVolumes[P].IterationBkp[Z3].Temperature = ControlVolumes[P].AirTempRearSegmentBkp[L - 1];
+                                        ControlVolumes[P].IterationBkp[Z3].FumeConc = DataTransfer[L - 1].FumeConc;
+                                        ControlVolumes[P].IterationBkp[Z3].CH4Conc = DataTransfer[L - 1].CH4Conc;
                                     }
                                     L = L + 1;
                                 }
@@ -502,10 +511,10 @@ namespace MFireDLL
                                     else
                                     {
                                         ControlVolumes[P].AirTempRearSegmentBkp[U] = DataTransfer[L - 1].Temperature;
-                                        if (L == W - 1)
-                                        {
-                                            ControlVolumes[P].AirTempFirstSegmentBkp = DataTransfer[L].Temperature;
-                                        }
+                                    }
+                                    if (L == W - 1)
+                                    {
+                                        ControlVolumes[P].AirTempFirstSegmentBkp = DataTransfer[L].Temperature;
                                     }
                                     L = L + 1;
                                 }
@@ -532,10 +541,10 @@ namespace MFireDLL
                                     ControlVolumes[P].Iteration[Z].AirMass = ControlVolumes[P].IterationBkp[Z].AirMass;
                                     Z = Z + 1;
                                 }
-                                Airways[I].RoadEndContamConc = ControlVolumes[P].IterationBkp[0].FumeConc;
-                                Airways[I].RoadEndCH4Conc = ControlVolumes[P].IterationBkp[0].CH4Conc;
-                                Airways[I].RoadEndContamConcBkp = ControlVolumes[P].IterationBkp[0].FumeConc;
-                                Airways[I].RoadEndCH4ConcBkp = ControlVolumes[P].IterationBkp[0].CH4Conc;
+                                Airways[I].RoadEndContamConc = DataTransfer[W - 1].FumeConc;
+                                Airways[I].RoadEndCH4Conc = DataTransfer[W - 1].CH4Conc;
+                                Airways[I].RoadEndContamConcBkp = DataTransfer[W - 1].FumeConc;
+                                Airways[I].RoadEndCH4ConcBkp = DataTransfer[W - 1].CH4Conc;
                             }
                             else
                             {

@@ -1562,6 +1562,7 @@ namespace MFireDLL
 						// MFire2 runs once per deltaT of accumulated simulated time. Time beyond
 						// deltaT is carried into the next step rather than dropped. Example: with
 						// deltaT 2000 and 1000 added per pass, MFire2 runs on every second pass.
+						deltaT = m_Config.TimeIncrement * 1000; // follows a changed time increment
 						if (elapsedWallTime >= deltaT) //Compute MFire2
 						{
 							if (!m_Config.DoMFire2())
@@ -1617,6 +1618,7 @@ namespace MFireDLL
 					// go through MFire1A and MFire2.
 					m_Config1B.TimeAfterEvent = m_Config.TimeAfterEvent;
 					m_Config = m_Config1B;
+					m_Config.OutputUnits = m_OutputUnits;
 					//Restore Config infinite looping capabilities
 					m_Config.SetContinuousMode(m_ContinuousMode);
 					m_Config.InitMFire1B();
