@@ -31,7 +31,7 @@ namespace MFireDLL
                 this.TimeIncrement = 15.0;
 
             // Check time interval for report
-            if (this.TimeIntervalForReport < this.TimeIncrement)
+            if (this.TimeIntervalForReport < this.TimeIncrement / 60.0)
                 this.TimeIntervalForReport = this.TimeIncrement / 60.0;
 
             // This test runs after the reset above, which already replaced any reference
