@@ -12,10 +12,6 @@ using MFireDLL.Events;
 using TestApp;
 using Xunit;
 
-// The engine's logger is one per process and frmMain.Engine is static: a window under test must not
-// receive the log of an engine another test is driving.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace MFire.Tests
 {
     /// <summary>

@@ -119,10 +119,23 @@ namespace TestApp
             MessageBox.Show(this, msg, "MFire", MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
+        /// <summary>
+        /// Engine.EndSimulation waits for the engine thread, and that thread may itself be waiting in
+        /// Invoke for this UI thread (a log line, a tick). The wait therefore runs on another thread
+        /// while this one keeps handling messages.
+        /// </summary>
+        private void EndSimulation()
+        {
+            Thread ending = new Thread(Engine.EndSimulation);
+            ending.Start();
+            while (!ending.Join(10))
+                Application.DoEvents();
+        }
+
         private void btnEndSimulation_Click(object sender, EventArgs e)
         {
             // End the simulation
-            Engine.EndSimulation();
+            EndSimulation();
 
             lblModelStatus.Text = "";
             lblModelStatus.Visible = false;
@@ -137,7 +150,7 @@ namespace TestApp
         /// </summary>
         private void Form1_FormClosed(object sender, FormClosedEventArgs e)
         {
-            Engine.EndSimulation();
+            EndSimulation();
             Engine.UnregisterLoggerCallback(OnLogReceived);
             Engine.UnregisterOutputCallback(OnOutputReceived);
             Engine.UnregisterDataReportCallback(OnDataReportReceived);
@@ -318,7 +331,7 @@ namespace TestApp
         {
             if (Engine.GetEngineState() != EngineState.STOPPED)
             {
-                Engine.EndSimulation();
+                EndSimulation();
             }
 
             // Clear the log views, event queues, and summary view

@@ -24,7 +24,8 @@ namespace TestApp
     public partial class frmMain : System.Windows.Forms.Form
     {
         #region #region Declarations ========================================================================================== 
-        // Folders under Documents\MFIRE; EXAMPLES_FOLDER is also the folder beside the executable that Form1_Load copies from.
+        // Folders under Documents\MFIRE. EXAMPLES_FOLDER is also the folder beside the executable
+        // that Form1_Load copies the examples from.
         private const string EXAMPLES_FOLDER = "Examples";
         private const string SIMULATION_FOLDER = "Simulations";
         private const string DATA_REPORT_FOLDER = "DataReports";
