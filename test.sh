@@ -6,7 +6,7 @@ dotnet build Tests/MFire.Tests.csproj -c Release -nologo -v q -clp:ErrorsOnly
 export MONO_IOMAP=all
 runner="$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 set +e
-xvfb-run -a mono "$runner" Tests/bin/Release/net48/MFire.Tests.dll -noshadow 2>&1 | tee /tmp/mfire-tests.log
+HOME="$(mktemp -d)" xvfb-run -a mono "$runner" Tests/bin/Release/net48/MFire.Tests.dll -noshadow 2>&1 | tee /tmp/mfire-tests.log
 rc=${PIPESTATUS[0]}
 set -e
 line=$(grep -E "Total: [0-9]+" /tmp/mfire-tests.log | tail -n 1)

@@ -81,6 +81,7 @@ namespace MFireDLL
     {
         CLEAR_AIRWAY = EventTypes.Airway_Update,
         DFAN = EventTypes.Airway_Fan,
+        StartFire = EventTypes.Airway_Fire,
         CLEAR_FIRE = EventTypes.Airway_ClearFire,
         TIME_INCREMENT = EventTypes.Setting_ChgTimeStep,
         OUTPUT_INTERVAL = EventTypes.Setting_ChgTimeInterval,
