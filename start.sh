@@ -4,7 +4,10 @@ set -euo pipefail
 cd "$(dirname "$0")"
 dotnet build 001_TestApp/TestApp.csproj -c Release -nologo -v q -clp:ErrorsOnly
 cd 001_TestApp/bin/Release/net48
-# Open Example File reads the ProgramFiles(x86) folder that Windows sets; here it is this folder.
+# Open Example File opens ProgramFiles(x86)\NORBETOR\MFire\ExampleFiles, the installed examples
+# folder; here ProgramFiles(x86) is this folder, and that folder holds the shipped examples.
+mkdir -p NORBETOR/MFire
+ln -sfn ../../Examples NORBETOR/MFire/ExampleFiles
 export MONO_IOMAP=all
 if [ -n "${DISPLAY:-}" ]; then
   exec env "ProgramFiles(x86)=$PWD" mono TestApp.exe

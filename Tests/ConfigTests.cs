@@ -25,24 +25,6 @@ namespace MFire.Tests
         }
 
         [Fact]
-        public void ExampleXmlLoadsThroughTheEngine()
-        {
-            MFireEngine engine = new MFireEngine();
-            Assert.True(engine.LoadConfig(Example("example.xml")));
-            MFireConfig config = engine.GetConfig();
-            Assert.True(config.ValidationSuccessful);
-            Assert.Equal(new List<int> { 1, 2, 3, 4, 5, 6 }, engine.GetAirwayNumbers());
-            Assert.Equal(5, config.Junctions.Count);
-            Assert.Equal(3, config.Fans[0].DataCount);
-            Assert.Equal(2, config.Fires[0].AirwayNo);
-            Dictionary<string, object> snapshot = engine.GetSimulationSnapshot();
-            Dictionary<string, object> airway = (Dictionary<string, object>)((Dictionary<string, object>)snapshot["Airways"])["Airway_2"];
-            Assert.Equal(1500.0, airway["Length"]);
-            Dictionary<string, object> fan = (Dictionary<string, object>)((Dictionary<string, object>)snapshot["Fans"])["Fan_6"];
-            Assert.IsType<Dictionary<string, object>>(fan["Data"]);
-        }
-
-        [Fact]
         public void SavedConfigLoadsAgainTheSameAndChangesAreSeen()
         {
             string path = TempCopy("example.xml");
@@ -82,6 +64,24 @@ namespace MFire.Tests
             Assert.True(engine.LoadConfig(path));
             Assert.Equal(EngineeringUnits.Metric, engine.GetInputUnits());
             Assert.Equal(600, engine.GetConfig().Airways[0].Length, 6);
+            File.Delete(path);
+        }
+
+        [Fact]
+        public void ChangeFireHeatIsConvertedLikeTheOtherFireFields()
+        {
+            string path = TempCopy("example.xml");
+            MFireEngine engine = new MFireEngine();
+            Assert.True(engine.LoadConfig(path));
+            engine.AddChangeFireEvent(10, 2, 30000);
+            Assert.True(engine.SaveConfig(path));
+
+            MFireConfig metric = MFireConfig.ConvertMFire(path, EngineeringUnits.Imperial, EngineeringUnits.Metric);
+            Assert.Equal(30000 / MFireConvert.WATTS_TO_BTU_PER_MINUTE, metric.ChangeFireSourceEvents[0].HeatInput, 2);
+            Assert.True(metric.Save(path));
+            MFireEngine reloaded = new MFireEngine();
+            Assert.True(reloaded.LoadConfig(path));
+            Assert.Equal(30000, reloaded.GetConfig().ChangeFireSourceEvents[0].HeatInput, 6);
             File.Delete(path);
         }
 

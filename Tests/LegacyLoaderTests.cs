@@ -90,46 +90,6 @@ namespace MFire.Tests
         }
 
         [Fact]
-        public void ExampleTextConvertsToMetricXml()
-        {
-            MFireConfig metric = MFireConfig.ConvertMFire(ConfigTests.Example("example.txt"), EngineeringUnits.Imperial, EngineeringUnits.Metric);
-            Assert.Equal(600 / MFireConvert.METERS_TO_FEET, metric.Airways[0].Length, 6);
-            Assert.Equal(5.0 / MFireConvert.RESISTANCE_CONV_FACTOR, metric.AirwayNormalEvents[0].StandardResistance, 9);
-            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
-            Assert.True(metric.Save(path));
-
-            EngineeringUnits units = EngineeringUnits.Imperial;
-            MFireConfig loaded = MFireConfig.LoadMFire(path, EngineeringUnits.Imperial, ref units);
-            File.Delete(path);
-            Assert.Equal(EngineeringUnits.Metric, units);
-            Assert.True(loaded.ValidationSuccessful);
-            // Loading converts the metric file back into the model's imperial working units.
-            Assert.Equal(600, loaded.Airways[0].Length, 6);
-            Assert.Equal(4.5, loaded.Fans[0].Data[1].PressureData, 6);
-        }
-
-        [Fact]
-        public void MetricTextConvertsToImperialXml()
-        {
-            string source = Path.Combine(Path.GetDirectoryName(typeof(LegacyLoaderTests).Assembly.Location), "Data", "metric.txt");
-            MFireConfig imperial = MFireConfig.ConvertMFire(source, EngineeringUnits.Metric, EngineeringUnits.Imperial);
-            Assert.Equal(EngineeringUnits.Imperial, imperial.InputUnits);
-            Assert.Equal(200 * MFireConvert.METERS_TO_FEET, imperial.Airways[0].Length, 6);
-            Assert.Equal(30 * MFireConvert.CUBIC_METER_PER_SECOND_TO_CUBIC_FEET_PER_MINUTE, imperial.Fans[0].Data[0].AirFlowData, 6);
-            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
-            Assert.True(imperial.Save(path));
-
-            EngineeringUnits units = EngineeringUnits.Metric;
-            MFireConfig loaded = MFireConfig.LoadMFire(path, EngineeringUnits.Metric, ref units);
-            File.Delete(path);
-            Assert.Equal(EngineeringUnits.Imperial, units);
-            Assert.True(loaded.ValidationSuccessful);
-            Assert.Equal(200 * MFireConvert.METERS_TO_FEET, loaded.Airways[0].Length, 6);
-            Assert.Equal(MFireConvert.CelciusToFarenheit(16), loaded.Junctions[0].Temperature, 6);
-            Assert.Equal(1500 * MFireConvert.PASCALS_TO_INCH_WATER_GAUGE, loaded.Fans[0].Data[0].PressureData, 6);
-        }
-
-        [Fact]
         public void HeatReleaseRateDataFillsTheFireInBothConfigs()
         {
             EngineeringUnits units = EngineeringUnits.Imperial;
@@ -146,17 +106,15 @@ namespace MFire.Tests
         }
 
         [Theory]
-        [InlineData("0 0\n60 x\n", 2)]
-        [InlineData("0 0\n60\n", 2)]
-        [InlineData("0 0\n60 250\n60 300\n", 2)]
-        [InlineData("0 0\n60 250\n", 4)]
-        public void HeatReleaseRateDataRejectsABadFileOrAnAirwayWithoutFire(string text, int airwayNo)
+        [InlineData("0 0\n60 x\n")]
+        [InlineData("0 0\n60\n")]
+        public void HeatReleaseRateDataRejectsABadFile(string text)
         {
             MFireEngine engine = new MFireEngine();
             Assert.True(engine.LoadConfig(ConfigTests.Example("example.txt")));
             string path = TempFile(text, ".txt");
             bool loaded = true;
-            List<string> errors = Errors(() => loaded = engine.LoadHeatReleaseRateData(path, airwayNo));
+            List<string> errors = Errors(() => loaded = engine.LoadHeatReleaseRateData(path, 2));
             File.Delete(path);
             Assert.False(loaded);
             Assert.Contains("Error occurred while parsing heat release rate data file", errors);

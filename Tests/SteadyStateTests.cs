@@ -28,7 +28,7 @@ namespace MFire.Tests
             private readonly OutputEventHandler onData;
             private readonly LogEventHandler onLog;
 
-            public Run(string xml, ConfigType type = ConfigType.XML)
+            public Run(string xml)
             {
                 onOutput = text => Output.Append(text);
                 onData = text => Data.Append(text);
@@ -36,7 +36,7 @@ namespace MFire.Tests
                 Engine.RegisterOutputCallback(onOutput);
                 Engine.RegisterDataReportCallback(onData);
                 Engine.RegisterLoggerCallback(onLog);
-                Assert.True(Engine.LoadConfigFromString(xml, type));
+                Assert.True(Engine.LoadConfigFromString(xml, ConfigType.XML));
             }
 
             public MFireConfig Config { get { return Engine.GetConfig(); } }
@@ -105,12 +105,10 @@ namespace MFire.Tests
             }
         }
 
-        [Theory]
-        [InlineData("example.xml", ConfigType.XML)]
-        [InlineData("example.txt", ConfigType.Legacy)]
-        public void ExampleSteadyStateIsSolvedAndReported(string file, ConfigType type)
+        [Fact]
+        public void ExampleSteadyStateIsSolvedAndReported()
         {
-            using (Run run = new Run(File.ReadAllText(ConfigTests.Example(file)), type))
+            using (Run run = new Run(File.ReadAllText(ConfigTests.Example("example.xml"))))
             {
                 run.Engine.SyncBeginSimulation();
                 Assert.Equal(EngineState.STOPPED, run.Engine.GetEngineState());

@@ -299,6 +299,34 @@ namespace MFire.Tests
         }
 
         [Fact]
+        public void EventPickerOffersOneEntryForEachEditor()
+        {
+            WithWindow((form, seen) =>
+            {
+                Click(form, "newModeToolStripMenuItem_Click");
+                Assert.Equal(new[] { "CLEAR_AIRWAY", "CLEAR_FIRE", "DETAILED_JUNCTION_OUTPUT", "DFAN", "DFIRE", "DPARAMETER", "OUTPUT_INTERVAL", "QUERY_SIMULATION_MODEL", "TIME_INCREMENT" },
+                    Get<ComboBox>(form, "cbEvents").Items.Cast<string>());
+            });
+        }
+
+        [Fact]
+        public void FanEditorShowsTheFansOwnPoints()
+        {
+            WithWindow((form, seen) =>
+            {
+                Load(form, ConfigTests.Example("example.xml"));
+                Click(form, "newModeToolStripMenuItem_Click");
+                Get<ComboBox>(form, "cbEvents").SelectedItem = "DFAN";
+                object editor = Get<object>(form, "fanEvent1");
+                ComboBox airway = Get<ComboBox>(editor, "cbAirwayNumber");
+                airway.SelectedIndex = airway.FindStringExact("6");
+                Assert.True(Get<CheckBox>(editor, "cbDataSet3").Checked);
+                Assert.Equal("140000", Get<TextBox>(editor, "txtAirFlow3").Text);
+                Assert.False(Get<CheckBox>(editor, "cbDataSet4").Checked);
+            });
+        }
+
+        [Fact]
         public void EditorsRejectBadInputAndTheFireEditorFollowsTheRunMode()
         {
             WithWindow((form, seen) =>
@@ -353,17 +381,10 @@ namespace MFire.Tests
                 Assert.True(Get<Button>(form, "btnEndSimulation").Enabled);
                 Assert.False(Get<ToolStripMenuItem>(form, "optionsToolStripMenuItem").Enabled);
                 Assert.True(PumpUntil(() => frmMain.Engine.GetEngineState() == EngineState.FATAL_ERROR || frmMain.Engine.GetTime() > 0));
-                if (frmMain.Engine.GetEngineState() == EngineState.FATAL_ERROR)
-                {
-                    // The simulation could not run: the window shows the engine's error.
-                    Assert.Contains("MFire was unsuccessful", Get<RichTextBox>(form, "txtLogError").Text);
-                }
-                else
-                {
-                    Click(form, "btnPause_Click");
-                    Assert.True(PumpUntil(() => frmMain.Engine.GetEngineState() == EngineState.PAUSED));
-                    Assert.Equal("Continue", Get<Button>(form, "btnPause").Text);
-                }
+                Assert.NotEqual(EngineState.FATAL_ERROR, frmMain.Engine.GetEngineState());
+                Click(form, "btnPause_Click");
+                Assert.True(PumpUntil(() => frmMain.Engine.GetEngineState() == EngineState.PAUSED));
+                Assert.Equal("Continue", Get<Button>(form, "btnPause").Text);
 
                 Click(form, "frmMain_KeyDown", new KeyEventArgs(Keys.Control | Keys.E));
                 Assert.Equal(EngineState.STOPPED, frmMain.Engine.GetEngineState());

@@ -238,6 +238,26 @@ namespace MFire.Tests
             }
         }
 
+        [Fact]
+        public void StepsSendTheDataReportAtEachReportInterval()
+        {
+            using (Run run = new Run(Example(2, 0.5)))
+            {
+                run.Engine.SyncBeginSimulation();
+                // Each table goes out with the step after its report time.
+                run.StepTo(1.25);
+                Assert.Contains("\"0.50 MIN. AFTER EVENT\"", run.Data.ToString());
+                Assert.Contains("\"1.00 MIN. AFTER EVENT\"", run.Data.ToString());
+                run.StepTo(1.5);
+            }
+            // The next run's first report holds only its own steady state, not the 1.50 table.
+            using (Run run = new Run(Example(2, 0.5)))
+            {
+                run.Engine.SyncBeginSimulation();
+                Assert.DoesNotContain("AFTER EVENT", run.Data.ToString());
+            }
+        }
+
         /// <summary>
         /// Raising airway 2's resistance turns crosscut 6 (3->4) round: it then runs 4->3, the smoke
         /// it held comes back out at junction 3 newest first, then the clean air of junction 4.

@@ -77,7 +77,10 @@ namespace TestApp
             {
                 if (value > 1)
                 {
-                    strValue = "0." + strValue.TrimEnd(new Char[] { '0' }) + "e" + strValue.Length.ToString();
+                    // The exponent counts the digits before the point: 8.953 gives 0.8953e1 and
+                    // 38750 gives 0.3875e5.
+                    int point = strValue.Contains(".") ? strValue.IndexOf('.') : strValue.Length;
+                    strValue = "0." + strValue.Replace(".", "").TrimEnd(new Char[] { '0' }) + "e" + point.ToString();
                 }
                 else
                 {

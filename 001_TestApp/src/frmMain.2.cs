@@ -96,8 +96,8 @@ namespace TestApp
 
                 // Run a simulation and change the button labels
                 Engine.RunSimulation();
-                // Gives the engine a short pause to leave the Inactive state before it is checked.
-                // If it is still Inactive after 100 ms the status label stays hidden, but the end
+                // Gives the engine a short pause to leave the STOPPED state before it is checked.
+                // If it is still STOPPED after 100 ms the status label stays hidden, but the end
                 // controls are enabled either way.
                 Thread.Sleep(100);
                 if (Engine.GetEngineState() != EngineState.STOPPED)
@@ -684,10 +684,10 @@ namespace TestApp
             realTimeModeToolStripMenuItem.Checked = !realTimeModeToolStripMenuItem.Checked;
             scaleComboBox.Items.Clear();
             scaleComboBox.Items.AddRange(newModeList);
-            // Switching real time resets the scale to 1.000. The scale can be edited only while
+            // Switching real time resets the scale to 1.00. The scale can be edited only while
             // real time is off.
-            scaleComboBox.SelectedIndex = scaleComboBox.Items.IndexOf("1.000");
-            scaleComboBox.Text = "1.000";
+            scaleComboBox.SelectedIndex = scaleComboBox.Items.IndexOf("1.00");
+            scaleComboBox.Text = "1.00";
             scaleComboBox.Enabled = !realTimeModeToolStripMenuItem.Checked;
             UpdateRunMode();
         }
@@ -737,7 +737,7 @@ namespace TestApp
             legacyModeToolStripMenuItem.Checked = !newModeToolStripMenuItem.Checked;
             scaleComboBox.Items.Clear();
             scaleComboBox.Items.AddRange(newModeList);
-            scaleComboBox.SelectedIndex = scaleComboBox.Items.IndexOf("1.000");
+            scaleComboBox.SelectedIndex = scaleComboBox.Items.IndexOf("1.00");
             scaleComboBox.Text = "1.00";
             scaleComboBox.Enabled = true;
             cbEvents.SelectedIndex = 0;

@@ -353,14 +353,16 @@ namespace TestApp
 
             for (int i = 0; i < events.Length; i++)
             {
-                // These event types are left out of the user's event picker. The comparison is
-                // case-insensitive on the enum names.
-                if (!events[i].ToLower().Equals("continue") &&
-                        !events[i].ToLower().Equals("pause") &&
+                // These event types are left out of the user's event picker, which keeps one name
+                // for each event editor. The comparison is case-insensitive on the enum names.
+                if (!events[i].ToLower().Equals("continuesimulation") &&
+                        !events[i].ToLower().Equals("pausesimulation") &&
                         !events[i].ToLower().Equals("datareport") &&
                         !events[i].ToLower().Equals("changeparameter") &&
-                        !events[i].ToLower().Equals("showdetailedjunctionoutput") &&
-                        !events[i].ToLower().Equals("simulationresume")
+                        !events[i].ToLower().Equals("modelquery") &&
+                        !events[i].ToLower().Equals("resumeaftertermination") &&
+                        !events[i].ToLower().Equals("event_tick") &&
+                        !events[i].ToLower().Equals("startfire")
                     )
                 {
                     eventsFiltered.Add(events[i]);

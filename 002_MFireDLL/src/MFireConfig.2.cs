@@ -368,6 +368,9 @@ namespace MFireDLL
 					}
 				}
 
+				for (var indexChangeFireEvents = 0; indexChangeFireEvents < ChangeFireSourceEvents.Count; indexChangeFireEvents++)
+					ChangeFireSourceEvents[indexChangeFireEvents].HeatInput = ConvertUnits(TargetUnits, ConversionType.HeatInput, ChangeFireSourceEvents[indexChangeFireEvents].HeatInput);
+
 				// This is set only after every collection is converted. If a conversion throws
 				// partway through, InputUnits still names the old system, even though some values
 				// are already converted.
@@ -494,6 +497,9 @@ namespace MFireDLL
 						tempFireSource.Qmax = ConvertInputUnits(ConversionType.Qmax, tempFireSource.Qmax);
 					}
 				}
+
+				for (var indexChangeFireEvents = 0; indexChangeFireEvents < ChangeFireSourceEvents.Count; indexChangeFireEvents++)
+					ChangeFireSourceEvents[indexChangeFireEvents].HeatInput = ConvertInputUnits(ConversionType.HeatInput, ChangeFireSourceEvents[indexChangeFireEvents].HeatInput);
 
 				// Marking the data as imperial makes a second call do nothing.
 				InputUnits = EngineeringUnits.Imperial;

@@ -526,6 +526,10 @@ namespace MFireDLL
             // INIT_MFIRE1 START
             MARKY = 0;
 
+            // A new run's data report starts empty: what an earlier run wrote after its last send
+            // is not carried into it.
+            COutput.ClearDataReport();
+
             // outputFlag is raised only around Validate, so validation output is produced during
             // this phase alone.
             ActivePhase = MFirePhase.MFire1A;

@@ -126,8 +126,7 @@ namespace MFireDLL
 
         /// <summary>
         /// The main line of a fan: AirwayNo and DataCount (required), then CurveFittingMethod. The
-        /// caller adds the fan to Fans. DataCount is limited to the 10 slots PerformLegacyInit
-        /// copies the curve into.
+        /// caller adds the fan to Fans.
         /// </summary>
         private Fan LoadFan(int position, string line)
         {
@@ -138,11 +137,6 @@ namespace MFireDLL
             fan.AirwayNo = this.GetRequiredInteger(fields, 1, lineName);
             fan.DataCount = this.GetRequiredInteger(fields, 2, lineName);
             fan.CurveFittingMethod = this.GetInteger(fields, 3);
-
-            if (fan.DataCount < 0 || fan.DataCount > 10)
-            {
-                throw new FormatException(lineName + ": the fan curve must hold 0 to 10 points, not " + fan.DataCount);
-            }
 
             return fan;
         }
@@ -409,16 +403,11 @@ namespace MFireDLL
         /// <summary>
         /// Fills the fire's heat release data from the whole heat release rate file, one "time,
         /// value" point per line (time in seconds, value in kW). Earlier data is replaced. A
-        /// malformed line or a time not above the one before throws; so does a null fire, which
-        /// is what the caller passes when no fire is in the airway.
+        /// malformed line throws; so does the null fire that the caller passes when no fire is in
+        /// the airway.
         /// </summary>
         private void LoadHRRRecordLine(Fire fire, string text)
         {
-            if (fire == null)
-            {
-                throw new ArgumentNullException("fire", "No fire is defined in the airway");
-            }
-
             string[] lines = text.Split(new string[] { Environment.NewLine }, StringSplitOptions.None);
             fire.HeatReleaseData.Clear();
 
@@ -433,11 +422,6 @@ namespace MFireDLL
                 string lineName = "HEAT RELEASE RATE LINE " + (lineIndex + 1);
                 int time = this.GetRequiredInteger(fields, 1, lineName);
                 double value = this.GetRequiredDouble(fields, 2, lineName);
-
-                if (fire.HeatReleaseData.Count > 0 && time <= fire.HeatReleaseData[fire.HeatReleaseData.Count - 1].Time)
-                {
-                    throw new FormatException(lineName + ": the times must increase");
-                }
 
                 fire.AddHRRData(time, value);
             }

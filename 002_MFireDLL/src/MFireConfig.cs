@@ -149,15 +149,15 @@ namespace MFireDLL
         #region Methods
 
         /// <summary>
-        /// Converts a value read from the input file into engineering units, the form the rest of
-        /// the model stores. Any InputUnits other than Engineering is taken to be metric and
+        /// Converts a value read from the input file into imperial units, the form the rest of
+        /// the model stores. Any InputUnits other than Imperial is taken to be metric and
         /// multiplied by the factor for its type. For example, a length of 10 becomes 10 *
         /// METERS_TO_FEET feet.
         /// </summary>
         private double ConvertInputUnits(ConversionType type, double value)
         {
-            // Engineering input is returned untouched, so every case below runs only for
-            // non-engineering input.
+            // Imperial input is returned untouched, so every case below runs only for
+            // non-imperial input.
             switch (this.InputUnits)
             {
                 case EngineeringUnits.Imperial:
@@ -264,14 +264,14 @@ namespace MFireDLL
         }
 
         /// <summary>
-        /// This is the inverse of ConvertInputUnits. It turns an engineering value back into metric
+        /// This is the inverse of ConvertInputUnits. It turns an imperial value back into metric
         /// for output by dividing by the same factors the input side multiplies by. Keep both
         /// methods in step: a factor changed in only one of them would break the round trip from
         /// input to output.
         /// </summary>
         private double ConvertOutputUnits(ConversionType type, double value)
         {
-            // Only a non-Engineering OutputUnits leads to a conversion. It is governed by
+            // Only a non-Imperial OutputUnits leads to a conversion. It is governed by
             // OutputUnits, not InputUnits, so input and output can use different systems.
             switch (this.OutputUnits)
             {
@@ -369,9 +369,9 @@ namespace MFireDLL
         }
 
         /// <summary>
-        /// Converts toward an explicit target system instead of the configured one. Engineering
+        /// Converts toward an explicit target system instead of the configured one. Imperial
         /// multiplies, and Metric divides by the same factors. For example, 1 meter asked for in
-        /// Engineering becomes METERS_TO_FEET feet. Any other TargetUnits value falls through both
+        /// Imperial becomes METERS_TO_FEET feet. Any other TargetUnits value falls through both
         /// cases, and the value comes back unchanged.
         /// </summary>
         private double ConvertUnits(EngineeringUnits TargetUnits, ConversionType type, double value)
@@ -463,7 +463,7 @@ namespace MFireDLL
 
                         break;
                     }
-                // This mirrors the Engineering block with division in place of multiplication, so
+                // This mirrors the Imperial block with division in place of multiplication, so
                 // the two blocks must keep the same factors.
                 case EngineeringUnits.Metric:
                     {

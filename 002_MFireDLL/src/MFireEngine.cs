@@ -600,6 +600,7 @@ namespace MFireDLL
 				}
 				if (m_DataReportPending)
 				{
+					COutput.SendDataReport();
 					m_DataReportPending = false;
 				}
 				m_CurrentTime += (timestep / 1000.0) / 60.0;//Convert current task time to minutes
@@ -724,7 +725,7 @@ namespace MFireDLL
 			{
 				if (m_Config.Fans[i].AirwayNo == airwayNumber)
 				{
-					for (int j = 0; j < m_Config.Fans[i].AirFlowData.Length; j++)
+					for (int j = 0; j < m_Config.Fans[i].DataCount; j++)
 						data.Add(m_Config.Fans[i].AirFlowData[j]);
 					break;
 				}
@@ -750,7 +751,7 @@ namespace MFireDLL
 			{
 				if (m_Config.Fans[i].AirwayNo == airwayNumber)
 				{
-					for (int j = 0; j < m_Config.Fans[i].PressureData.Length; j++)
+					for (int j = 0; j < m_Config.Fans[i].DataCount; j++)
 						data.Add(m_Config.Fans[i].PressureData[j]);
 					break;
 				}
