@@ -40,6 +40,14 @@ namespace MFire.Tests
             Assert.True(reloaded.LoadConfig(path));
             Assert.Equal(2, reloaded.GetConfig().AirwayNormalEvents.Count);
             Assert.Equal(engine.GetConfig().Airways[4].Length, reloaded.GetConfig().Airways[4].Length);
+
+            // Saved during a run, when the engine is not STOPPED and the file is not reloaded, each event is written once.
+            engine.AddAirwayNormalEvent(20, 3, 4.0);
+            engine.SyncBeginSimulation();
+            engine.SyncRunSimulation(15000);
+            Assert.True(engine.SaveConfig(path));
+            EngineeringUnits units = EngineeringUnits.Imperial;
+            Assert.Equal(3, MFireConfig.LoadMFire(path, units, ref units).AirwayNormalEvents.Count);
             File.Delete(path);
         }
 

@@ -87,6 +87,8 @@ namespace MFire.Tests
             MFireEngine fromString = new MFireEngine();
             Assert.True(fromString.LoadConfigFromString(ExampleText(), ConfigType.Legacy));
             Assert.Equal(Xml(fromFile.GetConfig()), Xml(fromString.GetConfig()));
+            // No file holds what was loaded from a string.
+            Assert.True(fromString.ConfigChanged());
         }
 
         [Fact]
@@ -149,6 +151,15 @@ namespace MFire.Tests
             Assert.Equal(1, config.FanCurveBoundry);
             Assert.Equal(2, config.Fires[0].AirwayNo);
             Assert.True(config.ValidationSuccessful);
+        }
+
+        [Fact]
+        public void FileEndingAtControlLineTwoLoads()
+        {
+            string text = ExampleText();
+            MFireConfig config = LoadText(text.Substring(0, text.IndexOf("$ DIFF")).Replace("\n1 1 60 720", "\n0 1 60 720"));
+            Assert.True(config.ValidationSuccessful);
+            Assert.Empty(config.Events);
         }
 
         [Fact]

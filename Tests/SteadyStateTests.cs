@@ -58,9 +58,9 @@ namespace MFire.Tests
         }
 
         /// <summary>A level network at 60 F throughout (air, rock, reference): no heat transfer, no natural ventilation.</summary>
-        private static string Network(int junctions, string airways, string fans = "")
+        private static string Network(int junctions, string airways, string fans = "", bool lastJunctionFirst = false)
         {
-            string junctionList = string.Concat(Enumerable.Range(1, junctions).Select(number =>
+            string junctionList = string.Concat((lastJunctionFirst ? Enumerable.Range(1, junctions).Reverse() : Enumerable.Range(1, junctions)).Select(number =>
                 "<Junction><Number>" + number + "</Number><Temperature>60</Temperature><Elevation>0</Elevation><CH4InitialConc>0</CH4InitialConc><IsInAtmosphere>" +
                 (number == 1 ? "true" : "false") + "</IsInAtmosphere></Junction>"));
             return "<?xml version=\"1.0\" encoding=\"utf-8\"?><MFireConfig><Airways>" + airways + "</Airways><Junctions>" + junctionList + "</Junctions><Fans>" + fans +
@@ -161,28 +161,43 @@ namespace MFire.Tests
                 Assert.Contains("PREVIOUSLY FIXED-Q AIRWAY", run.Output.ToString());
                 Assert.All(config.Junctions, junction => Assert.Equal(60.0, junction.Temperature, 6));
             }
+
+            // Below its first point the curve goes on as its line: R = 28 meets 7.5 - 1E-5 Q at Q = 50000.
+            string fanOnly = FanNetwork.Substring(0, FanNetwork.IndexOf("<Airway><Number>2<")) + Airway(2, 2, 1, 0, 28.0, 80000) + FanNetwork.Substring(FanNetwork.IndexOf("</Airways>"));
+            using (Run run = new Run(fanOnly))
+            {
+                run.Engine.SyncBeginSimulation();
+                Assert.Equal(50000.0, run.Config.Airways[1].FlowRate, 5.0);
+            }
         }
 
         /// <summary>
         /// Main fan 4 (3->1, 5 in. w.g.) and booster 3 (3->2, 4 in. w.g.) with R = 1 in airways 1 (1->2) and 2 (2->3): the booster
         /// gives Q2 = 200000, the main fan Q1 = 100000, so 100000 cfm recirculates through 3. Airway 2 emits 1000 cfm CH4: junction 2
-        /// mixes 100000 fresh with 100000 at m3 = m2 + 1000/200000, so m2 = 0.005 and m3 = 0.01.
+        /// mixes 100000 fresh with 100000 at m3 = m2 + 1000/200000, so m2 = 0.005 and m3 = 0.01. With airway 5 (3->4, R = 1) in the
+        /// loop, the fans leave from 4 and the loop of three of the five airways carries Q2 = sqrt(4 / 2E-10); m3 = 1000/Q1 still.
         /// </summary>
-        [Fact]
-        public void RecirculationIsResolvedByEstimates()
+        [Theory]
+        [InlineData(false, false)]
+        [InlineData(true, false)]
+        [InlineData(false, true)]
+        public void RecirculationIsResolvedByEstimates(bool longLoop, bool lastJunctionFirst)
         {
-            string xml = Network(3, Airway(1, 1, 2, 0, 1.0, 150000) + Airway(2, 2, 3, 0, 1.0, 150000, 1000) + Airway(3, 3, 2, 1, 4.0, 50000) + Airway(4, 3, 1, 1, 5.0, 150000));
+            int fanJunction = longLoop ? 4 : 3;
+            string xml = Network(fanJunction, Airway(1, 1, 2, 0, 1.0, 150000) + Airway(2, 2, 3, 0, 1.0, 150000, 1000) + (longLoop ? Airway(5, 3, 4, 0, 1.0, 150000) : "") +
+                Airway(3, fanJunction, 2, 1, 4.0, 50000) + Airway(4, fanJunction, 1, 1, 5.0, 150000), "", lastJunctionFirst);
+            double loopFlow = Math.Sqrt(4.0E10 / (fanJunction - 2));
             using (Run run = new Run(xml))
             {
                 run.Engine.SyncBeginSimulation();
                 MFireConfig config = run.Config;
                 AssertBalanced(config);
                 Assert.Equal(100000.0, config.Airways[0].FlowRate, 10.0);
-                Assert.Equal(200000.0, config.Airways[1].FlowRate, 20.0);
+                Assert.Equal(loopFlow, config.Airways[1].FlowRate, 20.0);
                 // The estimates are good to CH4Criteria (0.001 %).
-                Assert.Equal(0.005, config.Junctions[1].CH4Concentration, 4);
-                Assert.Equal(0.01, config.Junctions[2].CH4Concentration, 4);
-                Assert.Equal(0.01, config.Airways[2].RoadEndCH4Conc, 4);
+                Assert.Equal(0.01 - 1000 / loopFlow, config.Junctions.Single(junction => junction.Number == 2).CH4Concentration, 4);
+                Assert.Equal(0.01, config.Junctions.Single(junction => junction.Number == 3).CH4Concentration, 4);
+                Assert.Equal(0.01, config.Airways.Single(airway => airway.Number == 3).RoadEndCH4Conc, 4);
                 Assert.Contains("\"RECIRCULATION PATH   1", run.Data.ToString());
                 Assert.DoesNotContain("DID NOT CONVERGE", run.Log.ToString());
             }
@@ -208,6 +223,19 @@ namespace MFire.Tests
                 Assert.Equal(EngineState.FATAL_ERROR, run.Engine.GetEngineState());
                 Assert.Contains(error, run.Log.ToString());
             }
+        }
+
+        /// <summary>In a network without fan curves, a fixed-pressure fan below zero fails validation and the engine refuses it.</summary>
+        [Fact]
+        public void FixedPressureFanBelowZeroIsRefused()
+        {
+            MFireEngine engine = new MFireEngine();
+            StringBuilder log = new StringBuilder();
+            LogEventHandler onLog = (level, text) => log.AppendLine(text);
+            engine.RegisterLoggerCallback(onLog);
+            Assert.False(engine.LoadConfigFromString(Network(2, Airway(1, 1, 2, 1, -2.0, 100000) + Airway(2, 2, 1, 0, 1.0, 100000)), ConfigType.XML));
+            engine.UnregisterLoggerCallback(onLog);
+            Assert.Contains("ILLEGAL NEGATIVE PRESSURE", log.ToString());
         }
 
         /// <summary>

@@ -316,6 +316,22 @@ namespace MFire.Tests
         }
     
         /// <summary>
+        /// Air at about 2 m/s (airway 2 at R = 10) past a fire of 200000 Btu/min (3516 kW), whose critical
+        /// velocity is about 3 m/s in this airway, lets the smoke roll back.
+        /// </summary>
+        [Fact]
+        public void SlowAirPastAFireLetsTheSmokeRollBack()
+        {
+            using (Run run = new Run(Network(Fire(2, 200000), 10.0)))
+            {
+                run.Engine.SyncBeginSimulation();
+                run.StepTo(0.5);
+                Assert.True(run.Config.Fires[0].HasSmokeRollback);
+                Assert.Contains("SMOKE ROLLBACK OCCURRED", run.Output.ToString());
+            }
+        }
+
+        /// <summary>
         /// Airway events during a run: a stronger fan curve, a new heat input for the fire, the fire
         /// cleared, a fire started in airway 3 (growing from its time) and a fixed-pressure fan (one
         /// point) in place of the curve.

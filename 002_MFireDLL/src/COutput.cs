@@ -22,9 +22,9 @@ namespace MFireDLL
             // at the same time could each create one.
             if(m_Instance == null) {
                 m_Instance = new COutput();
-                // The report buffer is reset only when the singleton is first created, not on
-                // later calls.
-                m_DataReport = "";
+                // The report buffer is only set to empty when the singleton is first created and
+                // nothing was added yet, so text added before that is kept.
+                m_DataReport = m_DataReport ?? "";
 
             }
             return m_Instance;

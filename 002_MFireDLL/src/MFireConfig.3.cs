@@ -387,7 +387,7 @@ namespace MFireDLL
                 Boolean k2afnd = false;
                 // For a Type 1 airway without a matching fan curve, Resistance holds a fixed fan
                 // pressure. Negative is an error; above 18 is only a warning.
-                if (this.Airways[i].Type == 1 && this.NumOfFans > 0)
+                if (this.Airways[i].Type == 1)
                 {
                     Int32 kj = 0;
                     for (kj = 0; kj < this.NumOfFans; kj++)
@@ -920,7 +920,7 @@ namespace MFireDLL
                             outputFlag);
                         return this.ValidationSuccessful;
                     }
-                    if (k5 < 1)
+                    if (k5 < 2)
                     {
                         Int32 DisplayJunctionNumber = this.Junctions[j].Number;
                         CLogger.LogMsg(LogSeverityLevel.ERROR,

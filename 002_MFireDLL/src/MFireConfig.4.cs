@@ -732,7 +732,7 @@ namespace MFireDLL
                         // data point. boundaryFlow 0 makes the slope c1, the derivative at zero
                         // flow. The derivative uses only coefficients 1 to 3, the cubic terms.
                         Fans[fanIndex].Slope = Fans[fanIndex].LeastSquareCoeff[1] + 2.0 * Fans[fanIndex].LeastSquareCoeff[2] * boundaryFlow + 3.0 * Fans[fanIndex].LeastSquareCoeff[3] * (boundaryFlow * boundaryFlow);
-                        *pressure = Fans[fanIndex].PressureData[0] - flowOffset * Fans[fanIndex].Slope;
+                        *pressure = Fans[fanIndex].PressureData[0] + flowOffset * Fans[fanIndex].Slope;
                         *pressure = *pressure * (ReferenceTemperature + 460.0) / (temperature + 460.0);
                         Fans[fanIndex].CharacteristicsExceeded = 1;
                         evaluateCurve = false;

@@ -8,7 +8,8 @@ namespace MFireDLL
         /// <summary>
         /// Has two modes. When A_1 &lt; 1, it turns every negative-flow airway around and rebuilds
         /// the junction entering and exiting lists. When A_1 == 1, it searches for air
-        /// recirculation loops and reports them. I1 and J1 are scratch arrays, one slot per airway.
+        /// recirculation loops and reports them. I1 is a scratch array, one slot per airway. J1 has
+        /// two per airway, as a printed path holds each airway and its end junction.
         /// </summary>
         private unsafe void MF1_FWCT(int* A_0, int A_1)
         {
@@ -30,7 +31,7 @@ namespace MFireDLL
             D = "";
 
             I1 = new int[NumOfAirways];
-            J1 = new int[NumOfAirways];
+            J1 = new int[2 * NumOfAirways];
 
             for (I = 0; I < NumOfAirways; I = I + 1)
             {
@@ -134,7 +135,7 @@ namespace MFireDLL
                 for (J = 1; J <= NumOfJunctions; J = J + 1)
                 {
                     if (SortedJunctionsNo[J - 1] == StartJunction)
-                        START = J;
+                        START = SortedJunctionsIx[J - 1] + 1;
                 }
 
                 for (K = 1; K <= NumOfAirways; K = K + 1)
@@ -188,7 +189,7 @@ namespace MFireDLL
                         {
                             if (SortedJunctionsNo[K - 1] == Junctions[J - 1].Number)
                             {
-                                FOUND = K;
+                                FOUND = SortedJunctionsIx[K - 1] + 1;
                                 break;
                             }
                         }
@@ -242,7 +243,7 @@ namespace MFireDLL
                         {
                             if (SortedJunctionsNo[K - 1] == Junctions[J - 1].Number)
                             {
-                                FOUND = K;
+                                FOUND = SortedJunctionsIx[K - 1] + 1;
                                 break;
                             }
                         }
@@ -402,7 +403,7 @@ namespace MFireDLL
                                 {
                                     if (SortedJunctionsNo[J - 1] == Airways[AW - 1].EndJunction)
                                     {
-                                        L = J;
+                                        L = SortedJunctionsIx[J - 1] + 1;
                                         RESTART = true;
                                         break;
                                     }
@@ -746,10 +747,12 @@ namespace MFireDLL
             CRIT_ANG = 1;
 
             // The acceptance limit relaxes by one on each pass until some junction qualifies. The
-            // search ends when every junction is already marked (Number <= 0).
+            // search ends when every junction is already marked (Number <= 0), or when no
+            // unmarked junction has a known inflow, as no limit would then let one qualify.
             for (; ; )
             {
                 J_ = 0;
+                bool KNOWN = false;
 
                 for (I = 0; I < NumOfJunctions; I = I + 1)
                 {
@@ -791,6 +794,7 @@ namespace MFireDLL
                     }
                     if (N <= 0)
                         continue;
+                    KNOWN = true;
 
                     INDEX = I_ / AS_;
                     G2 = F2 / N;
@@ -827,7 +831,7 @@ namespace MFireDLL
                     return;
                 }
 
-                if (J_ >= NumOfJunctions)
+                if (J_ >= NumOfJunctions || !KNOWN)
                     return;
 
                 CRIT_ANG = CRIT_ANG + 1;

@@ -37,9 +37,9 @@ namespace MFireDLL
             // K holds each airway's state. 0 means not yet resolved. 100 means eliminated as a
             // dead end or a non-loop path. 1 means the airway has been stored in a loop. J is
             // first used as a list of airway numbers and later as an output buffer of airway and
-            // junction pairs.
+            // junction pairs, so it has two slots per airway.
             K = new int[NumOfAirways];
-            J = new int[NumOfAirways];
+            J = new int[2 * NumOfAirways];
             for (LP = 0; LP < NumOfAirways; LP++)
             {
                 K[LP] = 0;
@@ -50,7 +50,7 @@ namespace MFireDLL
             {
                 if (SortedJunctionsNo[LP - 1] == StartJunction)
                 {
-                    SJ = LP;
+                    SJ = SortedJunctionsIx[LP - 1] + 1;
                     break;
                 }
             }
@@ -106,7 +106,7 @@ namespace MFireDLL
                             Math.Abs(Junctions[CC - 1].Number))
                             {
                                 REP1 = true;
-                                B = K1;
+                                B = SortedJunctionsIx[K1 - 1] + 1;
                                 break;
                             }
                         }
@@ -166,7 +166,7 @@ namespace MFireDLL
                             if (Math.Abs(SortedJunctionsNo[M - 1]) ==
                             Math.Abs(Junctions[N - 1].Number))
                             {
-                                B = M;
+                                B = SortedJunctionsIx[M - 1] + 1;
                                 REP1 = true;
                                 break;
                             }
@@ -307,7 +307,7 @@ namespace MFireDLL
                             {
                                 if (Math.Abs(SortedJunctionsNo[LJ1 - 1]) == Math.Abs(Airways[iExitingAirways - 1].EndJunction))
                                 {
-                                    CJ = LJ1;
+                                    CJ = SortedJunctionsIx[LJ1 - 1] + 1;
                                     NEXT = true;
                                     break;
                                 }
@@ -528,7 +528,7 @@ namespace MFireDLL
 
             *CPA = 0.24;
             TEMP = TEMPERATURE;
-            FLOW = Airways[IAIR].FlowRateDamped;
+            FLOW = Math.Abs(Airways[IAIR].FlowRateDamped);
 
             TIME = ELAPSED / 3600;
             // Density is scaled by the ratio of absolute temperatures, using the +460 Rankine
@@ -537,9 +537,10 @@ namespace MFireDLL
             VIS = .000145 * Module1.pow((460 + TEMP) / 492, 1.75);
             COND = .014 * Module1.pow((460 + TEMP) / 492, .81);
 
-            // The Reynolds number uses the damped flow rate. That makes it depend on MF2_INIT
-            // having copied FlowRate into FlowRateDamped. A zero flow gives RE = 0, and the pow
-            // calls that follow then divide by zero.
+            // The Reynolds number uses the size of the damped flow rate, whichever way the air
+            // runs. That makes it depend on MF2_INIT having copied FlowRate into FlowRateDamped. A
+            // zero flow gives RE = 0: the friction terms become infinite and the heat transfer
+            // coefficient 0.
             RE = FLOW
                      * ReferenceDensity
                      / (15.0 * RHO * Airways[IAIR].Perimeter * VIS);
@@ -585,7 +586,7 @@ namespace MFireDLL
 
                 } while (Math.Abs(TERM) >= 0.00001);
 
-                *FVAL = 1 - Module1.exp(ARG * ARG) * (1 - 2 / Module1.sqrt(3.1415936) * SUM);
+                *FVAL = 1 - Module1.exp(ARG * ARG) * (1 - 2 / Module1.sqrt(3.1415926) * SUM);
             }
             else
             {
@@ -614,7 +615,7 @@ namespace MFireDLL
                     } while (Math.Abs(TERMPEV) > Module1.fabs(TERM));
                 }
 
-                *FVAL = 1 - 1 * SUM / (Module1.sqrt(3.1415936) * ARG);
+                *FVAL = 1 - 1 * SUM / (Module1.sqrt(3.1415926) * ARG);
             }
         }
         /// <summary>

@@ -344,6 +344,7 @@ namespace MFireDLL
                 // The junction number plus "      IN: " is 15 characters wide, matching the
                 // 15-space continuation prefix.
                 a = RJ(junctionNumber.ToString("0"), 5) + "      IN: ";
+                b = 0;
 
                 for (g = 0; g < Junctions[c].EnteringAirwayCount; ++g)
                 {
@@ -370,7 +371,7 @@ namespace MFireDLL
                 }
                 if (b > 0)
                 {
-                    COutput.OutMsg(a);
+                    COutput.OutMsg(a + "\r\n");
                 }
 
                 a = "           OUT:";
@@ -796,7 +797,7 @@ namespace MFireDLL
                         dia = 4.0 * Airways[j].CrossSectionalArea / Airways[j].Perimeter;
 
                         dia = dia * 0.3048;    //m
-                        dq = Fires[i].HeatInput / 17.58 / 1000.0;
+                        dq = Fires[i].HeatInput * 17.58 / 1000.0;
 
                         // eff is the dimensionless heat release compared with healfrac (0.2). At
                         // or below it, critical velocity grows with heat to the 0.3 power. Above

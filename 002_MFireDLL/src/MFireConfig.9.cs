@@ -61,8 +61,7 @@ namespace MFireDLL
                     // load the same as a successful text load.
                     retConfig.LegacyFormatLoadSuccessful = true;
 
-                    // fs is only closed on success; if deserialization throws, the stream stays
-                    // open until it is finalized.
+                    // On success fs is closed here; if deserialization throws, the catch closes it.
                     fs.Close();
 
                     // An XML file carries its own units, so forceUnits is ignored on this path and
@@ -75,6 +74,7 @@ namespace MFireDLL
                     CLogger.LogMsg(LogSeverityLevel.ERROR, "Error occurred while deserializing XML configuration");
                     CLogger.LogMsg(LogSeverityLevel.ERROR, ex);
                     retConfig = null;
+                    fs?.Close();
                 }
             }
             else if (filename.EndsWith(".txt"))
@@ -213,6 +213,7 @@ namespace MFireDLL
                     CLogger.LogMsg(LogSeverityLevel.ERROR, "Error occurred while deserializing XML configuration");
                     CLogger.LogMsg(LogSeverityLevel.ERROR, ex);
                     retConfig = null;
+                    fs?.Close();
                 }
             }
             else if (filename.EndsWith(".txt"))
@@ -326,17 +327,17 @@ namespace MFireDLL
                         if (!line.StartsWith("$"))
                         {
                             line = line.Trim();
+                            // Tabs become spaces before the passes below, so a tab beside a comma
+                            // or another tab collapses like a space. For example, "1\t,2" becomes
+                            // "1 ,2" and then "1,2".
+                            while (line.Contains("\t"))
+                                line = line.Replace("\t", " ");
                             while (line.Contains("  "))
                                 line = line.Replace("  ", " ");
                             while (line.Contains(" ,"))
                                 line = line.Replace(" ,", ",");
                             while (line.Contains(", "))
                                 line = line.Replace(", ", ",");
-                            // Tabs become spaces after the ", " pass, so a tab next to a comma
-                            // survives as ",," and produces an empty field. For example, "1\t,2"
-                            // becomes "1 ,2" and then "1,,2".
-                            while (line.Contains("\t"))
-                                line = line.Replace("\t", " ");
                             line = line.Replace(" ", ",");
                             sb.AppendLine(line);
                         }
@@ -413,8 +414,8 @@ namespace MFireDLL
             {
                 xSerializer = new XmlSerializer(typeof(MFireConfig));
 
-                // StreamWriter overwrites an existing file. If Serialize throws, the writer is
-                // never closed and the file may be left partly written.
+                // StreamWriter overwrites an existing file. If Serialize throws, the catch closes
+                // the writer, and the file may be left partly written.
                 writer = new StreamWriter(filename);
                 xSerializer.Serialize(writer, this);
 
@@ -426,6 +427,7 @@ namespace MFireDLL
             catch (Exception e)
             {
                 ex = e;
+                writer?.Close();
                 // When suppresslogmessage is true, failures are reported only through the false
                 // return value.
                 if (!suppresslogmessage)

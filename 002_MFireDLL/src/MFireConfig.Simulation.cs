@@ -274,9 +274,8 @@ namespace MFireDLL
         /// <summary>
         /// Sets up what no other routine sets: the work arrays, the estimates, MaxJunctionNumber,
         /// each airway's ElevationDifference, the thermal data left at zero (taken from the
-        /// averages) and a first AverageTemperature (the reference temperature). The junctions are sorted by Number, because MF1_FWCT and MF2_FWCTA index
-        /// Junctions by the position in SortedJunctionsNo. False when an airway ends at a junction
-        /// that is not in the list.
+        /// averages) and a first AverageTemperature (the reference temperature). False when an
+        /// airway ends at a junction that is not in the list.
         /// </summary>
         private bool PrepareNetwork()
         {
@@ -294,7 +293,6 @@ namespace MFireDLL
                 Estimates[airwayIndex] = new Estimate();
             }
 
-            Junctions.Sort((first, second) => first.Number.CompareTo(second.Number));
             MaxJunctionNumber = 0;
             for (int junctionIndex = 0; junctionIndex < NumOfJunctions; junctionIndex++)
             {

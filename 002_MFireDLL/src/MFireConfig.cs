@@ -765,30 +765,31 @@ namespace MFireDLL
         }
 
         /// <summary>
-        /// Returns the text after the current line, trimmed, with any following blank lines and
-        /// lines starting with an apostrophe removed. If no newline remains, it returns an empty
-        /// string rather than throwing, so the last line of the file ends the text.
+        /// Returns the text after the current line, with leading whitespace, any following blank
+        /// lines and lines starting with an apostrophe removed. The end is kept, so the last line
+        /// still ends in its newline. If no newline remains, it returns an empty string rather
+        /// than throwing, so the last line of the file ends the text.
         /// </summary>
         private string LoadToNextLine(string remainingFile)
         {
             int lineEnd = remainingFile.IndexOf(Environment.NewLine);
             if (lineEnd >= 0)
             {
-                remainingFile = remainingFile.Substring(lineEnd + Environment.NewLine.Length).Trim();
+                remainingFile = remainingFile.Substring(lineEnd + Environment.NewLine.Length).TrimStart();
             }
             else
             {
                 remainingFile = "";
             }
 
-            // Trim has already removed leading whitespace, so this loop mainly drops comment lines
-            // that start with an apostrophe.
+            // TrimStart has already removed leading whitespace, so this loop mainly drops comment
+            // lines that start with an apostrophe.
             while (remainingFile.StartsWith(Environment.NewLine) || remainingFile.StartsWith("'"))
             {
                 lineEnd = remainingFile.IndexOf(Environment.NewLine);
                 if (lineEnd >= 0)
                 {
-                    remainingFile = remainingFile.Substring(lineEnd + Environment.NewLine.Length).Trim();
+                    remainingFile = remainingFile.Substring(lineEnd + Environment.NewLine.Length).TrimStart();
                 }
                 else
                 {

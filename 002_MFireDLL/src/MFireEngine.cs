@@ -13,8 +13,8 @@ namespace MFireDLL
 	/// <summary>
 	/// Runs a mine fire simulation against two separately loaded configs. One runs MFire1A and
 	/// MFire2 over time, and the other is swapped in after completion for MFire1B. Events are
-	/// queued in timestamp order. Public methods may be called while the engine thread runs, and
-	/// the queue and state are shared without locks.
+	/// queued in timestamp order. Public methods may be called while the engine thread runs; the
+	/// queue is changed and read only under m_QueueLock, and the state is shared without locks.
 	/// </summary>
 	public class MFireEngine : IDisposable
 	{
@@ -86,6 +86,7 @@ namespace MFireDLL
 		private MFireConfig m_Config;
 		private MFireConfig m_Config1B; //Kept a copy of this separate for storing model after termination.
 		private List<SimulationEvent> m_PendingEvents;
+		private readonly object m_QueueLock = new object();
 		/// <summary>
 		/// Legacy events handed to the run config during the run. They become the pending queue for
 		/// MFire1B.
@@ -176,51 +177,59 @@ namespace MFireDLL
 				CLogger.LogMsg(LogSeverityLevel.ERROR, "Event timestamp is past the end of the simulation.");
 				return;
 			}
-			if (m_PendingEvents.Count == 0)
+			// The log lines below are written from a copy, outside the lock: a listener may wait
+			// on a thread that is itself waiting for the lock.
+			SimulationEvent[] queued;
+			lock (m_QueueLock)
 			{
-				m_PendingEvents.Add(e);
-			}
-			else
-			{
-				bool inserted = false;
-				SimulationEvent currentEvent = null;
-				for (int i = 0; i < m_PendingEvents.Count; i++)
-				{
-					currentEvent = m_PendingEvents[i];
-					// The event is inserted before the first event with a strictly later
-					// timestamp. The queue stays sorted by TS, and events with equal TS keep the
-					// order they were added. Example: in a queue of 0, 5, 5, 10, a new event at 5
-					// goes between the second 5 and the 10.
-					if (currentEvent.TS > e.TS)
-					{
-						m_PendingEvents.Insert(i, e);
-						inserted = true;
-						break;
-					}
-				}
-
-				if (!inserted)
+				if (m_PendingEvents.Count == 0)
 				{
 					m_PendingEvents.Add(e);
 				}
+				else
+				{
+					bool inserted = false;
+					SimulationEvent currentEvent = null;
+					for (int i = 0; i < m_PendingEvents.Count; i++)
+					{
+						currentEvent = m_PendingEvents[i];
+						// The event is inserted before the first event with a strictly later
+						// timestamp. The queue stays sorted by TS, and events with equal TS keep
+						// the order they were added. Example: in a queue of 0, 5, 5, 10, a new
+						// event at 5 goes between the second 5 and the 10.
+						if (currentEvent.TS > e.TS)
+						{
+							m_PendingEvents.Insert(i, e);
+							inserted = true;
+							break;
+						}
+					}
+
+					if (!inserted)
+					{
+						m_PendingEvents.Add(e);
+					}
+				}
+				queued = m_PendingEvents.ToArray();
 			}
 			double ts = e.TS;
 			CLogger.LogMsg(LogSeverityLevel.DEBUG,((EventType)e.EventType).ToString() + " event added (TS=" + ts.ToString("F3") + " min)");
 			CLogger.LogMsg(LogSeverityLevel.DEBUG, "Event Queue:");
-			for (int i = 0; i < m_PendingEvents.Count; i++)
+			for (int i = 0; i < queued.Length; i++)
 			{
-				double evttime = m_PendingEvents[i].TS;
-				CLogger.LogMsg(LogSeverityLevel.DEBUG, evttime.ToString("F3") + ": " + ((EventType)m_PendingEvents[i].EventType).ToString());
+				double evttime = queued[i].TS;
+				CLogger.LogMsg(LogSeverityLevel.DEBUG, evttime.ToString("F3") + ": " + ((EventType)queued[i].EventType).ToString());
 			}
 			raise_OnEngineEventQueueChanged();
 		}
 
 		/// <summary>
-		/// Returns the live list, not a copy. The engine thread changes it during a run.
+		/// Returns a copy of the queue as it stands, as the engine thread changes it during a run.
 		/// </summary>
 		public List<SimulationEvent> GetEventQueue()
 		{
-			return m_PendingEvents;
+			lock (m_QueueLock)
+				return new List<SimulationEvent>(m_PendingEvents);
 		}
 
 		public double GetTime()
@@ -287,8 +296,9 @@ namespace MFireDLL
 			if(config1A != null && config1B != null)
 			{
 				// Reloading the same file keeps the user-added events, which BuildEventQueue then
-				// re-queues. Loading a different file discards them.
-				if (m_ConfigFile != filename)
+				// re-queues. Loading a different file discards them, but only while the engine is
+				// STOPPED: otherwise the load below is refused and they still belong to the run.
+				if (m_ConfigFile != filename && GetEngineState() == EngineState.STOPPED)
 				{
 					m_UserAddedAirwayNormalEvents.Clear();
 					m_UserAddedFanEvents.Clear();
@@ -379,6 +389,7 @@ namespace MFireDLL
 			// into it. A nonzero current time is what marks a run as having happened.
 			if (m_CurrentTime != 0)//Reload the config file only after the simulation has run.
 			{
+				bool reloaded = false;
 				EngineeringUnits units = EngineeringUnits.Imperial;//default to imperial
 				config1A = MFireConfig.LoadMFire(m_ConfigFile, m_InputUnits, ref units);
 				config1B = MFireConfig.LoadMFire(m_ConfigFile, m_InputUnits, ref units);
@@ -388,44 +399,49 @@ namespace MFireDLL
 					{
 						m_InputUnits = units;
 						m_ConfigFile = m_ConfigFile;
+						reloaded = true;
 					}
 				}
-				//Load user-added events into the config
-				for (int i = 0; i < m_UserAddedAirwayNormalEvents.Count; i++)
+				//Load user-added events into the config; a config that was not reloaded (the
+				//engine is not STOPPED) holds them already.
+				if (reloaded)
 				{
-					m_Config.AirwayNormalEvents.Add(m_UserAddedAirwayNormalEvents[i]);
-				}
-				for (int i = 0; i < m_UserAddedFanEvents.Count; i++)
-				{
-					m_Config.FanEvents.Add(m_UserAddedFanEvents[i]);
-				}
-				for (int i = 0; i < m_UserAddedFireSourceEvents.Count; i++)
-				{
-					m_Config.FireSourceEvents.Add(m_UserAddedFireSourceEvents[i]);
-				}
-				for (int i = 0; i < m_UserAddedChangeFireSourceEvents.Count; i++)
-				{
-					m_Config.ChangeFireSourceEvents.Add(m_UserAddedChangeFireSourceEvents[i]);
-				}
-				for (int i = 0; i < m_UserAddedClearFireEvents.Count; i++)
-				{
-					m_Config.ClearFireEvents.Add(m_UserAddedClearFireEvents[i]);
-				}
-				for (int i = 0; i < m_UserAddedChangeTimeIncrementEvents.Count; i++)
-				{
-					m_Config.ChangeTimeIncrementEvents.Add(m_UserAddedChangeTimeIncrementEvents[i]);
-				}
-				for (int i = 0; i < m_UserAddedChangeOutputTimeIntervalEvents.Count; i++)
-				{
-					m_Config.ChangeOutputTimeIntervalEvents.Add(m_UserAddedChangeOutputTimeIntervalEvents[i]);
-				}
-				for (int i = 0; i < m_UserAddedShowDetailedJunctionOutputEvents.Count; i++)
-				{
-					m_Config.ShowDetailedJunctionOutputEvents.Add(m_UserAddedShowDetailedJunctionOutputEvents[i]);
-				}
-				for (int i = 0; i < m_UserAddedChangeParameterEvents.Count; i++)
-				{
-					m_Config.ChangeParameterEvents.Add(m_UserAddedChangeParameterEvents[i]);
+					for (int i = 0; i < m_UserAddedAirwayNormalEvents.Count; i++)
+					{
+						m_Config.AirwayNormalEvents.Add(m_UserAddedAirwayNormalEvents[i]);
+					}
+					for (int i = 0; i < m_UserAddedFanEvents.Count; i++)
+					{
+						m_Config.FanEvents.Add(m_UserAddedFanEvents[i]);
+					}
+					for (int i = 0; i < m_UserAddedFireSourceEvents.Count; i++)
+					{
+						m_Config.FireSourceEvents.Add(m_UserAddedFireSourceEvents[i]);
+					}
+					for (int i = 0; i < m_UserAddedChangeFireSourceEvents.Count; i++)
+					{
+						m_Config.ChangeFireSourceEvents.Add(m_UserAddedChangeFireSourceEvents[i]);
+					}
+					for (int i = 0; i < m_UserAddedClearFireEvents.Count; i++)
+					{
+						m_Config.ClearFireEvents.Add(m_UserAddedClearFireEvents[i]);
+					}
+					for (int i = 0; i < m_UserAddedChangeTimeIncrementEvents.Count; i++)
+					{
+						m_Config.ChangeTimeIncrementEvents.Add(m_UserAddedChangeTimeIncrementEvents[i]);
+					}
+					for (int i = 0; i < m_UserAddedChangeOutputTimeIntervalEvents.Count; i++)
+					{
+						m_Config.ChangeOutputTimeIntervalEvents.Add(m_UserAddedChangeOutputTimeIntervalEvents[i]);
+					}
+					for (int i = 0; i < m_UserAddedShowDetailedJunctionOutputEvents.Count; i++)
+					{
+						m_Config.ShowDetailedJunctionOutputEvents.Add(m_UserAddedShowDetailedJunctionOutputEvents[i]);
+					}
+					for (int i = 0; i < m_UserAddedChangeParameterEvents.Count; i++)
+					{
+						m_Config.ChangeParameterEvents.Add(m_UserAddedChangeParameterEvents[i]);
+					}
 				}
 				//Handle simulation events
 				if (m_CurrentTime < m_Config.TimeSpan || m_ContinuousMode) //Meaning that it stopped prematurely, need to set pause
@@ -503,7 +519,9 @@ namespace MFireDLL
 			EngineeringUnits units = EngineeringUnits.Imperial;//default to imperial
 			config = MFireConfig.LoadMFire(m_ConfigFile, m_InputUnits, ref units);
 			tempConfigFile = Path.GetTempFileName();
-			config.Save(tempConfigFile);
+			// A config loaded from a string has no file to load (null); the empty temp file then
+			// counts as the saved file, and the config in memory as changed.
+			config?.Save(tempConfigFile);
 			configFromFile = File.ReadAllText(tempConfigFile);
 			File.Delete(tempConfigFile);
 			config?.Dispose();
@@ -1294,12 +1312,14 @@ namespace MFireDLL
 		{
 			// Only the pending queue is affected. The config and user-added lists keep their
 			// events, and those return on the next BuildEventQueue.
-			m_PendingEvents.Clear();
+			lock (m_QueueLock)
+				m_PendingEvents.Clear();
 		}
 
 		public void RemoveEvent(SimulationEvent evt)
 		{
-			m_PendingEvents.Remove(evt);
+			lock (m_QueueLock)
+				m_PendingEvents.Remove(evt);
 		}
 
 		public bool IsResuming()
@@ -1329,11 +1349,12 @@ namespace MFireDLL
 				SimulationEvent currentEvent = null;
 				while(m_PendingEvents.Count > 0)
 				{
-					currentEvent = m_PendingEvents[0];
+					lock (m_QueueLock)
+						currentEvent = m_PendingEvents.Count > 0 ? m_PendingEvents[0] : null;
 					// Events at the head are handled while their TS is not later than the current
 					// time. The first future event ends the pass, which relies on the sort order
 					// AddEvent keeps.
-					if (currentEvent.TS <= m_CurrentTime)//Timeframe for event, not exceeding current time
+					if (currentEvent != null && currentEvent.TS <= m_CurrentTime)//Timeframe for event, not exceeding current time
 					{
 						bool skipProcessing = false;
 						EventType et = (EventType)currentEvent.EventType;
@@ -1374,11 +1395,12 @@ namespace MFireDLL
 								m_ProcessedLegacyEvents.Add(currentEvent);
 								break;
 						}
-						// The event is removed from the head before rescheduling, so AddEvent
-						// places it by its new TS. Example: a DataReport at TS 10 with interval 5
-						// is re-queued at 15, but only if 15 is within TimeSpan or continuous mode
-						// is on.
-						m_PendingEvents.RemoveAt(0);
+						// The event is removed before rescheduling, so AddEvent places it by its
+						// new TS. Example: a DataReport at TS 10 with interval 5 is re-queued at
+						// 15, but only if 15 is within TimeSpan or continuous mode is on. It is
+						// removed by reference, as an event added meanwhile may now be the head.
+						lock (m_QueueLock)
+							m_PendingEvents.Remove(currentEvent);
 						if (!skipProcessing && currentEvent.Periodic)
 						{
 							//Reschedule periodic event
@@ -1626,7 +1648,8 @@ namespace MFireDLL
 					// The legacy events handed to the run config become the pending queue before
 					// DoMFire1b receives this engine. The processed list is then replaced with a
 					// new one.
-					m_PendingEvents = m_ProcessedLegacyEvents;
+					lock (m_QueueLock)
+						m_PendingEvents = m_ProcessedLegacyEvents;
 					m_ProcessedLegacyEvents = new List<SimulationEvent>();
 					m_Config.DoMFire1b(this);
 					COutput.SendDataReport();
@@ -1637,7 +1660,8 @@ namespace MFireDLL
 
 					CLogger.LogMsg(LogSeverityLevel.DEBUG, "Engine stopped and user event queue cleared.");
 					//Update event queue
-					m_PendingEvents.Clear();
+					lock (m_QueueLock)
+						m_PendingEvents.Clear();
 					m_UserAddedAirwayNormalEvents.Clear();
 					m_UserAddedFanEvents.Clear();
 					m_UserAddedFireSourceEvents.Clear();
