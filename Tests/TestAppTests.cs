@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -260,6 +261,12 @@ namespace MFire.Tests
                 Assert.Equal("Invalid Scale entered, resetting to default.", seen.Last());
                 Assert.Equal("1.00", scale.Text);
 
+                // The listed scales are read with their point whatever the culture.
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                scale.Text = "0.50";
+                Click(form, "scaleComboBox_KeyUp", new KeyEventArgs(Keys.Return));
+                Assert.Equal(0.5, Get<double>(frmMain.Engine, "m_EngineScale"));
+
                 Click(form, "legacyModeToolStripMenuItem_Click");
                 Assert.False(frmMain.Engine.IsContinuousMode());
                 Assert.Equal("10000.0", scale.Text);
@@ -312,9 +319,13 @@ namespace MFire.Tests
         [Fact]
         public void FanEditorShowsTheFansOwnPoints()
         {
+            // The example with a second fan, of two points, on airway 3.
+            string twoFans = TempFile(".txt");
+            File.WriteAllText(twoFans, File.ReadAllText(ConfigTests.Example("example.txt")).Replace("\n6 1 1 ", "\n6 2 1 ")
+                .Replace("140000 2.0\n", "140000 2.0\n3 2 0\n40000 3.0 80000 1.0\n"));
             WithWindow((form, seen) =>
             {
-                Load(form, ConfigTests.Example("example.xml"));
+                Load(form, twoFans);
                 Click(form, "newModeToolStripMenuItem_Click");
                 Get<ComboBox>(form, "cbEvents").SelectedItem = "DFAN";
                 object editor = Get<object>(form, "fanEvent1");
@@ -323,6 +334,12 @@ namespace MFire.Tests
                 Assert.True(Get<CheckBox>(editor, "cbDataSet3").Checked);
                 Assert.Equal("140000", Get<TextBox>(editor, "txtAirFlow3").Text);
                 Assert.False(Get<CheckBox>(editor, "cbDataSet4").Checked);
+
+                // The next airway's fan has two points: the third of airway 6 is not added with them.
+                airway.SelectedIndex = airway.FindStringExact("3");
+                Assert.False(Get<CheckBox>(editor, "cbDataSet3").Checked);
+                Add(form, "fanEvent1", "txtEventTimestamp=5");
+                Assert.Equal(2, frmMain.Engine.GetConfig().FanEvents.Single().Data.Count);
             });
         }
 
@@ -458,7 +475,25 @@ namespace MFire.Tests
                 Click(form, "monitorContextMenu_Opening", new System.ComponentModel.CancelEventArgs());
                 Assert.False(Get<ToolStripMenuItem>(form, "addToMonitorToolStripMenuItem").Enabled);
                 Assert.True(Get<ToolStripMenuItem>(form, "removeFromMonitorToolStripMenuItem").Enabled);
+
+                // A key of the model's top level that a nested entry also has gets its own node.
+                TreeNode root = Get<TreeView>(form, "tvModel").Nodes["ModelRootNode"];
+                Dictionary<string, object> model = new Dictionary<string, object> { { "Extra", new Dictionary<string, object> { { "Level", 1 } } }, { "Level", 2 } };
+                form.GetType().GetMethod("ModelPublishedUISafeHandler", Private).Invoke(form, new object[] { model });
+                Assert.Equal("2", root.Nodes["Level"].Nodes[0].Text);
+                Assert.Equal("1", root.Nodes["Extra"].Nodes["Level"].Nodes[0].Text);
             });
+        }
+
+        [Fact]
+        public void ConversionsDialogWritesFactorsInScientificNotation()
+        {
+            using (frmConversionUnits dialog = new frmConversionUnits())
+            {
+                string table = Get<Label>(dialog, "lblConversionInfo").Text;
+                Assert.Contains(" 0.8953e1 ", table);
+                Assert.Contains(" 0.3875e5 ", table);
+            }
         }
 
         [Fact]

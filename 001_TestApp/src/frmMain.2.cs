@@ -401,7 +401,8 @@ namespace TestApp
                 continuousModeToolStripMenuItem.Checked = Engine.IsContinuousMode();
 
                 // A continuation file runs to a fixed resume time. The scale and event editors are
-                // locked for it and noUpdate is set. Any other file clears noUpdate.
+                // locked for it and noUpdate is set. Any other file clears noUpdate and unlocks the
+                // scale where the mode lets it change.
                 if (Engine.IsResuming())
                 {
                     noUpdate = true;
@@ -421,7 +422,10 @@ namespace TestApp
                                         "MFire");
                 }
                 else
+                {
                     noUpdate = false;
+                    scaleComboBox.Enabled = newModeToolStripMenuItem.Checked && !realTimeModeToolStripMenuItem.Checked;
+                }
 
 
                 // Check for the presence of any fire records of type File
@@ -449,6 +453,7 @@ namespace TestApp
                             {
                                 MessageBox.Show(this, "No HRR data loaded for the fire in airway " + fire.AirwayNo);
                             }
+                            hrrDataDlg.Dispose();
                         }
                     }
                 }
@@ -541,9 +546,9 @@ namespace TestApp
             {
                 object treeNodeValue = model[key];
 
-                // The search is recursive, so a key is matched against nodes at any depth under
-                // parentNode, not only its direct children.
-                TreeNode[] nodes = parentNode.Nodes.Find(key, true);
+                // Only the direct children of parentNode are searched, so a key nested under a
+                // sibling is not taken for this level's.
+                TreeNode[] nodes = parentNode.Nodes.Find(key, false);
                 if (nodes.Length > 0)
                 {
                     node = nodes[0];
@@ -721,6 +726,8 @@ namespace TestApp
             fireEvent1.Visible = false;
             changeOutputTimeIntervalEvent1.Visible = false;
             changeTimeIncrementEvent1.Visible = false;
+            showDetailedJunctionOutputEvent1.Visible = false;
+            changeParameter1.Visible = false;
 
             UpdateRunMode();
 
@@ -908,7 +915,7 @@ namespace TestApp
                 }
 
                 // An .xml configuration is written back over its own file without a prompt.
-                if (txtConfigFile.Text.EndsWith(".xml"))
+                else if (txtConfigFile.Text.EndsWith(".xml"))
                 {
                     // Save the configuration file
                     if (Engine.SaveConfig(txtConfigFile.Text))

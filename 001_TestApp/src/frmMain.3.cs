@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -204,10 +205,10 @@ namespace TestApp
             if (e.KeyCode == Keys.Return)
             {
                 double scale;
-                // Any scale below 0.1, or text that does not parse as a number, falls back to
-                // "1.00". The delay handler then runs in every case, so a corrected value takes
-                // effect at once.
-                if (!double.TryParse(scaleComboBox.Text, out scale) || scale < 0.1)
+                // Any scale below 0.1, or text that does not parse as a number (with a point,
+                // whatever the culture), falls back to "1.00". The delay handler then runs in
+                // every case, so a corrected value takes effect at once.
+                if (!double.TryParse(scaleComboBox.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out scale) || scale < 0.1)
                 {
                     MessageBox.Show(this, "Invalid Scale entered, resetting to default.", "MFire");
                     scaleComboBox.SelectedIndex = scaleComboBox.Items.IndexOf("1.00");
@@ -227,8 +228,8 @@ namespace TestApp
                 xxx = scaleComboBox.Text.Remove(scaleComboBox.Text.IndexOf('.') + 3);
             // double.Parse throws on text that is not a number. The Return key path resets bad
             // input first, but a change that arrives only through SelectedValueChanged gets no
-            // such check.
-            Engine.SetDelay(double.Parse(xxx));
+            // such check. The point is the decimal separator whatever the culture.
+            Engine.SetDelay(double.Parse(xxx, CultureInfo.InvariantCulture));
             // Focus moves off the combo box after each change, so the form's Ctrl hotkeys act on
             // the form again.
             panel5.Focus();
@@ -301,11 +302,11 @@ namespace TestApp
 
         private void OnEngineMonitorPublished(System.Collections.Generic.Dictionary<string, object> model)
         {
-            if (Disposing) return;                  //this is here because of some rare race condition where the engine persists messages being sent from the worker while shutting down.
+            if (Disposing || IsDisposed) return;                  //this is here because of some rare race condition where the engine persists messages being sent from the worker while shutting down.
 
             // Invoke blocks the engine thread until the UI thread has handled the snapshot. The
-            // Disposing check above only narrows the shutdown window; Invoke can still be called
-            // on a form that is being torn down.
+            // check above only narrows the shutdown window; Invoke can still be called on a form
+            // that is being torn down.
             this.Invoke(new EngineModelPublishedHandler(MonitorPublishedUISafeHandler), new object[] { model });            
         }                
 

@@ -6,6 +6,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -425,8 +426,8 @@ namespace TestApp
         {
             // Engine callbacks arrive on the engine's thread. Invoke marshals the call to the UI
             // thread and blocks the engine until the handler returns. No marshalling happens once
-            // the form is being disposed.
-            if (this.Disposing)
+            // the form is being disposed or is disposed.
+            if (this.Disposing || this.IsDisposed)
                 return;
             this.Invoke(new EngineStateChangedHandler(EngineStateChangedUISafeHandler), new object[] { state });
         }
@@ -496,7 +497,7 @@ namespace TestApp
         /// <param name="model">A reference to the model</param>
         void OnEngineModelPublished(Dictionary<string, object> model)
         {
-            if (this.Disposing)
+            if (this.Disposing || this.IsDisposed)
                 return;
             this.Invoke(new EngineModelPublishedHandler(ModelPublishedUISafeHandler), new object[] { model });
         }
@@ -520,7 +521,7 @@ namespace TestApp
 
         private void OnLogReceived(LogSeverityLevel severity, string message)
         {
-            if (this.Disposing)
+            if (this.Disposing || this.IsDisposed)
                 return;
             this.Invoke(new LogEventHandler(LogReceivedUISafeHandler), new object[] { severity, message });
         }
@@ -683,7 +684,7 @@ namespace TestApp
         }
         private void OnOutputReceived(string message)
         {
-            if (this.Disposing)
+            if (this.Disposing || this.IsDisposed)
                 return;
             this.Invoke(new OutputEventHandler(OutputReceivedUISafeHandler), new object[] { message });
         }
@@ -696,7 +697,7 @@ namespace TestApp
         }
         private void OnDataReportReceived(string message)
         {
-            if (this.Disposing)
+            if (this.Disposing || this.IsDisposed)
                 return;
             this.Invoke(new OutputEventHandler(DataReportReceivedUISafeHandler), new object[] { message });
         }
@@ -719,7 +720,7 @@ namespace TestApp
         }
         private void OnEngineTickReceived(double currentTime)
         {
-            if (this.Disposing)
+            if (this.Disposing || this.IsDisposed)
                 return;
             this.Invoke(new EngineTickHandler(EngineTickReceivedUISafeHandler), new object[] { currentTime });
         }
@@ -745,8 +746,8 @@ namespace TestApp
                         // mode is off.
                         scaleComboBox.Enabled = !Engine.IsResuming();
                         // The scale text comes from the mode lists, such as "0.50", and is parsed
-                        // as the engine delay.
-                        Engine.SetDelay(Double.Parse(scaleComboBox.Text));
+                        // as the engine delay, with a point whatever the culture.
+                        Engine.SetDelay(Double.Parse(scaleComboBox.Text, CultureInfo.InvariantCulture));
                     }
                 }
 
@@ -756,7 +757,7 @@ namespace TestApp
 
         private void OnEngineEventQueueChanged()
         {
-            if (this.Disposing)
+            if (this.Disposing || this.IsDisposed)
                 return;
             this.Invoke(new EngineEventQueueChangedHandler(EngineEventQueueChangedUISafeHandler));
         }

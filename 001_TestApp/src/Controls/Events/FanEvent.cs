@@ -234,6 +234,11 @@ namespace TestApp.Controls.Events
             // Disable default subpanels subpanel 3 and 4
             this.pnlSubChk3.Enabled = false;
             this.pnlSubChk4.Enabled = false;
+            // Sets 3 to 5 start unchecked, so a set the previous airway's fan used is not added
+            // for this one; the prefill below checks the sets this fan has.
+            this.cbDataSet5.Checked = false;
+            this.cbDataSet4.Checked = false;
+            this.cbDataSet3.Checked = false;
 
             List<double> airFlows = new List<double>();
             List<double> pressures = new List<double>();
