@@ -40,7 +40,7 @@ namespace MFire.Tests
         /// <summary>
         /// Runs the action and returns the ERROR messages logged meanwhile.
         /// </summary>
-        private static List<string> Errors(Action action)
+        internal static List<string> Errors(Action action)
         {
             List<string> errors = new List<string>();
             LogEventHandler onLog = (level, message) => { if (level == LogSeverityLevel.ERROR) lock (errors) errors.Add(message); };

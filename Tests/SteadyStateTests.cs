@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -229,13 +230,11 @@ namespace MFire.Tests
         [Fact]
         public void FixedPressureFanBelowZeroIsRefused()
         {
-            MFireEngine engine = new MFireEngine();
-            StringBuilder log = new StringBuilder();
-            LogEventHandler onLog = (level, text) => log.AppendLine(text);
-            engine.RegisterLoggerCallback(onLog);
-            Assert.False(engine.LoadConfigFromString(Network(2, Airway(1, 1, 2, 1, -2.0, 100000) + Airway(2, 2, 1, 0, 1.0, 100000)), ConfigType.XML));
-            engine.UnregisterLoggerCallback(onLog);
-            Assert.Contains("ILLEGAL NEGATIVE PRESSURE", log.ToString());
+            bool loaded = true;
+            string xml = Network(2, Airway(1, 1, 2, 1, -2.0, 100000) + Airway(2, 2, 1, 0, 1.0, 100000));
+            List<string> errors = LegacyLoaderTests.Errors(() => loaded = new MFireEngine().LoadConfigFromString(xml, ConfigType.XML));
+            Assert.False(loaded);
+            Assert.Contains(errors, message => message.Contains("ILLEGAL NEGATIVE PRESSURE"));
         }
 
         /// <summary>

@@ -234,8 +234,10 @@ namespace TestApp.Controls.Events
             // Disable default subpanels subpanel 3 and 4
             this.pnlSubChk3.Enabled = false;
             this.pnlSubChk4.Enabled = false;
-            // Sets 3 to 5 start unchecked, so a set the previous airway's fan used is not added
-            // for this one; the prefill below checks the sets this fan has.
+            // Sets 3 to 5 are unchecked from the deepest level upward, and each handler disables
+            // its own boxes and panel. A set the previous airway's fan used is therefore not added
+            // for this one; the prefill below checks the sets this fan has. Sets 1 and 2 stay
+            // checked.
             this.cbDataSet5.Checked = false;
             this.cbDataSet4.Checked = false;
             this.cbDataSet3.Checked = false;
@@ -318,12 +320,7 @@ namespace TestApp.Controls.Events
             }
             else //disable everything
             {
-                // Sets are unchecked from the deepest level upward. Each handler disables its own
-                // boxes and panel, so sets 3 to 5 end up disabled. Sets 1 and 2 stay checked.
-                this.cbDataSet5.Checked = false;
-                this.cbDataSet4.Checked = false;
-                this.cbDataSet3.Checked = false;
-
+                // Sets 3 to 5 were unchecked above; the boxes are reset to "0".
                 this.txtAirFlow1.Text = "0";
                 this.txtPressure1.Text = "0";
 
