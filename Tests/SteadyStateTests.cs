@@ -6,7 +6,7 @@ using System.Text;
 using MFireDLL;
 using Xunit;
 
-// The engine's logger, output and Module1 are process-wide, and the loaders open files exclusively:
+// The engine's logger, output and MFireConfig's static fields are process-wide, and the loaders open files exclusively:
 // tests that drive engines must not run in parallel.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 

@@ -39,7 +39,7 @@ namespace MFireDLL
                     // atmospheric pressure in lbf/ft² and the gas constant of air in
                     // ft·lbf/(lb·°R).
                     Airways[b].TemperatureByElevation = 2116.0 * (Airways[b].ElevationDifference) / (53.352 * (Airways[b].RoadEndTemperature + 460));
-                    Airways[b].Resistance = Airways[b].StandardResistance * Module1.pow(Airways[b].AverageTemperature + 460, 2) / Module1.pow(ReferenceTemperature + 460, 2);
+                    Airways[b].Resistance = Airways[b].StandardResistance * Math.Pow(Airways[b].AverageTemperature + 460, 2) / Math.Pow(ReferenceTemperature + 460, 2);
                 }
                 //Move on to next airway if airway is not control volume
                 if (Airways[b].ControlVolumeDataIndex < 0) { continue; }
@@ -58,8 +58,8 @@ namespace MFireDLL
                     double mtemp9;
                     double mtemp10;
                     double mtemp11;
-                    mtemp10 = Module1.fabs(Airways[b].RoadBegTemperature - Airways[b].RockTemperature);
-                    mtemp11 = Module1.fabs(Airways[b].RoadEndTemperature - Airways[b].RockTemperature);
+                    mtemp10 = Math.Abs(Airways[b].RoadBegTemperature - Airways[b].RockTemperature);
+                    mtemp11 = Math.Abs(Airways[b].RoadEndTemperature - Airways[b].RockTemperature);
                     if (mtemp10 > mtemp11)
                     {
                         mtemp9 = mtemp10;
@@ -115,7 +115,7 @@ namespace MFireDLL
                         if (Math.Abs(h - 1.0) < .001)
                         {
                             Airways[b].AverageTemperature = Airways[b].RoadBegTemperature;
-                            d = Module1.pow(Airways[b].RoadBegTemperature + 460, 2);
+                            d = Math.Pow(Airways[b].RoadBegTemperature + 460, 2);
                             Airways[b].TemperatureByElevation = 2116.0 * (Airways[b].ElevationDifference) / (53.352 * (Airways[b].RoadBegTemperature + 460));
                         }
                         else
@@ -125,11 +125,11 @@ namespace MFireDLL
                             n = g + 460;
                             // This is the closed-form length mean of (T+460)^2 over the
                             // exponential profile T = g + m·h^x.
-                            d = n * n + 2 * n * (Airways[b].RoadEndTemperature - Airways[b].RoadBegTemperature) / Module1.log(h) + (l * l - m * m) / (2 * Module1.log(h));
-                            Airways[b].AverageTemperature = g + (Airways[b].RoadEndTemperature - Airways[b].RoadBegTemperature) / Module1.log(h);
+                            d = n * n + 2 * n * (Airways[b].RoadEndTemperature - Airways[b].RoadBegTemperature) / Math.Log(h) + (l * l - m * m) / (2 * Math.Log(h));
+                            Airways[b].AverageTemperature = g + (Airways[b].RoadEndTemperature - Airways[b].RoadBegTemperature) / Math.Log(h);
                             // j corrects the thermal head for the varying density along the
                             // profile. With j = 1 the term vanishes.
-                            j = Module1.log((Airways[b].RoadEndTemperature + 460) / (Airways[b].RoadBegTemperature + 460)) / Module1.log(h);
+                            j = Math.Log((Airways[b].RoadEndTemperature + 460) / (Airways[b].RoadBegTemperature + 460)) / Math.Log(h);
                             Airways[b].TemperatureByElevation = 2116.0 * (Airways[b].ElevationDifference) * (1.0 - j) / (53.352 * n);
                         }
                     }
@@ -167,8 +167,8 @@ namespace MFireDLL
                         double static4;
                         double mtemp13;
                         double mtemp14;
-                        mtemp13 = Module1.fabs(e - Airways[b].RockTemperature);
-                        mtemp14 = Module1.fabs(t - Airways[b].RockTemperature);
+                        mtemp13 = Math.Abs(e - Airways[b].RockTemperature);
+                        mtemp14 = Math.Abs(t - Airways[b].RockTemperature);
                         if (mtemp13 > mtemp14)
                         {
                             static4 = mtemp13;
@@ -215,12 +215,12 @@ namespace MFireDLL
                         }
                         else
                         {
-                            Airways[b].AverageTemperature = Airways[b].AverageTemperature + (g + (t - e) / Module1.log(h)) * tal;
+                            Airways[b].AverageTemperature = Airways[b].AverageTemperature + (g + (t - e) / Math.Log(h)) * tal;
                             l = t - g;
                             m = e - g;
                             n = g + 460;
-                            d = d + tal * (n * n + 2 * n * (t - e) / Module1.log(h) + (l * l - m * m) / (2 * Module1.log(h)));
-                            j = Module1.log((t + 460) / (e + 460)) / Module1.log(h);
+                            d = d + tal * (n * n + 2 * n * (t - e) / Math.Log(h) + (l * l - m * m) / (2 * Math.Log(h)));
+                            j = Math.Log((t + 460) / (e + 460)) / Math.Log(h);
                             Airways[b].TemperatureByElevation = Airways[b].TemperatureByElevation + 2116.0 * (Airways[b].ElevationDifference) * tal * (1.0 - j) / (53.352 * n);
                         }
                     }
@@ -695,7 +695,7 @@ namespace MFireDLL
             }
             else if ((t > Tlead) && (t <= Tmax))
             {
-                Qt = Qmax * Module1.pow(t - Tlead, 2) / Module1.pow(Tmax - Tlead, 2);
+                Qt = Qmax * Math.Pow(t - Tlead, 2) / Math.Pow(Tmax - Tlead, 2);
             }
             else if ((t > Tmax) && (t <= Tsteady))
             {
@@ -703,7 +703,7 @@ namespace MFireDLL
             }
             else if ((t > Tsteady) && (t <= Tdecay))
             {
-                Qt = Qmax * Module1.pow(t - Tdecay, 2) / Module1.pow(Tdecay - Tsteady, 2);
+                Qt = Qmax * Math.Pow(t - Tdecay, 2) / Math.Pow(Tdecay - Tsteady, 2);
             }
             else if (t > Tdecay)
             {
@@ -777,7 +777,7 @@ namespace MFireDLL
                         // Level or rising airways get 0, so the slope factor below is 1.
                         if (startele > endele)
                         {
-                            tslope = Module1.asin((startele - endele) / ConvertOutputUnits(ConversionType.Length, Airways[j].Length)) * (180 / pi);
+                            tslope = Math.Asin((startele - endele) / ConvertOutputUnits(ConversionType.Length, Airways[j].Length)) * (180 / pi);
                         }
                         else
                         {
@@ -802,14 +802,14 @@ namespace MFireDLL
                         // eff is the dimensionless heat release compared with healfrac (0.2). At
                         // or below it, critical velocity grows with heat to the 0.3 power. Above
                         // it, the value is capped at the healfrac level.
-                        eff = dq / (dweight * 293.15 * cpair * Module1.pow(9.8, 0.5) * Module1.pow(dia, 2.5));
+                        eff = dq / (dweight * 293.15 * cpair * Math.Pow(9.8, 0.5) * Math.Pow(dia, 2.5));
                         if ((eff < healfrac) || (eff == healfrac))
                         {
-                            crovel = ((.92 * Module1.pow(9.8, .35)) / Module1.pow(dia, 0.25)) * Module1.pow(dq / (dweight * 293.15 * cpair), 0.3) * (1 + .014 * tslope);
+                            crovel = ((.92 * Math.Pow(9.8, .35)) / Math.Pow(dia, 0.25)) * Math.Pow(dq / (dweight * 293.15 * cpair), 0.3) * (1 + .014 * tslope);
                         }
                         else
                         {
-                            crovel = ((.92 * Module1.pow(9.8 * dia, .5)) * Module1.pow(healfrac, .3)) * (1 + .014 * tslope);
+                            crovel = ((.92 * Math.Pow(9.8 * dia, .5)) * Math.Pow(healfrac, .3)) * (1 + .014 * tslope);
                         }
                         // Airflow faster than the critical velocity means no rollback, and the
                         // method returns.
@@ -822,7 +822,7 @@ namespace MFireDLL
 
                         //Estimate smokeback distance
                         //These calcs are for surface fires, but same equation works in underground also
-                        hrrkw = (0.0238 * Module1.log(dq / (Airways[j].CrossSectionalArea * 0.093) / Module1.pow(velocityMetric, 3) / dweight) - 0.0479) * cpair * ((Airways[j].AverageTemperature - 32.0) * 5.0 / 9.0 - 20.0) / 9.8;
+                        hrrkw = (0.0238 * Math.Log(dq / (Airways[j].CrossSectionalArea * 0.093) / Math.Pow(velocityMetric, 3) / dweight) - 0.0479) * cpair * ((Airways[j].AverageTemperature - 32.0) * 5.0 / 9.0 - 20.0) / 9.8;
                         Fires[i].HasSmokeRollback = true;
                         Fires[i].LengthOfRollback = hrrkw;
                         COutput.OutMsg("\r\n\r\n");

@@ -1,9 +1,7 @@
 using System;
-using System.Runtime.InteropServices;
 using MFireDLL.Events;
 using MFireDLL.Events.AirwayEvents;
 using MFireDLL.Events.SettingEvents;
-using static MFireDLL.Module1;
 
 
 namespace MFireDLL
@@ -89,7 +87,7 @@ namespace MFireDLL
                             // temperatures in Rankine (F + 460). For example, at an average of 140
                             // F against a reference of 60 F, R = standard R * (600/520)^2, about
                             // 1.33 times standard.
-                            Airways[o].Resistance = Airways[o].StandardResistance * pow(Airways[o].AverageTemperature + 460, 2) / pow(ReferenceTemperature + 460, 2);
+                            Airways[o].Resistance = Airways[o].StandardResistance * Math.Pow(Airways[o].AverageTemperature + 460, 2) / Math.Pow(ReferenceTemperature + 460, 2);
                             // Type 0 marks an ordinary airway, replacing any fan or fire type the
                             // airway had.
                             Airways[o].Type = 0;
@@ -609,7 +607,7 @@ namespace MFireDLL
         /// <summary>
         /// Resources are released only on an explicit Dispose, not from a finalizer path.
         /// </summary>
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        protected virtual void Dispose(bool disposing)
         {
             if (disposing)
             {

@@ -7,7 +7,6 @@ using System.Xml.Serialization;
 using MFireDLL.Events;
 using MFireDLL.Events.AirwayEvents;
 using MFireDLL.Events.SettingEvents;
-using System.Runtime.InteropServices;
 
 namespace MFireDLL
 {
@@ -291,7 +290,6 @@ namespace MFireDLL
         /// <param name="AirwayNo"></param>
         /// <param name="configA"></param>
         /// <param name="configB"></param>
-        [return: MarshalAs(UnmanagedType.U1)]
         public static bool LoadHeatReleaseRateData(string filename, int AirwayNo, MFireConfig configA, MFireConfig configB)
         {
             // This follows the same text clean-up as the configuration loader, with one extra step
@@ -403,8 +401,7 @@ namespace MFireDLL
         /// The U1 marshalling exposes the result as a one-byte bool to unmanaged callers, and this
         /// applies to both Save overloads.
         /// </summary>
-        [return: MarshalAs(UnmanagedType.U1)]
-        public bool Save(string filename, [MarshalAs(UnmanagedType.U1)] bool suppresslogmessage)
+        public bool Save(string filename, bool suppresslogmessage)
         {
             TextWriter writer = null;
             Exception ex = null;
@@ -436,7 +433,6 @@ namespace MFireDLL
             return false;
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
         public bool Save(string filename)
         {
             bool ret = Save(filename, false);
@@ -510,12 +506,11 @@ namespace MFireDLL
         /// Enables or disables continuous mode of operation - See command line options
         /// </summary>
         /// <param name="continuous"></param>
-        public void SetContinuousMode([MarshalAs(UnmanagedType.U1)] bool continuous)
+        public void SetContinuousMode(bool continuous)
         {
             continuousMode = continuous;
         }
 
-        [return: MarshalAs(UnmanagedType.U1)]
         public bool GetContinuousMode()
         {
             return continuousMode;

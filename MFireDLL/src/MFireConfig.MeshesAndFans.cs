@@ -507,14 +507,14 @@ namespace MFireDLL
             Fans[fanIndex].CharacteristicsExceeded = 0;
             dataCount = Fans[fanIndex].DataCount;
             // fitMode 1 skips fitting and reuses the coefficients stored on the fan. In that mode,
-            // Module1.bh is not reset either.
+            // FanOperatingPointMode is not reset either.
             if (fitMode != 1)
             {
 
                 //      INITIALIZE SUMS ;
 
 
-                Module1.bh = 0;
+                FanOperatingPointMode = 0;
                 for (int x = 0; x < 15; ++x)
                 {
                     alpha[x] = 0.0;
@@ -684,7 +684,7 @@ namespace MFireDLL
 
             //         CALCULATE AND PRINT COEFFICIENT VALUES  ;
             //     ENTRY COEFPR ;
-            if (Module1.bh == 0)
+            if (FanOperatingPointMode == 0)
             {
                 coeffLine = "0                 COEFFICIENTS\r\n\r\n        ";
                 lineCount = 0;
@@ -719,7 +719,7 @@ namespace MFireDLL
             else
             {
                 //         FAN AIRFLOW SET TO PRESSURE FAN OP. PT. !;
-                Module1.bh = 1;
+                FanOperatingPointMode = 1;
                 //         FAN CURVE BOUNDARY   1=UPPER & LOWER  2=UPPER ONLY  3=NO   ;
                 if (FanCurveBoundry == 1)
                 {
@@ -831,7 +831,7 @@ namespace MFireDLL
                         for (hornerStep = 1; hornerStep <= topDegree; ++hornerStep)
                         {
                             curvePressure[point] = (curvePressure[point] + Fans[fanIndex].LeastSquareCoeff[power]) * flow;
-                            if (Module1.bh == 1)
+                            if (FanOperatingPointMode == 1)
                             {
                                 // In operating-point mode, the slope is built alongside the
                                 // pressure from (power+1) times each coefficient, then c1 is added
@@ -843,7 +843,7 @@ namespace MFireDLL
                     }
                     curvePressure[point] = curvePressure[point] + Fans[fanIndex].LeastSquareCoeff[0];
                     Fans[fanIndex].Slope = Fans[fanIndex].Slope + Fans[fanIndex].LeastSquareCoeff[1];
-                    if (Module1.bh == 1)
+                    if (FanOperatingPointMode == 1)
                     {
                         *pressure = curvePressure[0];
                     }
@@ -853,7 +853,7 @@ namespace MFireDLL
                     flow = curveFlow[point + 1];
                 }
 
-                if (Module1.bh == 1)
+                if (FanOperatingPointMode == 1)
                 {
                   
                 }
@@ -949,7 +949,7 @@ namespace MFireDLL
                      // The mean temperature is the square root of sum(T*dh) / sum(dh/T), a
                      // weighted mean of the airway mean temperatures. If the weights cancel or
                      // give zero, the reference temperature is used instead.
-                     meanTemperature = Math.Abs(Module1.sqrt(Math.Abs(weightedSum / inverseSum)));
+                     meanTemperature = Math.Abs(Math.Sqrt(Math.Abs(weightedSum / inverseSum)));
                  }
                  if (Math.Abs(meanTemperature) <= 1.0E-6)
                  {
@@ -984,7 +984,7 @@ namespace MFireDLL
                 Meshes[meshIdx].AccumulatedNVP = -1.0 * sum / 5.2;
                 // SumOfNVPCorrection is the sum of absolute changes in this pass. It is zero only
                 // when no mesh NVP changed.
-                SumOfNVPCorrection = SumOfNVPCorrection + Module1.fabs(previousNVP - Meshes[meshIdx].AccumulatedNVP);
+                SumOfNVPCorrection = SumOfNVPCorrection + Math.Abs(previousNVP - Meshes[meshIdx].AccumulatedNVP);
             }
 
         }

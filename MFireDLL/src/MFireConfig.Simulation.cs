@@ -318,7 +318,7 @@ namespace MFireDLL
                 airway.AverageTemperature = ReferenceTemperature;
             }
 
-            Module1.bh = 0;
+            FanOperatingPointMode = 0;
             return true;
         }
 

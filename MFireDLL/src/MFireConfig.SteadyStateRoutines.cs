@@ -541,10 +541,10 @@ namespace MFireDLL
             GD = ReferenceDensity * (
                 ReferenceTemperature + 460.0) / (AS + 460.0);
 
-            GC = 0.000145 * Module1.pow(
+            GC = 0.000145 * Math.Pow(
                 (460.0 + AS) / (460.0 + 32.0), 1.75);
 
-            GB = 0.014 * Module1.pow(
+            GB = 0.014 * Math.Pow(
                 (460.0 + AS) / (460.0 + 32.0), 0.81);
 
             // T grows with flow rate and falls with perimeter and the viscosity-like term GC. The
@@ -553,22 +553,22 @@ namespace MFireDLL
             T = G * ReferenceDensity / (
                 15.0 * GD * Airways[A_3].Perimeter * GC);
 
-            GA = 0.0032 + 0.221 / Module1.pow(
+            GA = 0.0032 + 0.221 / Math.Pow(
                 T, 0.237);
 
-            FZ = Module1.pow(
+            FZ = Math.Pow(
                 100.0 / T, 0.125);
 
-            FY = Module1.pow(
+            FY = Math.Pow(
                 Airways[A_3].FrictionFactor * 0.075 / (
                 809.0 * ReferenceDensity * GA), FZ);
 
-            FX = 0.005 * GB * Airways[A_3].Perimeter * Module1.pow(T, 0.8) * FY
+            FX = 0.005 * GB * Airways[A_3].Perimeter * Math.Pow(T, 0.8) * FY
                  / Airways[A_3].CrossSectionalArea;
 
             EX = GE * Airways[A_3].ThermalDefusivity *
-                 Module1.pow(Airways[A_3].Perimeter, 2.0) /
-                 (4.0 * Module1.pow(Airways[A_3].CrossSectionalArea, 2));
+                 Math.Pow(Airways[A_3].Perimeter, 2.0) /
+                 (4.0 * Math.Pow(Airways[A_3].CrossSectionalArea, 2));
 
             // Biot number from the film coefficient FX, using a hydraulic length of
             // 2·Area/Perimeter and the rock conductivity.
@@ -576,7 +576,7 @@ namespace MFireDLL
                                 (Airways[A_3].Perimeter *
                                  Airways[A_3].ThermalConductivity);
 
-            M = (0.375 + Airways[A_3].Biot) * Module1.sqrt(EX);
+            M = (0.375 + Airways[A_3].Biot) * Math.Sqrt(EX);
 
             // For small M, erf(M) comes from its Maclaurin series. F accumulates erf(M)·√π/2, and
             // each term is the previous one times -M²(2i-1)/(i(2i+1)). Terms stop once they fall
@@ -590,10 +590,10 @@ namespace MFireDLL
                 {
                     F += C;
                     I = I + 1;
-                    C = -C * Module1.pow(M, 2.0) * (2.0 * I - 1) / (I * (2.0 * I + 1));
+                    C = -C * Math.Pow(M, 2.0) * (2.0 * I - 1) / (I * (2.0 * I + 1));
                 } while (Math.Abs(C) >= 1.0E-5);
 
-                *A_1 = 1.0 - Module1.exp(Module1.pow(M, 2.0)) * (1.0 - 2.0 / Module1.sqrt(BY) * F);
+                *A_1 = 1.0 - Math.Exp(Math.Pow(M, 2.0)) * (1.0 - 2.0 / Math.Sqrt(BY) * F);
             }
             else
             {
@@ -614,9 +614,9 @@ namespace MFireDLL
                         (2.0 * M * M);
                     if (Math.Abs(C) < 1.0E-5)
                         break;
-                } while (Math.Abs(DO) > Module1.fabs(C));
+                } while (Math.Abs(DO) > Math.Abs(C));
 
-                *A_1 = 1.0 - F / (Module1.sqrt(BY) * M);
+                *A_1 = 1.0 - F / (Math.Sqrt(BY) * M);
             }
         }
 
@@ -870,7 +870,7 @@ namespace MFireDLL
                         AS = -Airways[C].Resistance;
                     else
                         AS = Airways[C].Resistance * Airways[C].FlowRate *
-                            Module1.fabs(Airways[C].FlowRate) * 1.0E-10;
+                            Math.Abs(Airways[C].FlowRate) * 1.0E-10;
 
                     F = F + AS * Meshes[I].MeshList[T].FlowDirection;
                 }

@@ -29,12 +29,12 @@ namespace MFireDLL
                 }
                 else
                 {
-                    RA2 = Module1.exp(-1.0 * ZZ1);
-                    RA3 = Module1.exp(-2.0 * ZZ1);
+                    RA2 = Math.Exp(-1.0 * ZZ1);
+                    RA3 = Math.Exp(-2.0 * ZZ1);
                 }
 
-                double TDIF = Module1.fabs(this.Airways[JQ].RoadBegTemperature - this.Airways[JQ].RockTemperature);
-                double TDIF2 = Module1.fabs(this.Airways[JQ].RoadEndTemperature - this.Airways[JQ].RockTemperature);
+                double TDIF = Math.Abs(this.Airways[JQ].RoadBegTemperature - this.Airways[JQ].RockTemperature);
+                double TDIF2 = Math.Abs(this.Airways[JQ].RoadEndTemperature - this.Airways[JQ].RockTemperature);
                 double TDIF3;
                 if (TDIF > TDIF2)
                 {
@@ -92,14 +92,14 @@ namespace MFireDLL
                         // Temperatures get 460 added to make them absolute; the log ratio of the
                         // absolute end temperatures is divided by the log of the relative
                         // temperature ratio.
-                        double rat = Module1.log((this.Airways[JQ].RoadEndTemperature + 460.0) / (this.Airways[JQ].RoadBegTemperature + 460.0)) / Module1.log(RTTK);
+                        double rat = Math.Log((this.Airways[JQ].RoadEndTemperature + 460.0) / (this.Airways[JQ].RoadBegTemperature + 460.0)) / Math.Log(RTTK);
                         this.Airways[JQ].TemperatureByElevation = (2116.0 * this.Airways[JQ].ElevationDifference * (1.0 - rat)) / (53.352 * (RTTJ + 460.0));
                     }
                 }
 
                 double TAB = this.Airways[JQ].RockTemperature + 460.0;
-                double T4Quad = (2.0 * YY2 * YY2 / Module1.pow(2.0 * ZZ1, 3.0)) + ((2.0 * YY2 * TBER) / (4.0 * ZZ1 * ZZ1)) - ((TBER * TBER) / (2.0 * ZZ1));
-                double T3Quad = ((4.0 * YY2 * YY2) / Module1.pow(ZZ1, 3.0)) + ((920.0 * YY2 + 2.0 * YY2 * this.Airways[JQ].RoadBegTemperature) / (ZZ1 * ZZ1)) - 2.0 * TAB * TBER / ZZ1;
+                double T4Quad = (2.0 * YY2 * YY2 / Math.Pow(2.0 * ZZ1, 3.0)) + ((2.0 * YY2 * TBER) / (4.0 * ZZ1 * ZZ1)) - ((TBER * TBER) / (2.0 * ZZ1));
+                double T3Quad = ((4.0 * YY2 * YY2) / Math.Pow(ZZ1, 3.0)) + ((920.0 * YY2 + 2.0 * YY2 * this.Airways[JQ].RoadBegTemperature) / (ZZ1 * ZZ1)) - 2.0 * TAB * TBER / ZZ1;
                 double T2Quad = 2.0 * YY2 * YY2 / ZZ1 + 4.0 * YY2 * YY2 / (ZZ1 * ZZ1) + (920.0 * YY2 + 2.0 * YY2 * this.Airways[JQ].RoadBegTemperature) / ZZ1;
                 double T1Quad = YY2 * YY2 / (2.0 * ZZ1) + 2.0 * YY2 * YY2 / (4.0 * ZZ1 * ZZ1) + YY2 * TBER / ZZ1;
                 double T0Quad = TAB * TAB - TAB * YY2 - YY2 * YY2 / 3.0 + T4Quad * (RA3 - 1.0) + T3Quad * (RA2 - 1.0) + T2Quad * RA2 + T1Quad * RA3;
@@ -159,7 +159,7 @@ namespace MFireDLL
                     // cutoff MF1_TEVAL uses.
                     if (Z * XLow > -25.0)
                     {
-                        W = Module1.exp(Z * XLow);
+                        W = Math.Exp(Z * XLow);
                     }
                     RAT = (U + T4 * W) / (U + T4);
                     LOGRAT = 0.0;
@@ -167,7 +167,7 @@ namespace MFireDLL
                     // X/U alone and no near-zero log is formed.
                     if (Math.Abs(RAT - 1.0) > 0.0001)
                     {
-                        LOGRAT = Module1.log(RAT);
+                        LOGRAT = Math.Log(RAT);
                     }
                     FLow = XLow / U - LOGRAT / (U * Z);
                     if (FLow > D1)
@@ -189,13 +189,13 @@ namespace MFireDLL
                     W = 0.0;
                     if (Z * XHigh > -25.0)
                     {
-                        W = Module1.exp(Z * XHigh);
+                        W = Math.Exp(Z * XHigh);
                     }
                     RAT = (U + T4 * W) / (U + T4);
                     LOGRAT = 0.0;
                     if (Math.Abs(RAT - 1.0) > 0.0001)
                     {
-                        LOGRAT = Module1.log(RAT);
+                        LOGRAT = Math.Log(RAT);
                     }
                     FHigh = XHigh / U - LOGRAT / (U * Z);
                     if (FHigh < D1)
@@ -220,13 +220,13 @@ namespace MFireDLL
                     W = 0.0;
                     if (Z * XTry > -25.0)
                     {
-                        W = Module1.exp(Z * XTry);
+                        W = Math.Exp(Z * XTry);
                     }
                     RAT = (U + T4 * W) / (U + T4);
                     LOGRAT = 0.0;
                     if (Math.Abs(RAT - 1.0) > 0.0001)
                     {
-                        LOGRAT = Module1.log(RAT);
+                        LOGRAT = Math.Log(RAT);
                     }
                     FTry = XTry / U - LOGRAT / (U * Z);
                     if (FTry > D1)
@@ -248,13 +248,13 @@ namespace MFireDLL
                     W = 0.0;
                     if (Z * *X3 > -25.0)
                     {
-                        W = Module1.exp(Z * *X3);
+                        W = Math.Exp(Z * *X3);
                     }
                     RAT = (U + T4 * W) / (U + T4);
                     LOGRAT = 0.0;
                     if (Math.Abs(RAT - 1.0) > 0.0001)
                     {
-                        LOGRAT = Module1.log(RAT);
+                        LOGRAT = Math.Log(RAT);
                     }
                     FX = *X3 / U - LOGRAT / (U * Z);
                     // Converged once F is within 0.05% of D1; otherwise the matching bracket end
@@ -576,7 +576,7 @@ namespace MFireDLL
                     Airways[I].FlowRateDamped = -1.0 * Airways[I].FlowRateDamped;
                     Airways[I].FlowRate = -1.0 * Airways[I].FlowRate;
                     S = 0;
-                    Module1.ba = 0.0;
+                    ReversalContamSum = 0.0;
                     Z2 = 0;
                     // For an airway that carries a fire, the start junction's concentration
                     // becomes the mean end concentration of all airways ending there. S and the
@@ -591,11 +591,11 @@ namespace MFireDLL
                                 if (Airways[W].EndJunction == Junctions[R].Number)
                                 {
                                     S = S + 1;
-                                    Module1.ba = Module1.ba + Airways[W].RoadEndContamConc;
+                                    ReversalContamSum = ReversalContamSum + Airways[W].RoadEndContamConc;
                                 }
                                 W = W + 1;
                             }
-                            Junctions[R].ContamConcentration = Module1.ba / S;
+                            Junctions[R].ContamConcentration = ReversalContamSum / S;
                         }
                         Z2 = Z2 + 1;
                     }

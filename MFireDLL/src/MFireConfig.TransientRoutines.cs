@@ -434,7 +434,7 @@ namespace MFireDLL
                 {
                     for (int j = 0; j < NumOfAirways; j++)
                     {
-                        if (Fires[i].AirwayNo == Module1.cm(Airways[j].Number))
+                        if (Fires[i].AirwayNo == Math.Abs(Airways[j].Number))
                         {
                             Airways[j].Type = 10;
                             break;
@@ -534,8 +534,8 @@ namespace MFireDLL
             // Density is scaled by the ratio of absolute temperatures, using the +460 Rankine
             // offset. For example, 1.2 × (70+460)/(100+460) ≈ 1.136.
             RHO = ReferenceDensity * (ReferenceTemperature + 460) / (TEMP + 460);
-            VIS = .000145 * Module1.pow((460 + TEMP) / 492, 1.75);
-            COND = .014 * Module1.pow((460 + TEMP) / 492, .81);
+            VIS = .000145 * Math.Pow((460 + TEMP) / 492, 1.75);
+            COND = .014 * Math.Pow((460 + TEMP) / 492, .81);
 
             // The Reynolds number uses the size of the damped flow rate, whichever way the air
             // runs. That makes it depend on MF2_INIT having copied FlowRate into FlowRateDamped. A
@@ -545,15 +545,15 @@ namespace MFireDLL
                      * ReferenceDensity
                      / (15.0 * RHO * Airways[IAIR].Perimeter * VIS);
 
-            FF = 0.0032 + (0.221 / Module1.pow(RE, 0.237));
-            EXPO = Module1.pow(100.0 / RE, 0.125);
+            FF = 0.0032 + (0.221 / Math.Pow(RE, 0.237));
+            EXPO = Math.Pow(100.0 / RE, 0.125);
 
             //
             //  THIS INTRODUCES FRICTION FACTOR OF 0.075 TO CALCULATE MAX NUSSELT
             //
 
-            FTERM = Module1.pow(Airways[IAIR].FrictionFactor * 0.075 / (809.0 * ReferenceDensity * FF), EXPO);
-            HCOEF = (0.005 * COND * Airways[IAIR].Perimeter * Module1.pow(RE, 0.8) * FTERM)
+            FTERM = Math.Pow(Airways[IAIR].FrictionFactor * 0.075 / (809.0 * ReferenceDensity * FF), EXPO);
+            HCOEF = (0.005 * COND * Airways[IAIR].Perimeter * Math.Pow(RE, 0.8) * FTERM)
                 / Airways[IAIR].CrossSectionalArea
                 ;
 
@@ -564,7 +564,7 @@ namespace MFireDLL
                 (4 * Airways[IAIR].CrossSectionalArea * Airways[IAIR].CrossSectionalArea);
             Airways[IAIR].Biot = HCOEF * 2 * Airways[IAIR].CrossSectionalArea / (Airways[IAIR].Perimeter *
                 Airways[IAIR].ThermalConductivity);
-            ARG = (0.375 + Airways[IAIR].Biot) * Module1.sqrt(FO);
+            ARG = (0.375 + Airways[IAIR].Biot) * Math.Sqrt(FO);
 
             // ARG selects the method. Below 2.5 a power series is summed. At 2.5 and above an
             // asymptotic series is used, because the power series needs too many terms at large
@@ -586,7 +586,7 @@ namespace MFireDLL
 
                 } while (Math.Abs(TERM) >= 0.00001);
 
-                *FVAL = 1 - Module1.exp(ARG * ARG) * (1 - 2 / Module1.sqrt(3.1415926) * SUM);
+                *FVAL = 1 - Math.Exp(ARG * ARG) * (1 - 2 / Math.Sqrt(3.1415926) * SUM);
             }
             else
             {
@@ -612,10 +612,10 @@ namespace MFireDLL
                         if (Math.Abs(TERM) < 0.00001)
                             break;
 
-                    } while (Math.Abs(TERMPEV) > Module1.fabs(TERM));
+                    } while (Math.Abs(TERMPEV) > Math.Abs(TERM));
                 }
 
-                *FVAL = 1 - 1 * SUM / (Module1.sqrt(3.1415926) * ARG);
+                *FVAL = 1 - 1 * SUM / (Math.Sqrt(3.1415926) * ARG);
             }
         }
         /// <summary>

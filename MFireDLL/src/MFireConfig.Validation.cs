@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 
 namespace MFireDLL
 {
@@ -12,7 +11,6 @@ namespace MFireDLL
         /// Validates the configuration in this instance. 
         /// </summary>
         /// <returns>true if the configuration was successful and is now validated; otherwise false if the configurations couldn't be validated, for example if division by zero occurred in a calculation, etc.</returns>
-        [return: MarshalAs(UnmanagedType.U1)]
         public Boolean Validate()
         {
             // Initialize ValidationSuccessful property to false.
@@ -253,7 +251,7 @@ namespace MFireDLL
                         // A = 100, this gives 2,000,000 / 5,200,000 = 0.3846. At a density of
                         // 0.07402 it becomes about 0.3796. It depends on ReferenceDensity, so the
                         // density defaulting above must run before this loop.
-                        this.Airways[i].Resistance = (this.Airways[i].FrictionFactor * this.Airways[i].Length * this.Airways[i].Perimeter) / (5.2 * Module1.pow(this.Airways[i].CrossSectionalArea, 3)) * this.ReferenceDensity / 0.075;
+                        this.Airways[i].Resistance = (this.Airways[i].FrictionFactor * this.Airways[i].Length * this.Airways[i].Perimeter) / (5.2 * Math.Pow(this.Airways[i].CrossSectionalArea, 3)) * this.ReferenceDensity / 0.075;
                     }
                 }
                 // This runs for every airway, after any computed resistance, so StandardResistance
@@ -616,7 +614,7 @@ namespace MFireDLL
                         // 99,500,625 and ktest = 75. A negative HeatInput (cooling) lowers ktProb.
                         // The block only runs when StandardAirFlow > 10, so the division never
                         // uses a zero or tiny airflow.
-                        Double ktProb = (Module1.pow(9900.0 + this.ReferenceTemperature, 2)) + 2.0 * this.Fires[j].HeatInput / (this.Fires[j].StandardAirFlow * this.ReferenceDensity * 2.4E-5);
+                        Double ktProb = (Math.Pow(9900.0 + this.ReferenceTemperature, 2)) + 2.0 * this.Fires[j].HeatInput / (this.Fires[j].StandardAirFlow * this.ReferenceDensity * 2.4E-5);
                         // 9.4E+7 is about 9695.4 squared. Below it, ktest would be under about
                         // -204.6, which is rejected as an abnormal temperature. The check also
                         // keeps the square root below from getting a negative argument.
@@ -628,7 +626,7 @@ namespace MFireDLL
                                 outputFlag);
                             return this.ValidationSuccessful;
                         }
-                        Double ktest = -9900.0 + Module1.sqrt(ktProb);
+                        Double ktest = -9900.0 + Math.Sqrt(ktProb);
                         // The -70 to 3000 band is checked only for a source that is nearly pure
                         // heat, meaning negligible O2 leaving, contaminant per O2 and heat per O2.
                         // Other sources skip this warning.

@@ -19,6 +19,10 @@ namespace MFireDLL
         private static int NMZ = 0;
         private static int IMX = 0;
         private static int IMY = 0;
+        /// <summary>Running sum used by MF2_DTTR.</summary>
+        private static double ReversalContamSum;
+        /// <summary>MF_LSFAN mode: 0 fits and tabulates the curve, 1 gives the operating point.</summary>
+        private static int FanOperatingPointMode;
 
         private int[] AirwaysSortedByRQ;
         private MeshEntry[] BaseAirways;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.InteropServices;
 using System.Threading;
 using System.IO;
 
@@ -1807,7 +1806,7 @@ namespace MFireDLL
 		/// Internal cleanup method called by Dispose()
 		/// </summary>
 		/// <param name="typeIsDisposing">true when called from Dispose()</param>
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)]bool typeIsDisposing)
+		protected virtual void Dispose(bool typeIsDisposing)
 		{
 			if(typeIsDisposing)
 			{
