@@ -11,33 +11,16 @@ namespace MFireDLL.Events.AirwayEvents
 
 
         public AirwayNormalEvent() : base () {
-            // If setting the event type throws, the flag stays false and the finally block
-            // disposes the base class before the exception escapes.
-            bool disposed = false;
-            try
-            {
-                // Marks the event type so the simulation routes the event as an airway update.
-                this.EventType = (int)EventTypes.Airway_Update;
-                disposed = true;
-            }
-            finally
-            {
-                if (!disposed)
-                    base.Dispose(true);
-            }
+            // Marks the event type so the simulation routes the event as an airway update.
+            this.EventType = (int)EventTypes.Airway_Update;
         }
 
 
 
         #region Methods
-        [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
         protected override void Dispose(bool disposing) {
                 if (disposing) {
-                    try { }
-                            
-                        finally {
-                            base.Dispose(true);
-                        }
+                    base.Dispose(true);
                     }
                 else
                         base.Dispose(false);

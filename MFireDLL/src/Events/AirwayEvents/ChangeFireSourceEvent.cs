@@ -11,32 +11,15 @@ namespace MFireDLL.Events.AirwayEvents
 
 
         public ChangeFireSourceEvent() : base () {
-            // If the constructor fails before the flag is set, the finally block disposes the base
-            // class before the exception propagates.
-            bool disposed = false;
-            try
-            {
-                this.EventType = (int)EventTypes.Airway_ChgFire;
-                disposed = true;
-            }
-            finally
-            {
-                if (!disposed)
-                    base.Dispose(true);
-            }
+            this.EventType = (int)EventTypes.Airway_ChgFire;
         }
 
 
 
         #region Methods
-        [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
         protected override void Dispose(bool disposing) {
                 if (disposing) {
-                    try { }
-                            
-                        finally {
-                            base.Dispose(true);
-                        }
+                    base.Dispose(true);
                     }
                 else
                         base.Dispose(false);

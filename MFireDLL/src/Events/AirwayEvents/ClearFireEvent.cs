@@ -9,32 +9,16 @@ namespace MFireDLL.Events.AirwayEvents
       
 
         public ClearFireEvent() : base () {
-            // The flag pattern disposes the base class if assigning EventType throws.
-            bool disposed = false;
-            try
-            {
-                // The event type alone tells the simulation to clear the fire.
-                this.EventType = (int)EventTypes.Airway_ClearFire;
-                disposed = true;
-            }
-            finally
-            {
-                if (!disposed)
-                    base.Dispose(true);
-            }
+            // The event type alone tells the simulation to clear the fire.
+            this.EventType = (int)EventTypes.Airway_ClearFire;
         }
 
 
 
         #region Methods
-        [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
         protected override void Dispose(bool disposing) {
                 if (disposing) {
-                    try { }
-                            
-                        finally {
-                            base.Dispose(true);
-                        }
+                    base.Dispose(true);
                     }
                 else
                         base.Dispose(false);

@@ -16,26 +16,14 @@ namespace MFireDLL.Events.AirwayEvents
 
 
         public FanEvent() : base () {
-            bool disposed = false;
-            try
-            {
-                this.EventType = (int)EventTypes.Airway_Fan;
-                // Created here so AddData works right away. If this line throws, the base class is
-                // disposed in the finally block.
-                this.Data = new List<FanDataPoint>();
-                disposed = true;
-            }
-            finally
-            {
-                if (!disposed)
-                    base.Dispose(true);
-            }
+            this.EventType = (int)EventTypes.Airway_Fan;
+            // Created here so AddData works right away.
+            this.Data = new List<FanDataPoint>();
         }
 
 
 
         #region Methods
-        [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
         protected override void Dispose(bool disposing)
         {
             if (disposing)

@@ -24,34 +24,18 @@ namespace MFireDLL.Events.AirwayEvents
         public double FumeProConstant;
 
         public FireSourceEvent() : base () {
-            // The flag is set only after EventType is assigned, so the finally block disposes the
-            // base class only when the constructor fails.
-            bool disposed = false;
-            try
-            {
-                // Routes the event as a new fire rather than a change to an existing one.
-                this.EventType = (int)EventTypes.Airway_Fire;
-                disposed = true;
-            }
-            finally
-            {
-                if (!disposed)
-                    base.Dispose(true);
-            }
+            // Routes the event as a new fire rather than a change to an existing one.
+            this.EventType = (int)EventTypes.Airway_Fire;
         }
 
 
 
         #region Methods
-        [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
         protected override void Dispose(bool disposing) {
                 if (disposing) {
                     // There is nothing of its own to release, so disposing only forwards to the
                     // base class.
-                    try { }                            
-                        finally {
-                            base.Dispose(true);
-                        }
+                    base.Dispose(true);
                     }
                 else
                         base.Dispose(false);

@@ -12,16 +12,9 @@ namespace MFireDLL.Events.AirwayEvents
            
         }
         
-        [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
         protected override void Dispose(bool disposing) {
                 if (disposing) {
-                    // The empty try leaves room for cleanup. The finally block ensures the base
-                    // Dispose always runs.
-                    try { }
-                            
-                        finally {
-                            base.Dispose(true);
-                        }
+                    base.Dispose(true);
                     }
                 else
                         base.Dispose(false);

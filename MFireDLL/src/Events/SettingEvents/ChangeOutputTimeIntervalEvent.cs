@@ -11,33 +11,16 @@ namespace MFireDLL.Events.SettingEvents
 
 
         public ChangeOutputTimeIntervalEvent() : base () {
-            // If assigning EventType throws, the flag stays false and the base class is disposed
-            // before the exception leaves.
-            bool disposed = false;
-            try
-            {
-                // Routes the event as a report interval change.
-                this.EventType = (int)EventTypes.Setting_ChgTimeInterval;
-                disposed = true;
-            }
-            finally
-            {
-                if (!disposed)
-                    base.Dispose(true);
-            }
+            // Routes the event as a report interval change.
+            this.EventType = (int)EventTypes.Setting_ChgTimeInterval;
         }
 
 
 
         #region Methods
-        [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
         protected override void Dispose(bool disposing) {
                 if (disposing) {
-                    try { }
-                            
-                        finally {
-                            base.Dispose(true);
-                        }
+                    base.Dispose(true);
                     }
                 else
                         base.Dispose(false);

@@ -12,35 +12,17 @@ namespace MFireDLL.Events.SettingEvents
         public ChangeParameterEvent()
             : base()
         {
-            // If the constructor fails before the flag is set, the base class is disposed in the
-            // finally block.
-            bool disposed = false;
-            try
-            {
-                this.EventType = (int)EventTypes.Setting_ChangeParameter;
-                disposed = true;
-            }
-            finally
-            {
-                if (!disposed)
-                    base.Dispose(true);
-            }
+            this.EventType = (int)EventTypes.Setting_ChangeParameter;
         }
 
 
 
         #region Methods
-        [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
         protected override void Dispose(bool disposing)
         {
             if (disposing)
             {
-                try { }
-
-                finally
-                {
-                    base.Dispose(true);
-                }
+                base.Dispose(true);
             }
             else
                 base.Dispose(false);

@@ -10,33 +10,16 @@ namespace MFireDLL.Events.SettingEvents
         public int JunctionNo;
 
         public ShowDetailedJunctionOutputEvent() : base () {
-            // The flag is set only after a successful assignment, so the base class is disposed
-            // only when construction fails.
-            bool disposed = false;
-            try
-            {
-                // Routes the event as a request for detailed junction output.
-                this.EventType = (int)EventTypes.Setting_ShowDetailedJunctionOutput;
-                disposed = true;
-            }
-            finally
-            {
-                if (!disposed)
-                    base.Dispose(true);
-            }
+            // Routes the event as a request for detailed junction output.
+            this.EventType = (int)EventTypes.Setting_ShowDetailedJunctionOutput;
         }
 
 
 
         #region Methods
-        [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
         protected override void Dispose(bool disposing) {
                 if (disposing) {
-                    try { }
-                            
-                        finally {
-                            base.Dispose(true);
-                        }
+                    base.Dispose(true);
                     }
                 else
                         base.Dispose(false);

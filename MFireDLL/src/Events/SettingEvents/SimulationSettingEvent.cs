@@ -13,16 +13,10 @@ namespace MFireDLL.Events.SettingEvents
 
 
         #region Methods
-        [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
         protected override void Dispose(bool disposing) {
                 if (disposing) {
-                    // Nothing of its own is released. The finally block makes sure the base
-                    // Dispose always runs.
-                    try { }
-                            
-                        finally {
-                            base.Dispose(true);
-                        }
+                    // Nothing of its own is released.
+                    base.Dispose(true);
                     }
                 else
                         base.Dispose(false);
