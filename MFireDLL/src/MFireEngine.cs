@@ -36,39 +36,39 @@ namespace MFireDLL
 			}
 		}
 
-		protected void raise_OnEngineTick(double value0)
+		protected void raise_OnEngineTick(double time)
 		{
 			EngineTickHandler handler = OnEngineTick;
 			if (handler != null)
 			{
-				handler(value0);
+				handler(time);
 			}
 		}
 
-		protected void raise_OnEngineModelPublished(Dictionary<string, object> value0)
+		protected void raise_OnEngineModelPublished(Dictionary<string, object> model)
 		{
 			EngineModelPublishedHandler handler = OnEngineModelPublished;
 			if (handler != null)
 			{
-				handler(value0);
+				handler(model);
 			}
 		}
 
-		protected void raise_OnEngineStateChanged(EngineState value0)
+		protected void raise_OnEngineStateChanged(EngineState state)
 		{
 			EngineStateChangedHandler handler = OnEngineStateChanged;
 			if (handler != null)
 			{
-				handler(value0);
+				handler(state);
 			}
 		}
 
-		protected void raise_OnEngineMonitorPublished(Dictionary<string, object> value0)
+		protected void raise_OnEngineMonitorPublished(Dictionary<string, object> model)
 		{
 			EngineMonitorPublishedHandler handler = OnEngineMonitorPublished;
 			if (handler != null)
 			{
-				handler(value0);
+				handler(model);
 			}
 		}
 		#endregion
