@@ -1357,7 +1357,7 @@ namespace MFireDLL
 					{
 						bool skipProcessing = false;
 						EventType et = (EventType)currentEvent.EventType;
-						CLogger.LogMsg(LogSeverityLevel.INFO, "Processing " + ((EventType)et).ToString() + " Event");
+						CLogger.LogMsg(LogSeverityLevel.INFO, "Processing " + et.ToString() + " Event");
 						switch(et)
 						{
 							// The snapshot is published before pausing. The loop does not check
@@ -1795,7 +1795,7 @@ namespace MFireDLL
 		/// </summary>
 		private void ChangeState(EngineState state)
 		{
-			CLogger.LogMsg(LogSeverityLevel.DEBUG, "Engine changed state: " + ((EngineState)m_CurrentState).ToString() + " -> " + ((EngineState)state).ToString());
+			CLogger.LogMsg(LogSeverityLevel.DEBUG, "Engine changed state: " + m_CurrentState.ToString() + " -> " + state.ToString());
 			m_CurrentState = state;
 			raise_OnEngineStateChanged(m_CurrentState);
 		}
