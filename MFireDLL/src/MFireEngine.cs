@@ -1510,7 +1510,6 @@ namespace MFireDLL
 		{
 			CLogger.LogMsg(LogSeverityLevel.DEBUG, "Entering MFireEngine Thread");
 			Dictionary<string, object> dataList = null;
-			Exception e = null;
 			try
 			{
 				m_Config.OutputUnits = m_OutputUnits;
@@ -1676,10 +1675,9 @@ namespace MFireDLL
 			}
 			catch (Exception ex)
 			{
-				e = ex;
 				ChangeState(EngineState.FATAL_ERROR);
 				CLogger.LogMsg(LogSeverityLevel.ERROR, "MFire was unsuccessful");
-				CLogger.LogMsg(LogSeverityLevel.ERROR, e);
+				CLogger.LogMsg(LogSeverityLevel.ERROR, ex);
 			}
 			CLogger.LogMsg(LogSeverityLevel.DEBUG, "Exiting MFireEngine Thread");
 		}
