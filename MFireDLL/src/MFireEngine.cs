@@ -161,10 +161,10 @@ namespace MFireDLL
 		/// a resume replay. Example: 60 makes one wall second worth one simulated minute, within
 		/// the 1000 ms cap per pass.
 		/// </summary>
-		public void SetDelay(double seconds)
+		public void SetDelay(double scale)
 		{
-			CLogger.LogMsg(LogSeverityLevel.INFO, "Engine scale changed from " + m_EngineScale + " times to " + seconds + " times");
-			m_EngineScale = seconds;
+			CLogger.LogMsg(LogSeverityLevel.INFO, "Engine scale changed from " + m_EngineScale + " times to " + scale + " times");
+			m_EngineScale = scale;
 		}
 
 		public void AddEvent(SimulationEvent e)
