@@ -47,10 +47,10 @@ namespace MFireDLL
         }
 
         public static double PascalsToInWG(double pa) {
-            // The result is in inches of water gauge, despite the local variable's name. Example:
+            // The result is in inches of water gauge. Example:
             // 1000 Pa gives about 4.01 in.
-            double mmWG = pa * MFireConvert.PASCALS_TO_INCH_WATER_GAUGE;
-            return mmWG;
+            double inWG = pa * MFireConvert.PASCALS_TO_INCH_WATER_GAUGE;
+            return inWG;
         }
 
         public static double MetersToFeet(double m) {
