@@ -397,7 +397,6 @@ namespace MFireDLL
 					if (LoadConfig(config1A, config1B))
 					{
 						m_InputUnits = units;
-						m_ConfigFile = m_ConfigFile;
 						reloaded = true;
 					}
 				}
