@@ -353,8 +353,7 @@ namespace MFireDLL
         /// </summary>
         public void AddData(double airFlowData, double pressureData)
         {
-            FanDataPoint data = null;
-            data = new FanDataPoint();
+            FanDataPoint data = new FanDataPoint();
 
             data.AirFlowData = airFlowData;
             data.PressureData = pressureData;

@@ -55,8 +55,7 @@ namespace MFireDLL.Events.AirwayEvents
         /// </summary>
         public void AddData(double airFlowData, double pressureData)
         {
-            FanDataPoint data = null;
-            data = new FanDataPoint();
+            FanDataPoint data = new FanDataPoint();
 
             data.AirFlowData = airFlowData;
             data.PressureData = pressureData;
