@@ -216,8 +216,7 @@ namespace MFireDLL
 			CLogger.LogMsg(LogSeverityLevel.DEBUG, "Event Queue:");
 			for (int i = 0; i < queued.Length; i++)
 			{
-				double evttime = queued[i].TS;
-				CLogger.LogMsg(LogSeverityLevel.DEBUG, evttime.ToString("F3") + ": " + ((EventType)queued[i].EventType).ToString());
+				CLogger.LogMsg(LogSeverityLevel.DEBUG, queued[i].TS.ToString("F3") + ": " + ((EventType)queued[i].EventType).ToString());
 			}
 			raise_OnEngineEventQueueChanged();
 		}
