@@ -569,7 +569,7 @@ namespace MFireDLL
             Fan loadedFan = null;
             int fanIndex;
             string line = null;
-            int lineStart, lineEnd, remainingSize;
+            int lineEnd;
 
             try
             {
@@ -685,13 +685,11 @@ namespace MFireDLL
                 fileContents = this.LoadToNextLine(fileContents);
 
                 // Load Fires
-                Fire fire = null;
                 for (int fireIndex = 0; fireIndex < this.NumOfFires; fireIndex++)
                 {
                     string lineFire = fileContents.Substring(0, fileContents.IndexOf(Environment.NewLine));
-                    // Only the fire returned for the last index remains in this local. The loader
-                    // is called for its effect on the model.
-                    fire = this.LoadFireLine(fireIndex + 1, lineFire);
+                    // The loader adds the fire to Fires, so its return value is not needed here.
+                    this.LoadFireLine(fireIndex + 1, lineFire);
 
                     fileContents = this.LoadToNextLine(fileContents);
                 }
@@ -830,11 +828,9 @@ namespace MFireDLL
 
         private unsafe string CharToString(sbyte* chars, int length)
         {
-            string result = null;
             // The sbyte* string constructor reads up to the first zero byte, so the result ends at
             // that byte.
-            result = new string(chars);
-            return result;
+            return new string(chars);
         }
 
         /// <summary>
