@@ -849,21 +849,21 @@ namespace MFireDLL
         private int GetJunctionCount()
         {
             List<int> numbers = null;
-            Airway a = null;
+            Airway airway = null;
 
             numbers = new List<int>();
 
             for (int airwayIndex = 0; airwayIndex < this.Airways.Count; airwayIndex++)
             {
-                a = this.Airways[airwayIndex];
-                if (!numbers.Contains(a.StartJunction))
+                airway = this.Airways[airwayIndex];
+                if (!numbers.Contains(airway.StartJunction))
                 {
-                    numbers.Add(a.StartJunction);
+                    numbers.Add(airway.StartJunction);
                 }
 
-                if (!numbers.Contains(a.EndJunction))
+                if (!numbers.Contains(airway.EndJunction))
                 {
-                    numbers.Add(a.EndJunction);
+                    numbers.Add(airway.EndJunction);
                 }
             }
 
