@@ -251,7 +251,7 @@ namespace MFireDLL
 			Fire tempFire = null;
 			int indexPoints;
 
-			FanEvent tempFanEvents = null;
+			FanEvent tempFanEvent = null;
 			AirwayNormalEvent tempNormalEvent = null;
 
 			FanDataPoint tempDataPoint = null;
@@ -341,14 +341,14 @@ namespace MFireDLL
 				{
 					for (var indexFanEvents = 0; indexFanEvents < FanEvents.Count; indexFanEvents++)
 					{
-						tempFanEvents = FanEvents[indexFanEvents];
+						tempFanEvent = FanEvents[indexFanEvents];
 
-						// The loop bound is tempFanEvents.Count while the elements come from
-						// tempFanEvents.Data. The two must agree for every point to be converted.
-						for (indexPoints = 0; indexPoints < tempFanEvents.Count; indexPoints++)
+						// The loop bound is tempFanEvent.Count while the elements come from
+						// tempFanEvent.Data. The two must agree for every point to be converted.
+						for (indexPoints = 0; indexPoints < tempFanEvent.Count; indexPoints++)
 						{
-							tempFanEvents.Data[indexPoints].AirFlowData = ConvertUnits(TargetUnits, ConversionType.Airflow, tempFanEvents.Data[indexPoints].AirFlowData);
-							tempFanEvents.Data[indexPoints].PressureData = ConvertUnits(TargetUnits, ConversionType.Pressure, tempFanEvents.Data[indexPoints].PressureData);
+							tempFanEvent.Data[indexPoints].AirFlowData = ConvertUnits(TargetUnits, ConversionType.Airflow, tempFanEvent.Data[indexPoints].AirFlowData);
+							tempFanEvent.Data[indexPoints].PressureData = ConvertUnits(TargetUnits, ConversionType.Pressure, tempFanEvent.Data[indexPoints].PressureData);
 						}
 					}
 				}
@@ -391,7 +391,7 @@ namespace MFireDLL
 			Fire tempFire = null;
 			int indexPoints;
 
-			FanEvent tempFanEvents = null;
+			FanEvent tempFanEvent = null;
 			AirwayNormalEvent tempNormalEvent = null;
 
 			FanDataPoint tempDataPoint = null;
@@ -473,12 +473,12 @@ namespace MFireDLL
 				{
 					for (var indexFanEvents = 0; indexFanEvents < FanEvents.Count; indexFanEvents++)
 					{
-						tempFanEvents = FanEvents[indexFanEvents];
+						tempFanEvent = FanEvents[indexFanEvents];
 
-						for (indexPoints = 0; indexPoints < tempFanEvents.Count; indexPoints++)
+						for (indexPoints = 0; indexPoints < tempFanEvent.Count; indexPoints++)
 						{
-							tempFanEvents.Data[indexPoints].AirFlowData = ConvertInputUnits(ConversionType.Airflow, tempFanEvents.Data[indexPoints].AirFlowData);
-							tempFanEvents.Data[indexPoints].PressureData = ConvertInputUnits(ConversionType.Pressure, tempFanEvents.Data[indexPoints].PressureData);
+							tempFanEvent.Data[indexPoints].AirFlowData = ConvertInputUnits(ConversionType.Airflow, tempFanEvent.Data[indexPoints].AirFlowData);
+							tempFanEvent.Data[indexPoints].PressureData = ConvertInputUnits(ConversionType.Pressure, tempFanEvent.Data[indexPoints].PressureData);
 						}
 					}
 				}
