@@ -337,12 +337,12 @@ namespace MFireDLL
                     // is checked before the points are read below.
                     if (this.Fans[k].DataCount < 1 || this.Fans[k].DataCount > 10)
                     {
-                        Int32 DisplayFansDataCount = 10;
+                        Int32 DisplayDataArrayCapacity = 10;
                         Int32 DisplayDataCount = this.Fans[k].DataCount;
                         Int32 DisplayAirwayNo = this.Fans[k].AirwayNo;
                         CLogger.LogMsg(LogSeverityLevel.ERROR,
                             String.Concat(String.Concat(String.Concat(String.Concat(String.Concat("\r\n * ERROR *  FAN CURVE FOR FAN " + DisplayAirwayNo.ToString("0"),
-                            " CONTAINS "), DisplayDataCount.ToString("0")), " POINTS WHICH IS BEYOND THE CAPACITY OF THE DATA ARRAY ("), DisplayFansDataCount.ToString("0")), ").\r\n"),
+                            " CONTAINS "), DisplayDataCount.ToString("0")), " POINTS WHICH IS BEYOND THE CAPACITY OF THE DATA ARRAY ("), DisplayDataArrayCapacity.ToString("0")), ").\r\n"),
                             outputFlag);
                         return this.ValidationSuccessful;
                     }
@@ -471,9 +471,9 @@ namespace MFireDLL
                         "MAY PRODUCE UNPREDICTABLE RESULTS.  "), DisplayNumOfFires.ToString("0")), " FIRE/HEAT/CONTAMINATION SOURCES HAVE BEEN SPECIFIED IN THIS MINE NETWORK.\r\n"));
                 }
 
-                // Airway_ID is the index of the matched airway in Airways, not its Number. The
+                // FireAirwayIndex is the index of the matched airway in Airways, not its Number. The
                 // start-junction lookup below depends on it.
-                Int32 Airway_ID = 0;
+                Int32 FireAirwayIndex = 0;
                 for (j = 0; j < this.NumOfFires; j++)
                 {
                     Boolean k2afnd = false;
@@ -485,7 +485,7 @@ namespace MFireDLL
                             if (this.Airways[l].Number == this.Fires[j].AirwayNo)
                             {
                                 k2afnd = true;
-                                Airway_ID = l;
+                                FireAirwayIndex = l;
                                 break;
                             }
                         }
@@ -510,7 +510,7 @@ namespace MFireDLL
                     Int32 m = 0;
                     for (m = 0; m < this.Junctions.Count; m++)
                     {
-                        if (this.Airways[Airway_ID].StartJunction == this.Junctions[m].Number)
+                        if (this.Airways[FireAirwayIndex].StartJunction == this.Junctions[m].Number)
                         {
                             kjfnd = true;
                             break;
