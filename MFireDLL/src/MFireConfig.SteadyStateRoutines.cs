@@ -6,12 +6,12 @@ namespace MFireDLL
     public partial class MFireConfig : IDisposable
     {
         /// <summary>
-        /// Has two modes. When A_1 &lt; 1, it turns every negative-flow airway around and rebuilds
-        /// the junction entering and exiting lists. When A_1 == 1, it searches for air
+        /// Has two modes. When mode &lt; 1, it turns every negative-flow airway around and rebuilds
+        /// the junction entering and exiting lists. When mode == 1, it searches for air
         /// recirculation loops and reports them. I1 is a scratch array, one slot per airway. J1 has
         /// two per airway, as a printed path holds each airway and its end junction.
         /// </summary>
-        private unsafe void MF1_FWCT(int* A_0, int A_1)
+        private unsafe void MF1_FWCT(int* orientationUnchanged, int mode)
         {
             int I;
             int J;
@@ -41,15 +41,15 @@ namespace MFireDLL
 
             // Orientation pass. Once this pass finishes, every FlowRate is >= 0 and each airway
             // runs from StartJunction to EndJunction in the direction of flow.
-            if (A_1 < 1)
+            if (mode < 1)
             {
                 for (I = 0; I < NumOfAirways; I = I + 1)
                 {
                     if (Airways[I].FlowRate >= 0.0)
                         continue;
-                    // Any reversal clears the caller's flag, so the caller can tell that
-                    // orientation changed.
-                    A_0[0] = 0;
+                    // Any reversal clears the caller's flag *orientationUnchanged, so the caller can
+                    // tell that orientation changed.
+                    *orientationUnchanged = 0;
 
                     int J2_ = Airways[I].StartJunction;
                     Airways[I].StartJunction = Airways[I].EndJunction;
@@ -130,7 +130,7 @@ namespace MFireDLL
             // and every sign is restored at the end. In I1, 100 means an airway is cleared (it
             // cannot be on a loop), 0 means not yet examined, and 1 means it was already reported
             // in a loop.
-            if (A_1 == 1)
+            if (mode == 1)
             {
                 for (J = 1; J <= NumOfJunctions; J = J + 1)
                 {
