@@ -501,14 +501,14 @@ namespace MFireDLL
         }
 
         /// <summary>
-        /// Computes a heat transfer factor for airway A_3 at air temperature A_0 in °F. A_1
-        /// receives 1 - exp(M²)·erfc(M). A_2 is always set to 0.24.
+        /// Computes a heat transfer factor for airway airwayIndex at air temperature airTemperature
+        /// in °F. *factor receives 1 - exp(M²)·erfc(M). *specificHeat is always set to 0.24.
         /// </summary>
         private unsafe void MF1_KALPHA(
-            double A_0,
-            double* A_1,
-            double* A_2,
-            int A_3)
+            double airTemperature,
+            double* factor,
+            double* specificHeat,
+            int airwayIndex)
         {
             double C;
             int I;
@@ -518,9 +518,9 @@ namespace MFireDLL
             double AS;
             double BY = 3.1415926;
 
-            *A_2 = 0.24;
+            *specificHeat = 0.24;
 
-            AS = A_0;
+            AS = airTemperature;
 
             double DO;
             double EX;
@@ -532,7 +532,7 @@ namespace MFireDLL
             double GC;
             double GD;
             double GE;
-            double G = Airways[A_3].FlowRate;
+            double G = Airways[airwayIndex].FlowRate;
 
             GE = TimeEquillibrium;
 
@@ -551,7 +551,7 @@ namespace MFireDLL
             // fits below are powers of T, so T must be positive. Zero flow gives T = 0 and a
             // division by zero in GA.
             T = G * ReferenceDensity / (
-                15.0 * GD * Airways[A_3].Perimeter * GC);
+                15.0 * GD * Airways[airwayIndex].Perimeter * GC);
 
             GA = 0.0032 + 0.221 / Math.Pow(
                 T, 0.237);
@@ -560,23 +560,23 @@ namespace MFireDLL
                 100.0 / T, 0.125);
 
             FY = Math.Pow(
-                Airways[A_3].FrictionFactor * 0.075 / (
+                Airways[airwayIndex].FrictionFactor * 0.075 / (
                 809.0 * ReferenceDensity * GA), FZ);
 
-            FX = 0.005 * GB * Airways[A_3].Perimeter * Math.Pow(T, 0.8) * FY
-                 / Airways[A_3].CrossSectionalArea;
+            FX = 0.005 * GB * Airways[airwayIndex].Perimeter * Math.Pow(T, 0.8) * FY
+                 / Airways[airwayIndex].CrossSectionalArea;
 
-            EX = GE * Airways[A_3].ThermalDefusivity *
-                 Math.Pow(Airways[A_3].Perimeter, 2.0) /
-                 (4.0 * Math.Pow(Airways[A_3].CrossSectionalArea, 2));
+            EX = GE * Airways[airwayIndex].ThermalDefusivity *
+                 Math.Pow(Airways[airwayIndex].Perimeter, 2.0) /
+                 (4.0 * Math.Pow(Airways[airwayIndex].CrossSectionalArea, 2));
 
             // Biot number from the film coefficient FX, using a hydraulic length of
             // 2·Area/Perimeter and the rock conductivity.
-            Airways[A_3].Biot = FX * 2.0 * Airways[A_3].CrossSectionalArea /
-                                (Airways[A_3].Perimeter *
-                                 Airways[A_3].ThermalConductivity);
+            Airways[airwayIndex].Biot = FX * 2.0 * Airways[airwayIndex].CrossSectionalArea /
+                                (Airways[airwayIndex].Perimeter *
+                                 Airways[airwayIndex].ThermalConductivity);
 
-            M = (0.375 + Airways[A_3].Biot) * Math.Sqrt(EX);
+            M = (0.375 + Airways[airwayIndex].Biot) * Math.Sqrt(EX);
 
             // For small M, erf(M) comes from its Maclaurin series. F accumulates erf(M)·√π/2, and
             // each term is the previous one times -M²(2i-1)/(i(2i+1)). Terms stop once they fall
@@ -593,7 +593,7 @@ namespace MFireDLL
                     C = -C * Math.Pow(M, 2.0) * (2.0 * I - 1) / (I * (2.0 * I + 1));
                 } while (Math.Abs(C) >= 1.0E-5);
 
-                *A_1 = 1.0 - Math.Exp(Math.Pow(M, 2.0)) * (1.0 - 2.0 / Math.Sqrt(BY) * F);
+                *factor = 1.0 - Math.Exp(Math.Pow(M, 2.0)) * (1.0 - 2.0 / Math.Sqrt(BY) * F);
             }
             else
             {
@@ -616,7 +616,7 @@ namespace MFireDLL
                         break;
                 } while (Math.Abs(DO) > Math.Abs(C));
 
-                *A_1 = 1.0 - F / (Math.Sqrt(BY) * M);
+                *factor = 1.0 - F / (Math.Sqrt(BY) * M);
             }
         }
 
