@@ -659,10 +659,10 @@ namespace MFireDLL
 
         /// <summary>
         /// Clears the sign markers on EndJunction and Number, then checks recirculation estimates
-        /// against computed values. A_0 is the number of estimates. *A_1 is only incremented here,
-        /// never reset, so the caller's count accumulates.
+        /// against computed values. estimateCount is the number of estimates. *badCount is only
+        /// incremented here, never reset, so the caller's count accumulates.
         /// </summary>
-        private unsafe void MF1_PREP(int A_0, int* A_1)
+        private unsafe void MF1_PREP(int estimateCount, int* badCount)
         {
             int B;
             int C;
@@ -676,10 +676,10 @@ namespace MFireDLL
                 Junctions[I].Number = Math.Abs(Junctions[I].Number);
 
             // With no estimates, only the markers are cleared.
-            if (A_0 == 0)
+            if (estimateCount == 0)
                 return;
 
-            for (C = 0; C < A_0; C = C + 1)
+            for (C = 0; C < estimateCount; C = C + 1)
             {
                 B = Estimates[C].AirwayNo;
 
@@ -695,13 +695,13 @@ namespace MFireDLL
                 // FumeCriteria and CH4Criteria are given in percent while concentrations are
                 // fractions, hence the division by 100. Temperature is compared directly.
                 if (Math.Abs(J) >= FumeCriteria / 100.0)
-                    (*A_1)++;
+                    (*badCount)++;
 
                 if (Math.Abs(F) >= CH4Criteria / 100.0)
-                    (*A_1)++;
+                    (*badCount)++;
 
                 if (Math.Abs(T1) >= TemperatureCriteria)
-                    (*A_1)++;
+                    (*badCount)++;
 
                 // The estimate takes the new computed value for the next iteration. The airway is
                 // marked again as having a known end value.
