@@ -718,14 +718,14 @@ namespace MFireDLL
 
         /// <summary>
         /// Assigns estimated end values to unresolved airways that feed one junction, then hands
-        /// that junction to MF1_CDJUNC. *A_0 is the running estimate count. On return, *A_3 holds
-        /// the junction index.
+        /// that junction to MF1_CDJUNC. *estimateCount is the running estimate count. On return,
+        /// *junctionIndex holds the junction index.
         /// </summary>
         private unsafe void MF1_RECIRC(
-            int* A_0,
-            int* A_1,
-            int* A_2,
-            int* A_3)
+            int* estimateCount,
+            int* progress,
+            int* doneCount,
+            int* junctionIndex)
         {
             int C;
             int E;
@@ -806,11 +806,11 @@ namespace MFireDLL
                     if (DO_ * 2.0 / AS_ > CRIT_ANG)
                         continue;
 
-                    for (*A_3 = 0; *A_3 < J; *A_3 = *A_3 + 1)
+                    for (*junctionIndex = 0; *junctionIndex < J; *junctionIndex = *junctionIndex + 1)
                     {
-                        E = *A_0;
-                        *A_0 = *A_0 + 1;
-                        E1 = RecircAirways[*A_3];
+                        E = *estimateCount;
+                        *estimateCount = *estimateCount + 1;
+                        E1 = RecircAirways[*junctionIndex];
                         Estimates[E].AirwayNo = E1;
                         Estimates[E].EstimatedRecircConc = INDEX;
                         Airways[E1].RoadEndContamConc =
@@ -825,8 +825,8 @@ namespace MFireDLL
                         Airways[E1].EndJunction = Airways[E1].EndJunction * -1;
                     }
 
-                    *A_3 = I;
-                    MF1_CDJUNC(A_2, A_1, A_3, 1);
+                    *junctionIndex = I;
+                    MF1_CDJUNC(doneCount, progress, junctionIndex, 1);
                     // Only one junction is handled per call.
                     return;
                 }
