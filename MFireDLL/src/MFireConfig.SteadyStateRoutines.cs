@@ -841,9 +841,9 @@ namespace MFireDLL
         /// <summary>
         /// Converts fixed-flow airways (Type &lt; 0, always first in their mesh) into a fan or a
         /// resistance. The value chosen is whatever balances the mesh pressure at the current flow.
-        /// A_0 &gt; 0 suppresses the messages.
+        /// quiet &gt; 0 suppresses the messages.
         /// </summary>
-        private void MF1_RGLT(int A_0)
+        private void MF1_RGLT(int quiet)
         {
             int C;
             int I;
@@ -892,7 +892,7 @@ namespace MFireDLL
                     Airways[IND].StandardResistance = Airways[IND].Resistance;
 
                     Airways[IND].Type = 1;
-                    if (A_0 > 0)
+                    if (quiet > 0)
                         continue;
 
                     RES = Airways[IND].Resistance;
@@ -916,7 +916,7 @@ namespace MFireDLL
                 else
                 {
                     Airways[IND].Type = 0;
-                    if (A_0 > 0)
+                    if (quiet > 0)
                         continue;
 
                     RES = Airways[IND].Resistance;
