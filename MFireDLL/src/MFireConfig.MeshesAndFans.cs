@@ -19,8 +19,6 @@ namespace MFireDLL
             // MF_ARR fills AirwaysSortedByRQ from both ends. Regulators (negative type) and fan
             // airways go to the back, and the remaining airways go to the front in ascending R*Q
             // order. When it returns, every airway index appears exactly once.
-            bool expected;
-            expected = true;
             int airway, front;
             int back = NumOfAirways - 1;
             front = 0;
@@ -78,7 +76,7 @@ namespace MFireDLL
                         }
                         // Skipping here stops a fan airway from being placed at both the front and
                         // the back.
-                        if (isFanAirway == expected) continue;
+                        if (isFanAirway) continue;
                     }
                     
                     AirwaysSortedByRQ[front] = airway;
@@ -181,8 +179,6 @@ namespace MFireDLL
         /// </summary>
         unsafe void MF_BASE(int* errorFlag)
         {
-            bool expected;
-            expected = true;
             int airway, treeIndex, junction, startFound, rank, endFound;
             bool noneAdded = true;
             airway = AirwaysSortedByRQ[0];
@@ -299,7 +295,7 @@ namespace MFireDLL
 
                 // The loop stops after a full pass adds nothing. Airways that never connected stay
                 // positive and are neither branch nor chord.
-                if (noneAdded == expected) break;
+                if (noneAdded) break;
             }
 
             for (airway = 0; airway < NumOfAirways; ++airway)
