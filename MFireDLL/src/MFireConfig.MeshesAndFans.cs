@@ -225,14 +225,13 @@ namespace MFireDLL
                         if (Airways[airway].Type < 0)
                         {
                             // output regulator informaton
-                            string text; int regulatorNumber, logRegulatorNumber, logAirwayNumber, airwayNumber;
+                            string text; int regulatorNumber, airwayNumber;
                             regulatorNumber = Airways[airway].Number;
                             text = "\r\n *ATTENTION*   REGULATOR " + RJ(regulatorNumber.ToString("0"), 5) + " HAS TO BE REGARDED AS A NORMAL AIRWAY.\r\n";
                             COutput.OutMsg(text);
-                            logRegulatorNumber = Airways[airway].Number;
                            
                              CLogger.LogMsg(LogSeverityLevel.WARNING,
-                            "\r\n *ATTENTION*   REGULATOR " + RJ(logRegulatorNumber.ToString("0"), 5) + " HAS TO BE REGARDED AS A NORMAL AIRWAY.\r\n");
+                            "\r\n *ATTENTION*   REGULATOR " + RJ(regulatorNumber.ToString("0"), 5) + " HAS TO BE REGARDED AS A NORMAL AIRWAY.\r\n");
 
                              if (this.ActivePhase != MFirePhase.MFire2)
                              {
@@ -247,9 +246,8 @@ namespace MFireDLL
                                  text = "\r\n * ERROR *  RESISTANCE OF AIRWAY " + RJ(airwayNumber.ToString("0"), 5) + " MUST BE SPECIFIED.\r\n";
                                  COutput.OutMsg(text);
 
-                                 logAirwayNumber = Airways[airway].Number;
                                  CLogger.LogMsg(LogSeverityLevel.ERROR,
-                                 "\r\n * ERROR *  RESISTANCE OF AIRWAY " + RJ(logAirwayNumber.ToString("0"), 5) + " MUST BE SPECIFIED.\r\n");
+                                 "\r\n * ERROR *  RESISTANCE OF AIRWAY " + RJ(airwayNumber.ToString("0"), 5) + " MUST BE SPECIFIED.\r\n");
                             
                                  *errorFlag = 1;
                              }
