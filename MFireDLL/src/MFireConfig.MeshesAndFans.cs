@@ -19,8 +19,6 @@ namespace MFireDLL
             // MF_ARR fills AirwaysSortedByRQ from both ends. Regulators (negative type) and fan
             // airways go to the back, and the remaining airways go to the front in ascending R*Q
             // order. When it returns, every airway index appears exactly once.
-            bool expected;
-            expected = true;
             int airway, front;
             int back = NumOfAirways - 1;
             front = 0;
@@ -78,7 +76,7 @@ namespace MFireDLL
                         }
                         // Skipping here stops a fan airway from being placed at both the front and
                         // the back.
-                        if (isFanAirway == expected) continue;
+                        if (isFanAirway) continue;
                     }
                     
                     AirwaysSortedByRQ[front] = airway;
@@ -181,8 +179,6 @@ namespace MFireDLL
         /// </summary>
         unsafe void MF_BASE(int* errorFlag)
         {
-            bool expected;
-            expected = true;
             int airway, treeIndex, junction, startFound, rank, endFound;
             bool noneAdded = true;
             airway = AirwaysSortedByRQ[0];
@@ -229,14 +225,13 @@ namespace MFireDLL
                         if (Airways[airway].Type < 0)
                         {
                             // output regulator informaton
-                            string text; int regulatorNumber, logRegulatorNumber, logAirwayNumber, airwayNumber;
+                            string text; int regulatorNumber, airwayNumber;
                             regulatorNumber = Airways[airway].Number;
                             text = "\r\n *ATTENTION*   REGULATOR " + RJ(regulatorNumber.ToString("0"), 5) + " HAS TO BE REGARDED AS A NORMAL AIRWAY.\r\n";
                             COutput.OutMsg(text);
-                            logRegulatorNumber = Airways[airway].Number;
                            
                              CLogger.LogMsg(LogSeverityLevel.WARNING,
-                            "\r\n *ATTENTION*   REGULATOR " + RJ(logRegulatorNumber.ToString("0"), 5) + " HAS TO BE REGARDED AS A NORMAL AIRWAY.\r\n");
+                            "\r\n *ATTENTION*   REGULATOR " + RJ(regulatorNumber.ToString("0"), 5) + " HAS TO BE REGARDED AS A NORMAL AIRWAY.\r\n");
 
                              if (this.ActivePhase != MFirePhase.MFire2)
                              {
@@ -251,9 +246,8 @@ namespace MFireDLL
                                  text = "\r\n * ERROR *  RESISTANCE OF AIRWAY " + RJ(airwayNumber.ToString("0"), 5) + " MUST BE SPECIFIED.\r\n";
                                  COutput.OutMsg(text);
 
-                                 logAirwayNumber = Airways[airway].Number;
                                  CLogger.LogMsg(LogSeverityLevel.ERROR,
-                                 "\r\n * ERROR *  RESISTANCE OF AIRWAY " + RJ(logAirwayNumber.ToString("0"), 5) + " MUST BE SPECIFIED.\r\n");
+                                 "\r\n * ERROR *  RESISTANCE OF AIRWAY " + RJ(airwayNumber.ToString("0"), 5) + " MUST BE SPECIFIED.\r\n");
                             
                                  *errorFlag = 1;
                              }
@@ -299,7 +293,7 @@ namespace MFireDLL
 
                 // The loop stops after a full pass adds nothing. Airways that never connected stay
                 // positive and are neither branch nor chord.
-                if (noneAdded == expected) break;
+                if (noneAdded) break;
             }
 
             for (airway = 0; airway < NumOfAirways; ++airway)
@@ -861,8 +855,8 @@ namespace MFireDLL
                 {
                     tableLine = " ";
                     tableCount = 0;
-                    // The table always prints 130 entries. It only runs when bh is 0, which is
-                    // exactly when all 130 points were computed.
+                    // The table always prints 130 entries. It only runs when airFlow is 0, which
+                    // is exactly when all 130 points were computed.
                     for (tableIdx = 0; tableIdx < 130; ++tableIdx)
                     {
                         tablePressure = curvePressure[tableIdx];

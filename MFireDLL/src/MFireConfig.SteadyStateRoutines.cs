@@ -6,12 +6,12 @@ namespace MFireDLL
     public partial class MFireConfig : IDisposable
     {
         /// <summary>
-        /// Has two modes. When A_1 &lt; 1, it turns every negative-flow airway around and rebuilds
-        /// the junction entering and exiting lists. When A_1 == 1, it searches for air
+        /// Has two modes. When mode &lt; 1, it turns every negative-flow airway around and rebuilds
+        /// the junction entering and exiting lists. When mode == 1, it searches for air
         /// recirculation loops and reports them. I1 is a scratch array, one slot per airway. J1 has
         /// two per airway, as a printed path holds each airway and its end junction.
         /// </summary>
-        private unsafe void MF1_FWCT(int* A_0, int A_1)
+        private unsafe void MF1_FWCT(int* orientationUnchanged, int mode)
         {
             int I;
             int J;
@@ -41,15 +41,15 @@ namespace MFireDLL
 
             // Orientation pass. Once this pass finishes, every FlowRate is >= 0 and each airway
             // runs from StartJunction to EndJunction in the direction of flow.
-            if (A_1 < 1)
+            if (mode < 1)
             {
                 for (I = 0; I < NumOfAirways; I = I + 1)
                 {
                     if (Airways[I].FlowRate >= 0.0)
                         continue;
-                    // Any reversal clears the caller's flag, so the caller can tell that
-                    // orientation changed.
-                    A_0[0] = 0;
+                    // Any reversal clears the caller's flag *orientationUnchanged, so the caller can
+                    // tell that orientation changed.
+                    *orientationUnchanged = 0;
 
                     int J2_ = Airways[I].StartJunction;
                     Airways[I].StartJunction = Airways[I].EndJunction;
@@ -130,7 +130,7 @@ namespace MFireDLL
             // and every sign is restored at the end. In I1, 100 means an airway is cleared (it
             // cannot be on a loop), 0 means not yet examined, and 1 means it was already reported
             // in a loop.
-            if (A_1 == 1)
+            if (mode == 1)
             {
                 for (J = 1; J <= NumOfJunctions; J = J + 1)
                 {
@@ -501,14 +501,14 @@ namespace MFireDLL
         }
 
         /// <summary>
-        /// Computes a heat transfer factor for airway A_3 at air temperature A_0 in °F. A_1
-        /// receives 1 - exp(M²)·erfc(M). A_2 is always set to 0.24.
+        /// Computes a heat transfer factor for airway airwayIndex at air temperature airTemperature
+        /// in °F. *factor receives 1 - exp(M²)·erfc(M). *specificHeat is always set to 0.24.
         /// </summary>
         private unsafe void MF1_KALPHA(
-            double A_0,
-            double* A_1,
-            double* A_2,
-            int A_3)
+            double airTemperature,
+            double* factor,
+            double* specificHeat,
+            int airwayIndex)
         {
             double C;
             int I;
@@ -518,9 +518,9 @@ namespace MFireDLL
             double AS;
             double BY = 3.1415926;
 
-            *A_2 = 0.24;
+            *specificHeat = 0.24;
 
-            AS = A_0;
+            AS = airTemperature;
 
             double DO;
             double EX;
@@ -532,7 +532,7 @@ namespace MFireDLL
             double GC;
             double GD;
             double GE;
-            double G = Airways[A_3].FlowRate;
+            double G = Airways[airwayIndex].FlowRate;
 
             GE = TimeEquillibrium;
 
@@ -551,7 +551,7 @@ namespace MFireDLL
             // fits below are powers of T, so T must be positive. Zero flow gives T = 0 and a
             // division by zero in GA.
             T = G * ReferenceDensity / (
-                15.0 * GD * Airways[A_3].Perimeter * GC);
+                15.0 * GD * Airways[airwayIndex].Perimeter * GC);
 
             GA = 0.0032 + 0.221 / Math.Pow(
                 T, 0.237);
@@ -560,23 +560,23 @@ namespace MFireDLL
                 100.0 / T, 0.125);
 
             FY = Math.Pow(
-                Airways[A_3].FrictionFactor * 0.075 / (
+                Airways[airwayIndex].FrictionFactor * 0.075 / (
                 809.0 * ReferenceDensity * GA), FZ);
 
-            FX = 0.005 * GB * Airways[A_3].Perimeter * Math.Pow(T, 0.8) * FY
-                 / Airways[A_3].CrossSectionalArea;
+            FX = 0.005 * GB * Airways[airwayIndex].Perimeter * Math.Pow(T, 0.8) * FY
+                 / Airways[airwayIndex].CrossSectionalArea;
 
-            EX = GE * Airways[A_3].ThermalDefusivity *
-                 Math.Pow(Airways[A_3].Perimeter, 2.0) /
-                 (4.0 * Math.Pow(Airways[A_3].CrossSectionalArea, 2));
+            EX = GE * Airways[airwayIndex].ThermalDefusivity *
+                 Math.Pow(Airways[airwayIndex].Perimeter, 2.0) /
+                 (4.0 * Math.Pow(Airways[airwayIndex].CrossSectionalArea, 2));
 
             // Biot number from the film coefficient FX, using a hydraulic length of
             // 2·Area/Perimeter and the rock conductivity.
-            Airways[A_3].Biot = FX * 2.0 * Airways[A_3].CrossSectionalArea /
-                                (Airways[A_3].Perimeter *
-                                 Airways[A_3].ThermalConductivity);
+            Airways[airwayIndex].Biot = FX * 2.0 * Airways[airwayIndex].CrossSectionalArea /
+                                (Airways[airwayIndex].Perimeter *
+                                 Airways[airwayIndex].ThermalConductivity);
 
-            M = (0.375 + Airways[A_3].Biot) * Math.Sqrt(EX);
+            M = (0.375 + Airways[airwayIndex].Biot) * Math.Sqrt(EX);
 
             // For small M, erf(M) comes from its Maclaurin series. F accumulates erf(M)·√π/2, and
             // each term is the previous one times -M²(2i-1)/(i(2i+1)). Terms stop once they fall
@@ -593,7 +593,7 @@ namespace MFireDLL
                     C = -C * Math.Pow(M, 2.0) * (2.0 * I - 1) / (I * (2.0 * I + 1));
                 } while (Math.Abs(C) >= 1.0E-5);
 
-                *A_1 = 1.0 - Math.Exp(Math.Pow(M, 2.0)) * (1.0 - 2.0 / Math.Sqrt(BY) * F);
+                *factor = 1.0 - Math.Exp(Math.Pow(M, 2.0)) * (1.0 - 2.0 / Math.Sqrt(BY) * F);
             }
             else
             {
@@ -616,7 +616,7 @@ namespace MFireDLL
                         break;
                 } while (Math.Abs(DO) > Math.Abs(C));
 
-                *A_1 = 1.0 - F / (Math.Sqrt(BY) * M);
+                *factor = 1.0 - F / (Math.Sqrt(BY) * M);
             }
         }
 
@@ -659,10 +659,10 @@ namespace MFireDLL
 
         /// <summary>
         /// Clears the sign markers on EndJunction and Number, then checks recirculation estimates
-        /// against computed values. A_0 is the number of estimates. *A_1 is only incremented here,
-        /// never reset, so the caller's count accumulates.
+        /// against computed values. estimateCount is the number of estimates. *badCount is only
+        /// incremented here, never reset, so the caller's count accumulates.
         /// </summary>
-        private unsafe void MF1_PREP(int A_0, int* A_1)
+        private unsafe void MF1_PREP(int estimateCount, int* badCount)
         {
             int B;
             int C;
@@ -676,10 +676,10 @@ namespace MFireDLL
                 Junctions[I].Number = Math.Abs(Junctions[I].Number);
 
             // With no estimates, only the markers are cleared.
-            if (A_0 == 0)
+            if (estimateCount == 0)
                 return;
 
-            for (C = 0; C < A_0; C = C + 1)
+            for (C = 0; C < estimateCount; C = C + 1)
             {
                 B = Estimates[C].AirwayNo;
 
@@ -695,13 +695,13 @@ namespace MFireDLL
                 // FumeCriteria and CH4Criteria are given in percent while concentrations are
                 // fractions, hence the division by 100. Temperature is compared directly.
                 if (Math.Abs(J) >= FumeCriteria / 100.0)
-                    (*A_1)++;
+                    (*badCount)++;
 
                 if (Math.Abs(F) >= CH4Criteria / 100.0)
-                    (*A_1)++;
+                    (*badCount)++;
 
                 if (Math.Abs(T1) >= TemperatureCriteria)
-                    (*A_1)++;
+                    (*badCount)++;
 
                 // The estimate takes the new computed value for the next iteration. The airway is
                 // marked again as having a known end value.
@@ -718,14 +718,14 @@ namespace MFireDLL
 
         /// <summary>
         /// Assigns estimated end values to unresolved airways that feed one junction, then hands
-        /// that junction to MF1_CDJUNC. *A_0 is the running estimate count. On return, *A_3 holds
-        /// the junction index.
+        /// that junction to MF1_CDJUNC. *estimateCount is the running estimate count. On return,
+        /// *junctionIndex holds the junction index.
         /// </summary>
         private unsafe void MF1_RECIRC(
-            int* A_0,
-            int* A_1,
-            int* A_2,
-            int* A_3)
+            int* estimateCount,
+            int* progress,
+            int* doneCount,
+            int* junctionIndex)
         {
             int C;
             int E;
@@ -806,11 +806,11 @@ namespace MFireDLL
                     if (DO_ * 2.0 / AS_ > CRIT_ANG)
                         continue;
 
-                    for (*A_3 = 0; *A_3 < J; *A_3 = *A_3 + 1)
+                    for (*junctionIndex = 0; *junctionIndex < J; *junctionIndex = *junctionIndex + 1)
                     {
-                        E = *A_0;
-                        *A_0 = *A_0 + 1;
-                        E1 = RecircAirways[*A_3];
+                        E = *estimateCount;
+                        *estimateCount = *estimateCount + 1;
+                        E1 = RecircAirways[*junctionIndex];
                         Estimates[E].AirwayNo = E1;
                         Estimates[E].EstimatedRecircConc = INDEX;
                         Airways[E1].RoadEndContamConc =
@@ -825,8 +825,8 @@ namespace MFireDLL
                         Airways[E1].EndJunction = Airways[E1].EndJunction * -1;
                     }
 
-                    *A_3 = I;
-                    MF1_CDJUNC(A_2, A_1, A_3, 1);
+                    *junctionIndex = I;
+                    MF1_CDJUNC(doneCount, progress, junctionIndex, 1);
                     // Only one junction is handled per call.
                     return;
                 }
@@ -841,9 +841,9 @@ namespace MFireDLL
         /// <summary>
         /// Converts fixed-flow airways (Type &lt; 0, always first in their mesh) into a fan or a
         /// resistance. The value chosen is whatever balances the mesh pressure at the current flow.
-        /// A_0 &gt; 0 suppresses the messages.
+        /// quiet &gt; 0 suppresses the messages.
         /// </summary>
-        private void MF1_RGLT(int A_0)
+        private void MF1_RGLT(int quiet)
         {
             int C;
             int I;
@@ -892,7 +892,7 @@ namespace MFireDLL
                     Airways[IND].StandardResistance = Airways[IND].Resistance;
 
                     Airways[IND].Type = 1;
-                    if (A_0 > 0)
+                    if (quiet > 0)
                         continue;
 
                     RES = Airways[IND].Resistance;
@@ -916,7 +916,7 @@ namespace MFireDLL
                 else
                 {
                     Airways[IND].Type = 0;
-                    if (A_0 > 0)
+                    if (quiet > 0)
                         continue;
 
                     RES = Airways[IND].Resistance;
