@@ -260,12 +260,12 @@ namespace MFireDLL
             for (a = 0; a < NumOfMeshes; ++a)
             {
                 int meshNumber;
-                double temp_a = Meshes[a].AccumulatedNVP;
+                double accumulatedNVP = Meshes[a].AccumulatedNVP;
                 meshNumber = a;
                 // The prefix is 5 + 5 + 9 + 1 = 20 characters, so continuation lines start with 20
                 // spaces to keep airway columns aligned.
                 d = RJ(meshNumber.ToString("0"), 5) + "     ";
-                d = d + RJ(temp_a.ToString("0.000000"), 9) + " ";
+                d = d + RJ(accumulatedNVP.ToString("0.000000"), 9) + " ";
 
                 e = 0;
 
@@ -738,7 +738,7 @@ namespace MFireDLL
             double dq;
             double crovel;
             double eff;
-            double hrrkw;
+            double rollbackLength;
             double velocity;
             double velocityMetric;
             double pi;
@@ -757,17 +757,17 @@ namespace MFireDLL
                         // Elevations are found by matching junction Number against the airway's
                         // start and end numbers. If none matches, the values from earlier
                         // assignments remain.
-                        for (int mtemp18 = 0; mtemp18 < NumOfJunctions; mtemp18++)
+                        for (int k = 0; k < NumOfJunctions; k++)
                         {
-                            if (Junctions[mtemp18].Number == Airways[j].StartJunction)
+                            if (Junctions[k].Number == Airways[j].StartJunction)
                             {
-                                startele = Junctions[mtemp18].Elevation;
+                                startele = Junctions[k].Elevation;
                                 startele = startele * 0.3048;  //Convert to metres
                                 continue;
                             }
-                            if (Junctions[mtemp18].Number == Airways[j].EndJunction)
+                            if (Junctions[k].Number == Airways[j].EndJunction)
                             {
-                                endele = Junctions[mtemp18].Elevation;
+                                endele = Junctions[k].Elevation;
                                 endele = endele * 0.3048;  //Convert to metres
                                 continue;
                             }
@@ -822,13 +822,12 @@ namespace MFireDLL
 
                         //Estimate smokeback distance
                         //These calcs are for surface fires, but same equation works in underground also
-                        hrrkw = (0.0238 * Math.Log(dq / (Airways[j].CrossSectionalArea * 0.093) / Math.Pow(velocityMetric, 3) / dweight) - 0.0479) * cpair * ((Airways[j].AverageTemperature - 32.0) * 5.0 / 9.0 - 20.0) / 9.8;
+                        rollbackLength = (0.0238 * Math.Log(dq / (Airways[j].CrossSectionalArea * 0.093) / Math.Pow(velocityMetric, 3) / dweight) - 0.0479) * cpair * ((Airways[j].AverageTemperature - 32.0) * 5.0 / 9.0 - 20.0) / 9.8;
                         Fires[i].HasSmokeRollback = true;
-                        Fires[i].LengthOfRollback = hrrkw;
+                        Fires[i].LengthOfRollback = rollbackLength;
                         COutput.OutMsg("\r\n\r\n");
                         COutput.OutMsg("\r\n * ALERT *   SMOKE ROLLBACK");
-                        double temp_hrrkw = hrrkw;
-                        COutput.OutMsg("\r\n SMOKE ROLLBACK OCCURRED IN THE FIRE BRANCH WITH A ROLLBACK lENGTH OF" + temp_hrrkw.ToString(".00") + "\r\n\r\n");
+                        COutput.OutMsg("\r\n SMOKE ROLLBACK OCCURRED IN THE FIRE BRANCH WITH A ROLLBACK lENGTH OF" + rollbackLength.ToString(".00") + "\r\n\r\n");
                         return;
                     }
                 }
@@ -846,7 +845,6 @@ namespace MFireDLL
             int j = 0;
             float mn;
             float x = 0;
-            double returnValue;
             mn = 0;
             for (i = 0; i < fire.HeatReleaseData.Count; ++i)
             {
@@ -875,9 +873,7 @@ namespace MFireDLL
             {
                 x = (float) ((fire.HeatReleaseData[j].Value - fire.HeatReleaseData[(j - 1)].Value) * (((double) t) - (double) ((float) fire.HeatReleaseData[(j - 1)].Time)) / (fire.HeatReleaseData[j].Time - fire.HeatReleaseData[(j - 1)].Time) + fire.HeatReleaseData[(j - 1)].Value);
             }
-            double scaledValue = (float) (x * 56.87);
-            returnValue = scaledValue;
-            return returnValue;
+            return (float) (x * 56.87);
         }
 
         /// <summary>
