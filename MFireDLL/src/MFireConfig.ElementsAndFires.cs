@@ -45,7 +45,6 @@ namespace MFireDLL
                 if (Airways[b].ControlVolumeDataIndex < 0) { continue; }
                 //
                 Airways[b].TemperatureByElevation = 0;
-                int k;
                 int ind;
                 // A count of zero means the airway takes a single log-mean profile from beginning
                 // to end. A positive count means it is split into control-volume segments summed
@@ -55,20 +54,18 @@ namespace MFireDLL
                 if (ControlVolumeDataCount == 0)
                 {
                     //Special Case Airway but not the control volume option
-                    double mtemp9;
-                    double mtemp10;
-                    double mtemp11;
-                    mtemp10 = Math.Abs(Airways[b].RoadBegTemperature - Airways[b].RockTemperature);
-                    mtemp11 = Math.Abs(Airways[b].RoadEndTemperature - Airways[b].RockTemperature);
-                    if (mtemp10 > mtemp11)
+                    double begRockDiff;
+                    double endRockDiff;
+                    begRockDiff = Math.Abs(Airways[b].RoadBegTemperature - Airways[b].RockTemperature);
+                    endRockDiff = Math.Abs(Airways[b].RoadEndTemperature - Airways[b].RockTemperature);
+                    if (begRockDiff > endRockDiff)
                     {
-                        mtemp9 = mtemp10;
+                        f = begRockDiff;
                     }
                     else
                     {
-                        mtemp9 = mtemp11;
+                        f = endRockDiff;
                     }
-                    f = mtemp9;
                     // When both ends are within 0.1° of rock temperature, air is taken as uniform
                     // at the beginning temperature. This also keeps the log of the ratio below
                     // away from zero.
@@ -97,16 +94,16 @@ namespace MFireDLL
                         // 5° below the colder end so both excesses are positive.
                         if (h < .01)
                         {
-                            double mtemp12;
+                            double colderEnd;
                             if (Airways[b].RoadBegTemperature < Airways[b].RoadEndTemperature)
                             {
-                                mtemp12 = Airways[b].RoadBegTemperature;
+                                colderEnd = Airways[b].RoadBegTemperature;
                             }
                             else
                             {
-                                mtemp12 = Airways[b].RoadEndTemperature;
+                                colderEnd = Airways[b].RoadEndTemperature;
                             }
-                            g = mtemp12 - 5;
+                            g = colderEnd - 5;
                             h = (Airways[b].RoadEndTemperature - g) / (Airways[b].RoadBegTemperature - g);
                         }
 
@@ -139,14 +136,13 @@ namespace MFireDLL
                     //Control Volume Option
                     double tal = 0;
                     int c;
-                    k = ControlVolumeDataCount;
                     Airways[b].AverageTemperature = 0;
                     d = 0;
                     // This runs count+1 segments. Segment 0 spans from the airway length down to
                     // the first iteration length, and segment c spans iteration c-1 to c. Segment
                     // lengths must sum to the airway length for the division after the loop to
                     // yield a mean.
-                    for (c = 0; c < (k + 1); ++c)  //sum the iteration length
+                    for (c = 0; c < (ControlVolumeDataCount + 1); ++c)  //sum the iteration length
                     {
                         if (c > 0)
                         {
@@ -164,20 +160,18 @@ namespace MFireDLL
                         }
                         //avoid division by zero
                         if (tal < 0.00001) { tal = 0.01; }
-                        double static4;
-                        double mtemp13;
-                        double mtemp14;
-                        mtemp13 = Math.Abs(e - Airways[b].RockTemperature);
-                        mtemp14 = Math.Abs(t - Airways[b].RockTemperature);
-                        if (mtemp13 > mtemp14)
+                        double begRockDiff;
+                        double endRockDiff;
+                        begRockDiff = Math.Abs(e - Airways[b].RockTemperature);
+                        endRockDiff = Math.Abs(t - Airways[b].RockTemperature);
+                        if (begRockDiff > endRockDiff)
                         {
-                            static4 = mtemp13;
+                            f = begRockDiff;
                         }
                         else
                         {
-                            static4 = mtemp14;
+                            f = endRockDiff;
                         }
-                        f = static4;
                         // The same rules as the single-profile case apply per segment. Each sum is
                         // weighted by the segment length tal.
                         if (f < 0.1)
@@ -195,16 +189,16 @@ namespace MFireDLL
                         h = (t - g) / (e - g);
                         if (h < .01)
                         {
-                            double mtemp15;
+                            double colderEnd;
                             if (e < t)
                             {
-                                mtemp15 = e;
+                                colderEnd = e;
                             }
                             else
                             {
-                                mtemp15 = t;
+                                colderEnd = t;
                             }
-                            g = mtemp15 - 5;
+                            g = colderEnd - 5;
                             h = (t - g) / (e - g);
                         }
                         if (Math.Abs(h - 1.0) < .001)
