@@ -1,5 +1,4 @@
 using System;
-using System.Data.SqlClient;
 using System.Xml.Serialization;
 
 namespace MFireDLL
@@ -121,11 +120,11 @@ namespace MFireDLL
                         LY = 0;
                         for (LP = KK; LP <= LPP; LP++)
                         {
-                            int tmpEnteringAirways = Junctions[CC - 1].EnteringAirways[LP - 1] + 1;
+                            int iEnteringAirways = Junctions[CC - 1].EnteringAirways[LP - 1] + 1;
                             // Any airway that is still unresolved keeps the junction in the
                             // network. L records the last such junction, and the loop walk starts
                             // from it.
-                            if (K[tmpEnteringAirways - 1] <= 0)
+                            if (K[iEnteringAirways - 1] <= 0)
                             {
                                 LY = 1;
                                 L = B;
@@ -455,9 +454,9 @@ namespace MFireDLL
                     Junctions[f].CH4ConcentrationBkp = Junctions[f].CH4Concentration;
                 }
 
-                // This resets exactly 500 control volumes, whatever the network size.
-                // ControlVolumes must therefore have at least 500 entries.
-                for (int av = 0; av < 500; av++)
+                // This resets exactly NMZ control volumes, whatever the network size.
+                // ControlVolumes must therefore have at least NMZ entries.
+                for (int av = 0; av < NMZ; av++)
                 {
                     ControlVolumes[av].AirMassFirstSegment = -1;
                 }
