@@ -344,8 +344,8 @@ namespace MFireDLL
 
                     // Each configuration is given its own copy of the cleaned text so that the two
                     // loads are independent.
-                    string line2 = sb.ToString();
-                    string line3 = sb.ToString();
+                    string textA = sb.ToString();
+                    string textB = sb.ToString();
 
                     Fire firecfgA = null;
                     Fire firecfgB = null;
@@ -371,8 +371,8 @@ namespace MFireDLL
 
                     // configA and configB must both be non-null; a null config throws inside the
                     // try and is reported as false.
-                    configA.LoadHRRRecordLine(firecfgA, line2);
-                    configB.LoadHRRRecordLine(firecfgB, line3);
+                    configA.LoadHRRRecordLine(firecfgA, textA);
+                    configB.LoadHRRRecordLine(firecfgB, textB);
                 }
                 catch (Exception exc)
                 {
@@ -398,8 +398,8 @@ namespace MFireDLL
 
 
         /// <summary>
-        /// The U1 marshalling exposes the result as a one-byte bool to unmanaged callers, and this
-        /// applies to both Save overloads.
+        /// Writes the configuration as XML to filename. Returns false on any failure, which is
+        /// logged unless suppresslogmessage is set.
         /// </summary>
         public bool Save(string filename, bool suppresslogmessage)
         {
@@ -435,8 +435,7 @@ namespace MFireDLL
 
         public bool Save(string filename)
         {
-            bool ret = Save(filename, false);
-            return ret;
+            return Save(filename, false);
         }
 
         #endregion                
