@@ -27,11 +27,9 @@ namespace MFireDLL
             MFireConfig retConfig = null;
             XmlSerializer xSerializer = null;
             FileStream fs = null;
-            Exception ex = null;
             StreamReader sr = null;
             StringBuilder sb = null;
             line = null;
-            Exception exLegacy = null;
             retConfig = null;
 
             // A missing or null filename is only logged, so the method falls through and returns
@@ -67,9 +65,8 @@ namespace MFireDLL
                     // the caller learns the units through resultUnits.
                     resultUnits = retConfig.InputUnits;
                 }
-                catch (Exception exc)
+                catch (Exception ex)
                 {
-                    ex = exc;
                     CLogger.LogMsg(LogSeverityLevel.ERROR, "Error occurred while deserializing XML configuration");
                     CLogger.LogMsg(LogSeverityLevel.ERROR, ex);
                     retConfig = null;
@@ -123,9 +120,8 @@ namespace MFireDLL
 
                     resultUnits = forceUnits;
                 }
-                catch (Exception exc)
+                catch (Exception exLegacy)
                 {
-                    exLegacy = exc;
                     CLogger.LogMsg(LogSeverityLevel.ERROR, "Error occurred while parsing legacy configuration file");
                     CLogger.LogMsg(LogSeverityLevel.ERROR, exLegacy);
                     // The partly filled object is disposed so that a failed parse never returns
@@ -173,11 +169,9 @@ namespace MFireDLL
             MFireConfig retConfig = null;
             XmlSerializer xSerializer = null;
             FileStream fs = null;
-            Exception ex = null;
             StreamReader sr = null;
             StringBuilder sb = null;
             line = null;
-            Exception exLegacy = null;
             retConfig = null;
 
             if (filename == null || !File.Exists(filename))
@@ -206,9 +200,8 @@ namespace MFireDLL
                         retConfig = null;
                     }
                 }
-                catch (Exception exc)
+                catch (Exception ex)
                 {
-                    ex = exc;
                     CLogger.LogMsg(LogSeverityLevel.ERROR, "Error occurred while deserializing XML configuration");
                     CLogger.LogMsg(LogSeverityLevel.ERROR, ex);
                     retConfig = null;
@@ -252,9 +245,8 @@ namespace MFireDLL
                     retConfig.InputUnits = SourceUnits;
                     retConfig.LoadValuesFromTextFile(sb.ToString());
                 }
-                catch (Exception exc)
+                catch (Exception exLegacy)
                 {
-                    exLegacy = exc;
                     CLogger.LogMsg(LogSeverityLevel.ERROR, "Error occurred while parsing legacy configuration file");
                     CLogger.LogMsg(LogSeverityLevel.ERROR, exLegacy);
                     if (retConfig != null) retConfig.Dispose();
@@ -374,9 +366,8 @@ namespace MFireDLL
                     configA.LoadHRRRecordLine(firecfgA, textA);
                     configB.LoadHRRRecordLine(firecfgB, textB);
                 }
-                catch (Exception exc)
+                catch (Exception exLegacy)
                 {
-                    Exception exLegacy = exc;
                     CLogger.LogMsg(LogSeverityLevel.ERROR, "Error occurred while parsing heat release rate data file");
                     CLogger.LogMsg(LogSeverityLevel.ERROR, exLegacy);
                     success = false;
@@ -404,7 +395,6 @@ namespace MFireDLL
         public bool Save(string filename, bool suppresslogmessage)
         {
             TextWriter writer = null;
-            Exception ex = null;
             XmlSerializer xSerializer = null;
 
             try
@@ -421,9 +411,8 @@ namespace MFireDLL
                     CLogger.LogMsg(LogSeverityLevel.INFO, "Configuration saved as XML: " + filename);
                 return true;
             }
-            catch (Exception e)
+            catch (Exception ex)
             {
-                ex = e;
                 writer?.Close();
                 // When suppresslogmessage is true, failures are reported only through the false
                 // return value.
