@@ -32,9 +32,9 @@ namespace MFireDLL
             FanEvent FE = null;
             double[] Temp2 = null;
             double[] Temp1 = null;
-            Fan Fan_Renamed = null;
+            Fan fan = null;
             FireSourceEvent CH = null;
-            Fire Fire_Renamed = null;
+            Fire fire = null;
             ClearFireEvent CF = null;
             double TSGT2 = default;
             int i = 0;
@@ -49,7 +49,7 @@ namespace MFireDLL
             int p = 0;
             int q = 0;
             double FA = default;
-            double PF_Renamed = default;
+            double PF = default;
             int Tb = 0;
             double TL = default;
             double TSS = default;
@@ -57,10 +57,10 @@ namespace MFireDLL
             double QSF = default;
             double PCO = default;
             double HTO = default;
-            double STA_Renamed = default;
+            double STA = default;
             double CC = default;
             double HI = default;
-            double CF_Renamed = default;
+            double CFR = default;
             double TR = default;
             int xx = 0;
             bool FTF = false;
@@ -236,27 +236,27 @@ namespace MFireDLL
                                     }
 
 
-                                    Fan_Renamed = new Fan();
-                                    Fan_Renamed.AirFlowData = new double[5];
-                                    Fan_Renamed.PressureData = new double[5];
-                                    Fan_Renamed.LeastSquareCoeff = new double[15];
+                                    fan = new Fan();
+                                    fan.AirFlowData = new double[5];
+                                    fan.PressureData = new double[5];
+                                    fan.LeastSquareCoeff = new double[15];
 
-                                    Fan_Renamed.PolynomialCoeff = new double[5][];
+                                    fan.PolynomialCoeff = new double[5][];
                                     for (i_ = 0; i_ <= 4; i_ += 1)
                                     {
-                                        Fan_Renamed.PolynomialCoeff[i_] = new double[4];
+                                        fan.PolynomialCoeff[i_] = new double[4];
                                         for (j_ = 0; j_ <= 3; j_ += 1)
                                         {
-                                            Fan_Renamed.PolynomialCoeff[i_][j_] = 0;
+                                            fan.PolynomialCoeff[i_][j_] = 0;
                                         }
                                     }
 
-                                    Fan_Renamed.SplineParm1 = new double[5];
-                                    Fan_Renamed.SplineParm2 = new double[5];
-                                    Fan_Renamed.SplineParm3 = new double[5];
-                                    Fan_Renamed.InterpolatedAirFlow = new double[5];
-                                    Fan_Renamed.FanCoefficient = new double[5];
-                                    Fans.Add(Fan_Renamed);
+                                    fan.SplineParm1 = new double[5];
+                                    fan.SplineParm2 = new double[5];
+                                    fan.SplineParm3 = new double[5];
+                                    fan.InterpolatedAirFlow = new double[5];
+                                    fan.FanCoefficient = new double[5];
+                                    Fans.Add(fan);
 
                                     Airways[k_].Type = 1;
                                     // Fans was just appended, so index NumOfFans - 1 is the new
@@ -299,9 +299,9 @@ namespace MFireDLL
                                     COutput.OutMsg("\r\n");
                                     for (i_ = 0; i_ <= Tb - 1; i_ += 1)
                                     {
-                                        PF_Renamed = Fans[m].PressureData[i_];
+                                        PF = Fans[m].PressureData[i_];
                                         FA = Fans[m].AirFlowData[i_];
-                                        COutput.OutMsg($"{FA:0}".PadLeft(7) + "." + $"{PF_Renamed:.00}".PadLeft(7));
+                                        COutput.OutMsg($"{FA:0}".PadLeft(7) + "." + $"{PF:.00}".PadLeft(7));
                                     }
                                 }
                             }
@@ -322,13 +322,13 @@ namespace MFireDLL
                             Tb = 0;
                             FTF = true;
 
-                            CF_Renamed = CH.ContamFlowRate;
+                            CFR = CH.ContamFlowRate;
                             CC = CH.ContamConcentration;
                             HI = CH.HeatInput;
                             HTO = CH.O2ConcLeavingFire;
                             PCO = CH.ContamPerCuFtO2;
                             QSF = CH.HeatPerCuFtO2;
-                            STA_Renamed = CH.StandardAirFlow;
+                            STA = CH.StandardAirFlow;
                             TR = CH.TransitionTime;
                             TL = CH.Tlead;
                             TSGT2 = CH.Tmax;
@@ -357,13 +357,13 @@ namespace MFireDLL
                                 {
                                     if (Fires[i].AirwayNo == CH.AirwayNo)
                                     {
-                                        Fires[i].ContamFlowRate = CF_Renamed;
+                                        Fires[i].ContamFlowRate = CFR;
                                         Fires[i].ContamConcentration = CC;
                                         Fires[i].HeatInput = HI;
                                         Fires[i].O2ConcLeavingFire = HTO;
                                         Fires[i].ContamPerCuFtO2 = PCO;
                                         Fires[i].HeatPerCuFtO2 = QSF;
-                                        Fires[i].StandardAirFlow = STA_Renamed;
+                                        Fires[i].StandardAirFlow = STA;
                                         Fires[i].TransitionTime = TR;
                                         Fires[i].Tlead = TL;
                                         Fires[i].Tmax = TSGT2;
@@ -409,32 +409,32 @@ namespace MFireDLL
                                     break;
                                 }
 
-                                Fire_Renamed = new Fire();
+                                fire = new Fire();
 
-                                Fire_Renamed.AirwayNo = CH.AirwayNo;
-                                Fire_Renamed.ContamFlowRate = CF_Renamed;
-                                Fire_Renamed.ContamConcentration = CC;
-                                Fire_Renamed.HeatInput = HI;
-                                Fire_Renamed.O2ConcLeavingFire = HTO;
-                                Fire_Renamed.ContamPerCuFtO2 = PCO;
-                                Fire_Renamed.HeatPerCuFtO2 = QSF;
-                                Fire_Renamed.StandardAirFlow = STA_Renamed;
-                                Fire_Renamed.TransitionTime = TR;
-                                Fire_Renamed.Tlead = TL;
-                                Fire_Renamed.Tmax = TSGT2;
-                                Fire_Renamed.Tsteady = TSS;
-                                Fire_Renamed.Tdecay = TD;
-                                Fire_Renamed.Qmax = QF;
-                                Fire_Renamed.FumeProConstant = QAV;
+                                fire.AirwayNo = CH.AirwayNo;
+                                fire.ContamFlowRate = CFR;
+                                fire.ContamConcentration = CC;
+                                fire.HeatInput = HI;
+                                fire.O2ConcLeavingFire = HTO;
+                                fire.ContamPerCuFtO2 = PCO;
+                                fire.HeatPerCuFtO2 = QSF;
+                                fire.StandardAirFlow = STA;
+                                fire.TransitionTime = TR;
+                                fire.Tlead = TL;
+                                fire.Tmax = TSGT2;
+                                fire.Tsteady = TSS;
+                                fire.Tdecay = TD;
+                                fire.Qmax = QF;
+                                fire.FumeProConstant = QAV;
                                 // A new fire becomes t-squared when Tmax, Tsteady or Qmax is
                                 // positive. An updated fire is tested on Tlead or Tmax instead,
                                 // and an existing FireType is never reset to another value.
                                 if (TSGT2 > 0 || TSS > 0 || QF > 0)
                                 {
-                                    Fire_Renamed.FireType = FireType.TSquaredFire;
+                                    fire.FireType = FireType.TSquaredFire;
                                 }
 
-                                Fires.Add(Fire_Renamed);
+                                Fires.Add(fire);
 
                                 if (ActivePhase == MFirePhase.MFire2)
                                 {
@@ -470,14 +470,14 @@ namespace MFireDLL
                                 COutput.OutMsg(" LEADING TIME: " + $"{PCO:.0}".PadLeft(5) + "  PARAMETERS AS FOLLOWS:\r\n\r\n");
                                 COutput.OutMsg("      FIXED-HEAT-INPUT       OXYGEN-RICH       FUEL-RICH\r\n");
                                 COutput.OutMsg(" FLOWRATE    CONC.    HEAT       (%)      FUME P O2  HEAT PO2    REF. Q\r\n\r\n");
-                                STA_Renamed = Fires[Tb].StandardAirFlow;
+                                STA = Fires[Tb].StandardAirFlow;
                                 QSF = Fires[Tb].HeatPerCuFtO2;
                                 PCO = Fires[Tb].ContamPerCuFtO2;
                                 HTO = Fires[Tb].O2ConcLeavingFire;
                                 HI = Fires[Tb].HeatInput;
                                 CC = Fires[Tb].ContamConcentration;
-                                CF_Renamed = Fires[Tb].ContamFlowRate;
-                                COutput.OutMsg(" " + ($"{CF_Renamed:0.}" + ".").PadLeft(8) + " " + $"{CC:.00}".PadLeft(8) + "  " + $"{HI:.000E+00}".PadLeft(8) + " " + $"{HTO:.00}".PadLeft(7) + "      " + $"{PCO:.00}".PadLeft(7) + "   " + $"{QSF:.00}".PadLeft(7) + "   " + $"{STA_Renamed:0.}.".PadLeft(9));
+                                CFR = Fires[Tb].ContamFlowRate;
+                                COutput.OutMsg(" " + ($"{CFR:0.}" + ".").PadLeft(8) + " " + $"{CC:.00}".PadLeft(8) + "  " + $"{HI:.000E+00}".PadLeft(8) + " " + $"{HTO:.00}".PadLeft(7) + "      " + $"{PCO:.00}".PadLeft(7) + "   " + $"{QSF:.00}".PadLeft(7) + "   " + $"{STA:0.}.".PadLeft(9));
                                 if (Fires[Tb].FireType == FireType.TSquaredFire)
                                 {
                                     COutput.OutMsg("\r\n\r\n\r\n\r\n\r\n                 T-SQUARED FIRE\r\n\r\n");
@@ -583,14 +583,14 @@ namespace MFireDLL
                 case EventConstants.ChangeFire:
                     // Only the heat input of the fire already in the airway changes.
                     var changeFireEvt = (ChangeFireSourceEvent)e;
-                    Fire_Renamed = Fires.Find(f => f.AirwayNo == changeFireEvt.AirwayNo);
-                    if (Fire_Renamed == null)
+                    fire = Fires.Find(f => f.AirwayNo == changeFireEvt.AirwayNo);
+                    if (fire == null)
                     {
                         COutput.OutMsg($"\r\n * ATTENTION *  NO FIRE IN AIRWAY {changeFireEvt.AirwayNo}" + ", DATA IGNORED.\r\n");
                     }
                     else
                     {
-                        Fire_Renamed.HeatInput = changeFireEvt.HeatInput;
+                        fire.HeatInput = changeFireEvt.HeatInput;
                         if (ActivePhase == MFirePhase.MFire2)
                         {
                             COutput.OutMsg($"\r\n * ATTENTION *  HEAT INPUT OF FIRE {changeFireEvt.AirwayNo}" + " CHANGED TO " + $"{changeFireEvt.HeatInput:.000E+00}" + " AT " + $"{e.TS:0000.00}" + " MIN.\r\n");
