@@ -30,8 +30,8 @@ namespace MFireDLL
 
             AirwayNormalEvent AN = null;
             FanEvent FE = null;
-            double[] Temp2 = null;
-            double[] Temp1 = null;
+            double[] pressurePoints = null;
+            double[] airFlowPoints = null;
             Fan fan = null;
             FireSourceEvent CH = null;
             Fire fire = null;
@@ -125,8 +125,8 @@ namespace MFireDLL
                         }
                         else
                         {
-                            Temp1 = new double[5];
-                            Temp2 = new double[5];
+                            airFlowPoints = new double[5];
+                            pressurePoints = new double[5];
                             q = 0;
                             Tb = 0;
                             FTF = false;
@@ -179,8 +179,8 @@ namespace MFireDLL
 
                                 for (p = 0; p <= Tb - 1; p += 1)
                                 {
-                                    Temp1[p] = FE.Data[p].AirFlowData;
-                                    Temp2[p] = FE.Data[p].PressureData;
+                                    airFlowPoints[p] = FE.Data[p].AirFlowData;
+                                    pressurePoints[p] = FE.Data[p].PressureData;
                                 }
 
                                 if (NumOfFans > 0)
@@ -195,8 +195,8 @@ namespace MFireDLL
                                             Fans[i_].DataCount = Tb;
                                             for (n1 = 0; n1 <= Tb - 1; n1 += 1)
                                             {
-                                                Fans[i_].AirFlowData[n1] = Temp1[n1];
-                                                Fans[i_].PressureData[n1] = Temp2[n1];
+                                                Fans[i_].AirFlowData[n1] = airFlowPoints[n1];
+                                                Fans[i_].PressureData[n1] = pressurePoints[n1];
                                             }
 
                                             if (ActivePhase == MFirePhase.MFire2)
@@ -227,11 +227,11 @@ namespace MFireDLL
                                     {
                                         if (ActivePhase == MFirePhase.MFire2)
                                         {
-                                            COutput.OutMsg("* WARNING *  NUMBER OF FANS BECAME EXCESSIVE, FAN IN\r\n" + "BRANCH " + Airways[k_].Number + " IS TAKEN AS FIXED-P FAN OF " + string.Format("{0:0000.000}", Temp2[0]) + " IN.W.G.\r\n");
+                                            COutput.OutMsg("* WARNING *  NUMBER OF FANS BECAME EXCESSIVE, FAN IN\r\n" + "BRANCH " + Airways[k_].Number + " IS TAKEN AS FIXED-P FAN OF " + string.Format("{0:0000.000}", pressurePoints[0]) + " IN.W.G.\r\n");
                                         }
                                         NumOfFans -= 1;
                                         Airways[k_].Type = 1;
-                                        Airways[k_].Resistance = Temp2[0];
+                                        Airways[k_].Resistance = pressurePoints[0];
                                         break;
                                     }
 
@@ -275,9 +275,9 @@ namespace MFireDLL
                                         // The points are passed to AddData and are also copied
                                         // into the fixed arrays. The arrays hold at most 5 points,
                                         // which matches the Tb clamp above.
-                                        Fans[NumOfFans - 1].AddData(Temp1[q], Temp2[q]);
-                                        Fans[NumOfFans - 1].AirFlowData[q] = Temp1[q];
-                                        Fans[NumOfFans - 1].PressureData[q] = Temp2[q];
+                                        Fans[NumOfFans - 1].AddData(airFlowPoints[q], pressurePoints[q]);
+                                        Fans[NumOfFans - 1].AirFlowData[q] = airFlowPoints[q];
+                                        Fans[NumOfFans - 1].PressureData[q] = pressurePoints[q];
                                     }
                                     if (ActivePhase == MFirePhase.MFire2)
                                     {
