@@ -62,7 +62,7 @@ namespace MFireDLL
             double HI = default;
             double CFR = default;
             double TR = default;
-            int xx = 0;
+            int airwayNo = 0;
             bool FTF = false;
             int n1 = 0;
             double QF = default;
@@ -489,8 +489,8 @@ namespace MFireDLL
                                     TSS = Fires[Tb].Tsteady;
                                     TSGT2 = Fires[Tb].Tmax;
                                     TL = Fires[Tb].Tlead;
-                                    xx = Fires[Tb].AirwayNo;
-                                    COutput.OutMsg($"{xx:0}".PadLeft(4) + $"{TL:#}".PadLeft(11) + $"{TSGT2:#}".PadLeft(9) + " " + $"{TSS:#}".PadLeft(10) + $"{TD:#}".PadLeft(10) + $"{QF:#}".PadLeft(12) + $"{QAV}".PadLeft(12) + "\r\n");
+                                    airwayNo = Fires[Tb].AirwayNo;
+                                    COutput.OutMsg($"{airwayNo:0}".PadLeft(4) + $"{TL:#}".PadLeft(11) + $"{TSGT2:#}".PadLeft(9) + " " + $"{TSS:#}".PadLeft(10) + $"{TD:#}".PadLeft(10) + $"{QF:#}".PadLeft(12) + $"{QAV}".PadLeft(12) + "\r\n");
                                 }
                             }
                         }

@@ -611,20 +611,20 @@ namespace MFireDLL
             {
                 // Airways name their junctions by Number, not by list index, so every junction is
                 // scanned to find the match.
-                int StartJunction = Airways[i].StartJunction;
-                int EndJunction = Airways[i].EndJunction;
+                int startJunction = Airways[i].StartJunction;
+                int endJunction = Airways[i].EndJunction;
 
                 for (j = 0; j < Junctions.Count; j++)
                 {
                     // A junction may be both start and end of the same airway, in which case it
                     // appears in both of its lists. An unmatched number adds nothing.
                     junctionNum = Junctions[j].Number;
-                    if (junctionNum == StartJunction)
+                    if (junctionNum == startJunction)
                     {
                         // Entering junction
                         Junctions[j].ExitingAirways.Add(i);
                     }
-                    if (junctionNum == EndJunction)
+                    if (junctionNum == endJunction)
                     {
                         // Exiting junction
                         Junctions[j].EnteringAirways.Add(i);
