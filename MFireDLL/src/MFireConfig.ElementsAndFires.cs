@@ -45,7 +45,6 @@ namespace MFireDLL
                 if (Airways[b].ControlVolumeDataIndex < 0) { continue; }
                 //
                 Airways[b].TemperatureByElevation = 0;
-                int k;
                 int ind;
                 // A count of zero means the airway takes a single log-mean profile from beginning
                 // to end. A positive count means it is split into control-volume segments summed
@@ -55,20 +54,18 @@ namespace MFireDLL
                 if (ControlVolumeDataCount == 0)
                 {
                     //Special Case Airway but not the control volume option
-                    double mtemp9;
-                    double mtemp10;
-                    double mtemp11;
-                    mtemp10 = Math.Abs(Airways[b].RoadBegTemperature - Airways[b].RockTemperature);
-                    mtemp11 = Math.Abs(Airways[b].RoadEndTemperature - Airways[b].RockTemperature);
-                    if (mtemp10 > mtemp11)
+                    double begRockDiff;
+                    double endRockDiff;
+                    begRockDiff = Math.Abs(Airways[b].RoadBegTemperature - Airways[b].RockTemperature);
+                    endRockDiff = Math.Abs(Airways[b].RoadEndTemperature - Airways[b].RockTemperature);
+                    if (begRockDiff > endRockDiff)
                     {
-                        mtemp9 = mtemp10;
+                        f = begRockDiff;
                     }
                     else
                     {
-                        mtemp9 = mtemp11;
+                        f = endRockDiff;
                     }
-                    f = mtemp9;
                     // When both ends are within 0.1° of rock temperature, air is taken as uniform
                     // at the beginning temperature. This also keeps the log of the ratio below
                     // away from zero.
@@ -97,16 +94,16 @@ namespace MFireDLL
                         // 5° below the colder end so both excesses are positive.
                         if (h < .01)
                         {
-                            double mtemp12;
+                            double colderEnd;
                             if (Airways[b].RoadBegTemperature < Airways[b].RoadEndTemperature)
                             {
-                                mtemp12 = Airways[b].RoadBegTemperature;
+                                colderEnd = Airways[b].RoadBegTemperature;
                             }
                             else
                             {
-                                mtemp12 = Airways[b].RoadEndTemperature;
+                                colderEnd = Airways[b].RoadEndTemperature;
                             }
-                            g = mtemp12 - 5;
+                            g = colderEnd - 5;
                             h = (Airways[b].RoadEndTemperature - g) / (Airways[b].RoadBegTemperature - g);
                         }
 
@@ -139,14 +136,13 @@ namespace MFireDLL
                     //Control Volume Option
                     double tal = 0;
                     int c;
-                    k = ControlVolumeDataCount;
                     Airways[b].AverageTemperature = 0;
                     d = 0;
                     // This runs count+1 segments. Segment 0 spans from the airway length down to
                     // the first iteration length, and segment c spans iteration c-1 to c. Segment
                     // lengths must sum to the airway length for the division after the loop to
                     // yield a mean.
-                    for (c = 0; c < (k + 1); ++c)  //sum the iteration length
+                    for (c = 0; c < (ControlVolumeDataCount + 1); ++c)  //sum the iteration length
                     {
                         if (c > 0)
                         {
@@ -164,20 +160,18 @@ namespace MFireDLL
                         }
                         //avoid division by zero
                         if (tal < 0.00001) { tal = 0.01; }
-                        double static4;
-                        double mtemp13;
-                        double mtemp14;
-                        mtemp13 = Math.Abs(e - Airways[b].RockTemperature);
-                        mtemp14 = Math.Abs(t - Airways[b].RockTemperature);
-                        if (mtemp13 > mtemp14)
+                        double begRockDiff;
+                        double endRockDiff;
+                        begRockDiff = Math.Abs(e - Airways[b].RockTemperature);
+                        endRockDiff = Math.Abs(t - Airways[b].RockTemperature);
+                        if (begRockDiff > endRockDiff)
                         {
-                            static4 = mtemp13;
+                            f = begRockDiff;
                         }
                         else
                         {
-                            static4 = mtemp14;
+                            f = endRockDiff;
                         }
-                        f = static4;
                         // The same rules as the single-profile case apply per segment. Each sum is
                         // weighted by the segment length tal.
                         if (f < 0.1)
@@ -195,16 +189,16 @@ namespace MFireDLL
                         h = (t - g) / (e - g);
                         if (h < .01)
                         {
-                            double mtemp15;
+                            double colderEnd;
                             if (e < t)
                             {
-                                mtemp15 = e;
+                                colderEnd = e;
                             }
                             else
                             {
-                                mtemp15 = t;
+                                colderEnd = t;
                             }
-                            g = mtemp15 - 5;
+                            g = colderEnd - 5;
                             h = (t - g) / (e - g);
                         }
                         if (Math.Abs(h - 1.0) < .001)
@@ -260,12 +254,12 @@ namespace MFireDLL
             for (a = 0; a < NumOfMeshes; ++a)
             {
                 int meshNumber;
-                double temp_a = Meshes[a].AccumulatedNVP;
+                double accumulatedNVP = Meshes[a].AccumulatedNVP;
                 meshNumber = a;
                 // The prefix is 5 + 5 + 9 + 1 = 20 characters, so continuation lines start with 20
                 // spaces to keep airway columns aligned.
                 d = RJ(meshNumber.ToString("0"), 5) + "     ";
-                d = d + RJ(temp_a.ToString("0.000000"), 9) + " ";
+                d = d + RJ(accumulatedNVP.ToString("0.000000"), 9) + " ";
 
                 e = 0;
 
@@ -738,7 +732,7 @@ namespace MFireDLL
             double dq;
             double crovel;
             double eff;
-            double hrrkw;
+            double rollbackLength;
             double velocity;
             double velocityMetric;
             double pi;
@@ -757,17 +751,17 @@ namespace MFireDLL
                         // Elevations are found by matching junction Number against the airway's
                         // start and end numbers. If none matches, the values from earlier
                         // assignments remain.
-                        for (int mtemp18 = 0; mtemp18 < NumOfJunctions; mtemp18++)
+                        for (int k = 0; k < NumOfJunctions; k++)
                         {
-                            if (Junctions[mtemp18].Number == Airways[j].StartJunction)
+                            if (Junctions[k].Number == Airways[j].StartJunction)
                             {
-                                startele = Junctions[mtemp18].Elevation;
+                                startele = Junctions[k].Elevation;
                                 startele = startele * 0.3048;  //Convert to metres
                                 continue;
                             }
-                            if (Junctions[mtemp18].Number == Airways[j].EndJunction)
+                            if (Junctions[k].Number == Airways[j].EndJunction)
                             {
-                                endele = Junctions[mtemp18].Elevation;
+                                endele = Junctions[k].Elevation;
                                 endele = endele * 0.3048;  //Convert to metres
                                 continue;
                             }
@@ -822,13 +816,12 @@ namespace MFireDLL
 
                         //Estimate smokeback distance
                         //These calcs are for surface fires, but same equation works in underground also
-                        hrrkw = (0.0238 * Math.Log(dq / (Airways[j].CrossSectionalArea * 0.093) / Math.Pow(velocityMetric, 3) / dweight) - 0.0479) * cpair * ((Airways[j].AverageTemperature - 32.0) * 5.0 / 9.0 - 20.0) / 9.8;
+                        rollbackLength = (0.0238 * Math.Log(dq / (Airways[j].CrossSectionalArea * 0.093) / Math.Pow(velocityMetric, 3) / dweight) - 0.0479) * cpair * ((Airways[j].AverageTemperature - 32.0) * 5.0 / 9.0 - 20.0) / 9.8;
                         Fires[i].HasSmokeRollback = true;
-                        Fires[i].LengthOfRollback = hrrkw;
+                        Fires[i].LengthOfRollback = rollbackLength;
                         COutput.OutMsg("\r\n\r\n");
                         COutput.OutMsg("\r\n * ALERT *   SMOKE ROLLBACK");
-                        double temp_hrrkw = hrrkw;
-                        COutput.OutMsg("\r\n SMOKE ROLLBACK OCCURRED IN THE FIRE BRANCH WITH A ROLLBACK lENGTH OF" + temp_hrrkw.ToString(".00") + "\r\n\r\n");
+                        COutput.OutMsg("\r\n SMOKE ROLLBACK OCCURRED IN THE FIRE BRANCH WITH A ROLLBACK lENGTH OF" + rollbackLength.ToString(".00") + "\r\n\r\n");
                         return;
                     }
                 }
@@ -846,7 +839,6 @@ namespace MFireDLL
             int j = 0;
             float mn;
             float x = 0;
-            double returnValue;
             mn = 0;
             for (i = 0; i < fire.HeatReleaseData.Count; ++i)
             {
@@ -875,9 +867,7 @@ namespace MFireDLL
             {
                 x = (float) ((fire.HeatReleaseData[j].Value - fire.HeatReleaseData[(j - 1)].Value) * (((double) t) - (double) ((float) fire.HeatReleaseData[(j - 1)].Time)) / (fire.HeatReleaseData[j].Time - fire.HeatReleaseData[(j - 1)].Time) + fire.HeatReleaseData[(j - 1)].Value);
             }
-            double scaledValue = (float) (x * 56.87);
-            returnValue = scaledValue;
-            return returnValue;
+            return (float) (x * 56.87);
         }
 
         /// <summary>

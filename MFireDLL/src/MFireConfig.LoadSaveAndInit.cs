@@ -27,11 +27,9 @@ namespace MFireDLL
             MFireConfig retConfig = null;
             XmlSerializer xSerializer = null;
             FileStream fs = null;
-            Exception ex = null;
             StreamReader sr = null;
             StringBuilder sb = null;
             line = null;
-            Exception exLegacy = null;
             retConfig = null;
 
             // A missing or null filename is only logged, so the method falls through and returns
@@ -67,9 +65,8 @@ namespace MFireDLL
                     // the caller learns the units through resultUnits.
                     resultUnits = retConfig.InputUnits;
                 }
-                catch (Exception exc)
+                catch (Exception ex)
                 {
-                    ex = exc;
                     CLogger.LogMsg(LogSeverityLevel.ERROR, "Error occurred while deserializing XML configuration");
                     CLogger.LogMsg(LogSeverityLevel.ERROR, ex);
                     retConfig = null;
@@ -123,9 +120,8 @@ namespace MFireDLL
 
                     resultUnits = forceUnits;
                 }
-                catch (Exception exc)
+                catch (Exception exLegacy)
                 {
-                    exLegacy = exc;
                     CLogger.LogMsg(LogSeverityLevel.ERROR, "Error occurred while parsing legacy configuration file");
                     CLogger.LogMsg(LogSeverityLevel.ERROR, exLegacy);
                     // The partly filled object is disposed so that a failed parse never returns
@@ -173,11 +169,9 @@ namespace MFireDLL
             MFireConfig retConfig = null;
             XmlSerializer xSerializer = null;
             FileStream fs = null;
-            Exception ex = null;
             StreamReader sr = null;
             StringBuilder sb = null;
             line = null;
-            Exception exLegacy = null;
             retConfig = null;
 
             if (filename == null || !File.Exists(filename))
@@ -206,9 +200,8 @@ namespace MFireDLL
                         retConfig = null;
                     }
                 }
-                catch (Exception exc)
+                catch (Exception ex)
                 {
-                    ex = exc;
                     CLogger.LogMsg(LogSeverityLevel.ERROR, "Error occurred while deserializing XML configuration");
                     CLogger.LogMsg(LogSeverityLevel.ERROR, ex);
                     retConfig = null;
@@ -252,9 +245,8 @@ namespace MFireDLL
                     retConfig.InputUnits = SourceUnits;
                     retConfig.LoadValuesFromTextFile(sb.ToString());
                 }
-                catch (Exception exc)
+                catch (Exception exLegacy)
                 {
-                    exLegacy = exc;
                     CLogger.LogMsg(LogSeverityLevel.ERROR, "Error occurred while parsing legacy configuration file");
                     CLogger.LogMsg(LogSeverityLevel.ERROR, exLegacy);
                     if (retConfig != null) retConfig.Dispose();
@@ -344,8 +336,8 @@ namespace MFireDLL
 
                     // Each configuration is given its own copy of the cleaned text so that the two
                     // loads are independent.
-                    string line2 = sb.ToString();
-                    string line3 = sb.ToString();
+                    string textA = sb.ToString();
+                    string textB = sb.ToString();
 
                     Fire firecfgA = null;
                     Fire firecfgB = null;
@@ -371,12 +363,11 @@ namespace MFireDLL
 
                     // configA and configB must both be non-null; a null config throws inside the
                     // try and is reported as false.
-                    configA.LoadHRRRecordLine(firecfgA, line2);
-                    configB.LoadHRRRecordLine(firecfgB, line3);
+                    configA.LoadHRRRecordLine(firecfgA, textA);
+                    configB.LoadHRRRecordLine(firecfgB, textB);
                 }
-                catch (Exception exc)
+                catch (Exception exLegacy)
                 {
-                    Exception exLegacy = exc;
                     CLogger.LogMsg(LogSeverityLevel.ERROR, "Error occurred while parsing heat release rate data file");
                     CLogger.LogMsg(LogSeverityLevel.ERROR, exLegacy);
                     success = false;
@@ -398,13 +389,12 @@ namespace MFireDLL
 
 
         /// <summary>
-        /// The U1 marshalling exposes the result as a one-byte bool to unmanaged callers, and this
-        /// applies to both Save overloads.
+        /// Writes the configuration as XML to filename. Returns false on any failure, which is
+        /// logged unless suppresslogmessage is set.
         /// </summary>
         public bool Save(string filename, bool suppresslogmessage)
         {
             TextWriter writer = null;
-            Exception ex = null;
             XmlSerializer xSerializer = null;
 
             try
@@ -421,9 +411,8 @@ namespace MFireDLL
                     CLogger.LogMsg(LogSeverityLevel.INFO, "Configuration saved as XML: " + filename);
                 return true;
             }
-            catch (Exception e)
+            catch (Exception ex)
             {
-                ex = e;
                 writer?.Close();
                 // When suppresslogmessage is true, failures are reported only through the false
                 // return value.
@@ -435,8 +424,7 @@ namespace MFireDLL
 
         public bool Save(string filename)
         {
-            bool ret = Save(filename, false);
-            return ret;
+            return Save(filename, false);
         }
 
         #endregion                
@@ -623,20 +611,20 @@ namespace MFireDLL
             {
                 // Airways name their junctions by Number, not by list index, so every junction is
                 // scanned to find the match.
-                int StartJunction = Airways[i].StartJunction;
-                int EndJunction = Airways[i].EndJunction;
+                int startJunction = Airways[i].StartJunction;
+                int endJunction = Airways[i].EndJunction;
 
                 for (j = 0; j < Junctions.Count; j++)
                 {
                     // A junction may be both start and end of the same airway, in which case it
                     // appears in both of its lists. An unmatched number adds nothing.
                     junctionNum = Junctions[j].Number;
-                    if (junctionNum == StartJunction)
+                    if (junctionNum == startJunction)
                     {
                         // Entering junction
                         Junctions[j].ExitingAirways.Add(i);
                     }
-                    if (junctionNum == EndJunction)
+                    if (junctionNum == endJunction)
                     {
                         // Exiting junction
                         Junctions[j].EnteringAirways.Add(i);
