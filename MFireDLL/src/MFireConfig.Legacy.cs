@@ -428,10 +428,10 @@ namespace MFireDLL
         }
 
         /// <summary>
-        /// Parses a number as a boxed double. A Fortran "D" exponent is read as "E". Blank or
+        /// Parses a number as a double. A Fortran "D" exponent is read as "E". Blank or
         /// unreadable text gives the fallback; this never throws.
         /// </summary>
-        private ValueType ParseFloat(string text, double fallback)
+        private double ParseFloat(string text, double fallback)
         {
             double value;
 
@@ -507,7 +507,7 @@ namespace MFireDLL
                 return 0.0;
             }
 
-            return (double)this.ParseFloat(fields[field - 1], 0.0);
+            return this.ParseFloat(fields[field - 1], 0.0);
         }
 
         private int GetInteger(string[] fields, int field)
