@@ -42,18 +42,18 @@ namespace MFireDLL
         }
 
         /// <summary>
-        /// Junction step of the sweep: mixes the inflows at junction *j (MixJunction), marks it done
-        /// (negative Number), counts it in *a0, sets the progress flag *a1, and gives each airway
-        /// leaving it its end values (known: negative EndJunction). mode 1 is the steady state, the
-        /// only mode used.
+        /// Junction step of the sweep: mixes the inflows at junction *junctionIndex (MixJunction),
+        /// marks it done (negative Number), counts it in *doneCount, sets the progress flag
+        /// *progress, and gives each airway leaving it its end values (known: negative
+        /// EndJunction). mode 1 is the steady state, the only mode used.
         /// </summary>
-        private unsafe void MF1_CDJUNC(int* a0, int* a1, int* j, int mode)
+        private unsafe void MF1_CDJUNC(int* doneCount, int* progress, int* junctionIndex, int mode)
         {
-            Junction junction = Junctions[*j];
-            MixJunction(*j);
+            Junction junction = Junctions[*junctionIndex];
+            MixJunction(*junctionIndex);
             junction.Number = -Math.Abs(junction.Number);
-            *a0 = *a0 + 1;
-            *a1 = 1;
+            *doneCount = *doneCount + 1;
+            *progress = 1;
 
             for (int airwayIndex = 0; airwayIndex < NumOfAirways; airwayIndex++)
             {
