@@ -100,7 +100,7 @@ namespace MFireDLL
         private unsafe bool SteadyState(int fireMode, string heading)
         {
             double pressure = 0.0;
-            int flag;
+            int orientationUnchanged;
             int badCount = 0;
             int estimateCount = 0;
             bool converged = false;
@@ -140,9 +140,9 @@ namespace MFireDLL
 
                 // All flows become positive; turned airways need new meshes.
                 MF1_PREP(0, &badCount);
-                flag = 1;
-                MF1_FWCT(&flag, 0);
-                if (flag == 0)
+                orientationUnchanged = 1;
+                MF1_FWCT(&orientationUnchanged, 0);
+                if (orientationUnchanged == 0)
                 {
                     estimateCount = 0;
                     if (!FormMeshes(fireMode))
@@ -176,8 +176,8 @@ namespace MFireDLL
             }
 
             MF1_PREP(0, &badCount);
-            flag = 1;
-            MF1_FWCT(&flag, 1);
+            orientationUnchanged = 1;
+            MF1_FWCT(&orientationUnchanged, 1);
             MF1_RGLT(0);
 
             if (OutputDetail >= 0)
