@@ -221,15 +221,15 @@ namespace TestApp
 
         private void scaleComboBox_SelectedValueChanged(object sender, EventArgs e)
         {
-            string xxx = scaleComboBox.Text;
+            string scaleText = scaleComboBox.Text;
             // Cuts the scale to at most two decimals before it is parsed. Example: "1.2345"
             // becomes "1.23", while "1.5" and "2" stay as they are.
             if (scaleComboBox.Text.Contains('.') && (scaleComboBox.Text.IndexOf('.') + 3) < scaleComboBox.Text.Length)
-                xxx = scaleComboBox.Text.Remove(scaleComboBox.Text.IndexOf('.') + 3);
+                scaleText = scaleComboBox.Text.Remove(scaleComboBox.Text.IndexOf('.') + 3);
             // double.Parse throws on text that is not a number. The Return key path resets bad
             // input first, but a change that arrives only through SelectedValueChanged gets no
             // such check. The point is the decimal separator whatever the culture.
-            Engine.SetDelay(double.Parse(xxx, CultureInfo.InvariantCulture));
+            Engine.SetDelay(double.Parse(scaleText, CultureInfo.InvariantCulture));
             // Focus moves off the combo box after each change, so the form's Ctrl hotkeys act on
             // the form again.
             panel5.Focus();
@@ -312,14 +312,14 @@ namespace TestApp
 
         private void MonitorPublishedUISafeHandler(System.Collections.Generic.Dictionary<string, object> model)
         {
-            string T = "";
+            string monitorText = "";
             Dictionary<string, object> workingModel = new Dictionary<string, object>();
 
             // Nothing is appended when no entries are monitored, so the monitor text box does not
             // fill with bare timestamps.
             if (MonitorList.Count() > 0)
             {
-                T += "Elapsed Time:  " + txtElapsedTime.Text + "\r\n";
+                monitorText += "Elapsed Time:  " + txtElapsedTime.Text + "\r\n";
 
                 // Each monitored entry is a tree FullPath split on '\'. Index 0 is the tree's root
                 // node text, so the walk starts at j = 1. Example: "Model\Airways\12" is looked up
@@ -331,31 +331,31 @@ namespace TestApp
                     // Stays "ERROR!" if no segment reaches a non-dictionary value. A path that
                     // ends on a dictionary also leaves "ERROR!", because only leaf values are
                     // printed.
-                    object obj = "ERROR!";
+                    object leafValue = "ERROR!";
                     for (int j = 1; j < path.Count(); j++)
                         if (workingModel.ContainsKey(path[j]))
                             if (workingModel[path[j]].GetType().Name.StartsWith("Dictionary"))
                                 workingModel = (Dictionary<string, object>)workingModel[path[j]];
                             else
                             {
-                                obj = workingModel[path[j]];
+                                leafValue = workingModel[path[j]];
                                 break;
                             }
 
-                    // obj?.ToString() writes an empty value when the leaf itself is null, rather
-                    // than throwing.
-                    T += "   " + MonitorList[i].Replace("\\", ".") + ":  " + obj?.ToString() + "\r\n";
+                    // leafValue?.ToString() writes an empty value when the leaf itself is null,
+                    // rather than throwing.
+                    monitorText += "   " + MonitorList[i].Replace("\\", ".") + ":  " + leafValue?.ToString() + "\r\n";
                 }
-                T += "\r\n";
+                monitorText += "\r\n";
 
-                txtMonitor.AppendText(T);
+                txtMonitor.AppendText(monitorText);
             }
         }
 
         private void moreNORBETORMiningResourcesToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            MoreNORBETORResources f = new MoreNORBETORResources();
-            f.Show();
+            MoreNORBETORResources resourcesForm = new MoreNORBETORResources();
+            resourcesForm.Show();
         }
 
         private void openAMSMonitorToolStripMenuItem_Click(object sender, EventArgs e)
