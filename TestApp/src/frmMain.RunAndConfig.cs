@@ -942,9 +942,9 @@ namespace TestApp
                 // Legacy files are read as imperial. Only the output unit system differs between
                 // the two converters. A null result means the conversion failed and the engine log
                 // holds the reason.
-                MFireDLL.MFireConfig tempObj = MFireDLL.MFireConfig.ConvertMFire(openFileDialog2.FileName, MFireDLL.EngineeringUnits.Imperial, MFireDLL.EngineeringUnits.Imperial);
+                MFireDLL.MFireConfig model = MFireDLL.MFireConfig.ConvertMFire(openFileDialog2.FileName, MFireDLL.EngineeringUnits.Imperial, MFireDLL.EngineeringUnits.Imperial);
 
-                if (tempObj == null)
+                if (model == null)
                 {
                     MessageBox.Show("Error occured during engineering units conversion process.  Check log display for error messages.");
                 }
@@ -957,7 +957,7 @@ namespace TestApp
                     if (saveFileDialog2.ShowDialog(this) == DialogResult.OK)
                     {
                         // Save the configuration file
-                        if (tempObj.Save(saveFileDialog2.FileName, true))
+                        if (model.Save(saveFileDialog2.FileName, true))
                         {
                             // The converted file is shown in the text box and window title, but
                             // the loaded configuration is unchanged until it is loaded.
@@ -984,9 +984,9 @@ namespace TestApp
             openFileDialog2.Filter = "Legacy files (.txt)|*.txt";
             if (openFileDialog2.ShowDialog(this) == DialogResult.OK)
             {
-                MFireDLL.MFireConfig tempObj = MFireDLL.MFireConfig.ConvertMFire(openFileDialog2.FileName, MFireDLL.EngineeringUnits.Imperial, MFireDLL.EngineeringUnits.Metric);
+                MFireDLL.MFireConfig model = MFireDLL.MFireConfig.ConvertMFire(openFileDialog2.FileName, MFireDLL.EngineeringUnits.Imperial, MFireDLL.EngineeringUnits.Metric);
 
-                if (tempObj == null)
+                if (model == null)
                 {
                     MessageBox.Show("Error occured during engineering units conversion process.  Check log display for error messages.");
                 }
@@ -999,7 +999,7 @@ namespace TestApp
                     if (saveFileDialog2.ShowDialog(this) == DialogResult.OK)
                     {
                         // Save the configuration file
-                        if (tempObj.Save(saveFileDialog2.FileName, true))
+                        if (model.Save(saveFileDialog2.FileName, true))
                         {
                             txtConfigFile.Text = saveFileDialog2.FileName;
                             this.Text = string.Format("MFire - {0}", txtConfigFile.Text);
