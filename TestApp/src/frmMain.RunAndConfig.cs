@@ -627,7 +627,7 @@ namespace TestApp
             string xmlPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\MFIRE\" + MODEL_SNAPSHOTS_FOLDER + @"\Model_" + DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".xml";
 
             string json = JsonConvert.SerializeObject(modelRootNode);
-            XmlDocument doc = (XmlDocument)JsonConvert.DeserializeXmlNode(json);
+            XmlDocument doc = JsonConvert.DeserializeXmlNode(json);
             doc.Save(xmlPath);
         }
 

@@ -370,13 +370,13 @@ namespace TestApp
                 }
             }
 
-            cbEvents.DataSource = eventsFiltered.OrderBy(fes => fes.ToString()).ToList();
+            cbEvents.DataSource = eventsFiltered.OrderBy(name => name).ToList();
             
             List<string> severities = Enum.GetNames(typeof(LogSeverityLevel)).ToList();
             // "ALL" is not a severity level. It is added so the combo box can select the combined
             // log, and the list is sorted alphabetically.
             severities.Add("ALL");
-            cbLogMode.DataSource = severities.OrderBy(dl => dl.ToString()).ToList();
+            cbLogMode.DataSource = severities.OrderBy(name => name).ToList();
 
             _loggingLists.Add("ALL", txtLogAll);
             _loggingLists.Add("INFO", txtLogInfo);
@@ -567,7 +567,7 @@ namespace TestApp
             uint bufferSize;
             try
             {
-                bufferSize = GdipEmfToWmfBits(hEmf, (uint)0, null, MM_ANISOTROPIC, EmfToWmfBitsFlags.EmfToWmfBitsFlagsDefault);
+                bufferSize = GdipEmfToWmfBits(hEmf, 0, null, MM_ANISOTROPIC, EmfToWmfBitsFlags.EmfToWmfBitsFlagsDefault);
             }
             catch (EntryPointNotFoundException)
             {
