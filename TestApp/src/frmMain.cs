@@ -316,7 +316,7 @@ namespace TestApp
             {
                 // Everything lives under Documents\MFIRE. Each folder is created only if it is
                 // missing.
-                string EXAMPLES_FOLDER_ALIAS = @Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\MFIRE\" + EXAMPLES_FOLDER;
+                string examplesPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\MFIRE\" + EXAMPLES_FOLDER;
 
                 if (!Directory.Exists(Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\MFIRE\" + SIMULATION_FOLDER))
                     Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\MFIRE\" + SIMULATION_FOLDER);
@@ -324,16 +324,16 @@ namespace TestApp
                 // Example files are copied only when the examples folder does not exist yet, so
                 // later starts never overwrite the user's copies. Within the first copy,
                 // same-named files are overwritten.
-                if (!Directory.Exists(EXAMPLES_FOLDER_ALIAS))
+                if (!Directory.Exists(examplesPath))
                 {
-                    Directory.CreateDirectory(EXAMPLES_FOLDER_ALIAS);
+                    Directory.CreateDirectory(examplesPath);
 
                     string appPath = Path.GetDirectoryName(Application.ExecutablePath) + @"\" + EXAMPLES_FOLDER;
 
                     foreach (string sFile in Directory.GetFiles(appPath))
                     {
                         string sFilename = Path.GetFileName(sFile);
-                        string destFile = Path.Combine(EXAMPLES_FOLDER_ALIAS, sFilename);
+                        string destFile = Path.Combine(examplesPath, sFilename);
                         File.Copy(sFile, destFile, true);
                     }
                 }
@@ -628,7 +628,7 @@ namespace TestApp
         /// </summary>
         private void UpdateLog(RichTextBox log ,LogSeverityLevel severity, string message)
         {
-            Font _font = null;
+            Font font = null;
 
             switch (severity)
             {
@@ -652,25 +652,25 @@ namespace TestApp
             switch (severity)
             {
                 case LogSeverityLevel.WARNING:
-                    _font = _fontWarning;
+                    font = _fontWarning;
                     log.SelectionBackColor = Color.Yellow;
                     break;
                 case LogSeverityLevel.ERROR:
-                    _font = _fontError;
+                    font = _fontError;
                     log.SelectionBackColor = Color.Red;
                     // Mono's RichTextBox does not paint SelectionBackColor, so white text would not
                     // show there.
                     log.SelectionColor = Type.GetType("Mono.Runtime") == null ? Color.White : Color.Red;
                     break;
                 default:
-                    _font = _fontDefault;
+                    font = _fontDefault;
 
                     break;
             }
 
             // These selection settings sit at the end of the text, so AppendText takes on this
             // font and these colours for the appended message.
-            log.SelectionFont = _font;
+            log.SelectionFont = font;
             log.AppendText(message + "\r\n");
         }
 
