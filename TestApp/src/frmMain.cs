@@ -24,7 +24,7 @@ namespace TestApp
 {
     public partial class frmMain : System.Windows.Forms.Form
     {
-        #region #region Declarations ========================================================================================== 
+        #region Declarations ========================================================================================== 
         // Folders under Documents\MFIRE. EXAMPLES_FOLDER is also the folder beside the executable
         // that Form1_Load copies the examples from.
         private const string EXAMPLES_FOLDER = "Examples";
@@ -509,8 +509,8 @@ namespace TestApp
         {
             // The model tree needs a node named "ModelRootNode" to already exist. The first match
             // is used.
-            TreeNode[] rootNode = tvModel.Nodes.Find("ModelRootNode", false);
-            PopulateModelTree(rootNode[0], model);
+            TreeNode[] rootNodes = tvModel.Nodes.Find("ModelRootNode", false);
+            PopulateModelTree(rootNodes[0], model);
             // The update time shown is the elapsed simulation time as displayed when the model
             // arrives, not wall-clock time.
             lblModelUpdated.Text = string.Format("Last Updated: {0}", txtElapsedTime.Text);
