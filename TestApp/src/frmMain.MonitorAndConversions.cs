@@ -452,9 +452,8 @@ namespace TestApp
             }
 
 
-            // This runs on both branches and assumes Engine.GetSimulationSnapshot returns a
-            // Dictionary<string, object>. Any other type makes this cast throw.
-            OnEngineModelPublished((Dictionary<string, object>)Engine.GetSimulationSnapshot());                         //Because the engine takes 1s to refresh (when paused), you need to force a refresh here so we can immediately see the changes until the next refresh.
+            // This runs on both branches.
+            OnEngineModelPublished(Engine.GetSimulationSnapshot());                         //Because the engine takes 1s to refresh (when paused), you need to force a refresh here so we can immediately see the changes until the next refresh.
         }
 
         private void fanEvent1_Load(object sender, EventArgs e)
