@@ -24,7 +24,7 @@ namespace TestApp
 {
     public partial class frmMain : System.Windows.Forms.Form
     {
-        #region #region Declarations ========================================================================================== 
+        #region Declarations ========================================================================================== 
         // Folders under Documents\MFIRE. EXAMPLES_FOLDER is also the folder beside the executable
         // that Form1_Load copies the examples from.
         private const string EXAMPLES_FOLDER = "Examples";
@@ -316,7 +316,7 @@ namespace TestApp
             {
                 // Everything lives under Documents\MFIRE. Each folder is created only if it is
                 // missing.
-                string EXAMPLES_FOLDER_ALIAS = @Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\MFIRE\" + EXAMPLES_FOLDER;
+                string examplesPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\MFIRE\" + EXAMPLES_FOLDER;
 
                 if (!Directory.Exists(Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\MFIRE\" + SIMULATION_FOLDER))
                     Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\MFIRE\" + SIMULATION_FOLDER);
@@ -324,16 +324,16 @@ namespace TestApp
                 // Example files are copied only when the examples folder does not exist yet, so
                 // later starts never overwrite the user's copies. Within the first copy,
                 // same-named files are overwritten.
-                if (!Directory.Exists(EXAMPLES_FOLDER_ALIAS))
+                if (!Directory.Exists(examplesPath))
                 {
-                    Directory.CreateDirectory(EXAMPLES_FOLDER_ALIAS);
+                    Directory.CreateDirectory(examplesPath);
 
                     string appPath = Path.GetDirectoryName(Application.ExecutablePath) + @"\" + EXAMPLES_FOLDER;
 
                     foreach (string sFile in Directory.GetFiles(appPath))
                     {
                         string sFilename = Path.GetFileName(sFile);
-                        string destFile = Path.Combine(EXAMPLES_FOLDER_ALIAS, sFilename);
+                        string destFile = Path.Combine(examplesPath, sFilename);
                         File.Copy(sFile, destFile, true);
                     }
                 }
@@ -370,13 +370,13 @@ namespace TestApp
                 }
             }
 
-            cbEvents.DataSource = eventsFiltered.OrderBy(fes => fes.ToString()).ToList();
+            cbEvents.DataSource = eventsFiltered.OrderBy(name => name).ToList();
             
             List<string> severities = Enum.GetNames(typeof(LogSeverityLevel)).ToList();
             // "ALL" is not a severity level. It is added so the combo box can select the combined
             // log, and the list is sorted alphabetically.
             severities.Add("ALL");
-            cbLogMode.DataSource = severities.OrderBy(dl => dl.ToString()).ToList();
+            cbLogMode.DataSource = severities.OrderBy(name => name).ToList();
 
             _loggingLists.Add("ALL", txtLogAll);
             _loggingLists.Add("INFO", txtLogInfo);
@@ -509,8 +509,8 @@ namespace TestApp
         {
             // The model tree needs a node named "ModelRootNode" to already exist. The first match
             // is used.
-            TreeNode[] rootNode = tvModel.Nodes.Find("ModelRootNode", false);
-            PopulateModelTree(rootNode[0], model);
+            TreeNode[] rootNodes = tvModel.Nodes.Find("ModelRootNode", false);
+            PopulateModelTree(rootNodes[0], model);
             // The update time shown is the elapsed simulation time as displayed when the model
             // arrives, not wall-clock time.
             lblModelUpdated.Text = string.Format("Last Updated: {0}", txtElapsedTime.Text);
@@ -567,7 +567,7 @@ namespace TestApp
             uint bufferSize;
             try
             {
-                bufferSize = GdipEmfToWmfBits(hEmf, (uint)0, null, MM_ANISOTROPIC, EmfToWmfBitsFlags.EmfToWmfBitsFlagsDefault);
+                bufferSize = GdipEmfToWmfBits(hEmf, 0, null, MM_ANISOTROPIC, EmfToWmfBitsFlags.EmfToWmfBitsFlagsDefault);
             }
             catch (EntryPointNotFoundException)
             {
@@ -628,7 +628,7 @@ namespace TestApp
         /// </summary>
         private void UpdateLog(RichTextBox log ,LogSeverityLevel severity, string message)
         {
-            Font _font = null;
+            Font font = null;
 
             switch (severity)
             {
@@ -652,25 +652,25 @@ namespace TestApp
             switch (severity)
             {
                 case LogSeverityLevel.WARNING:
-                    _font = _fontWarning;
+                    font = _fontWarning;
                     log.SelectionBackColor = Color.Yellow;
                     break;
                 case LogSeverityLevel.ERROR:
-                    _font = _fontError;
+                    font = _fontError;
                     log.SelectionBackColor = Color.Red;
                     // Mono's RichTextBox does not paint SelectionBackColor, so white text would not
                     // show there.
                     log.SelectionColor = Type.GetType("Mono.Runtime") == null ? Color.White : Color.Red;
                     break;
                 default:
-                    _font = _fontDefault;
+                    font = _fontDefault;
 
                     break;
             }
 
             // These selection settings sit at the end of the text, so AppendText takes on this
             // font and these colours for the appended message.
-            log.SelectionFont = _font;
+            log.SelectionFont = font;
             log.AppendText(message + "\r\n");
         }
 
