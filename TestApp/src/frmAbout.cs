@@ -24,11 +24,10 @@ namespace TestApp
         {
             // The entry assembly is the running executable, so the first version shown is the
             // app's.
-            Assembly asemb = Assembly.GetEntryAssembly();
-            ToolTip tIp = new ToolTip();
+            Assembly entryAssembly = Assembly.GetEntryAssembly();
 
             string strAbout = String.Format("MFire TestApp:  v{0} \nMFireDLL:  v{1} \n.Net Framework Version:  v{2} ",
-                asemb.GetName().Version, MFireDLL.Version.GetVersion(), Environment.Version.ToString());
+                entryAssembly.GetName().Version, MFireDLL.Version.GetVersion(), Environment.Version.ToString());
             // The designer leaves this box empty, so the text appears only once, on Load.
             rtbVersionInfo.AppendText(strAbout);
         }
