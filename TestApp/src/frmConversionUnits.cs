@@ -86,16 +86,16 @@ namespace TestApp
                 {
                     // This branch expects a positive value whose exponent carries the only minus
                     // sign, e.g. 0.00012345 gives "1.2345e-4", then "12345e-4".
-                    string strFormat = String.Format("{0:0.####e0}", value);
-                    strFormat = strFormat.Replace(".", "");
-                    int index = strFormat.IndexOf('-');
-                    string strExponent = strFormat.Substring(index, strFormat.Length - index);
+                    string strScientific = String.Format("{0:0.####e0}", value);
+                    strScientific = strScientific.Replace(".", "");
+                    int index = strScientific.IndexOf('-');
+                    string strExponent = strScientific.Substring(index, strScientific.Length - index);
                     // Removes the 'e' and exponent, leaving the mantissa digits, e.g. "12345".
-                    strFormat = strFormat.Remove(index - 1, strExponent.Length + 1);
-                    strFormat = string.Format("{0:####}", strFormat);
+                    strScientific = strScientific.Remove(index - 1, strExponent.Length + 1);
+                    strScientific = string.Format("{0:####}", strScientific);
                     // Moving the point one place left raises the exponent by one: 1.2345e-4
                     // becomes 0.12345e-3.
-                    strValue = "0." + strFormat + "e" + ((int.Parse(strExponent) + 1).ToString());
+                    strValue = "0." + strScientific + "e" + ((int.Parse(strExponent) + 1).ToString());
                 }
             }
 
