@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using MFireDLL;
 
 namespace TestApp.Controls.Events
 {
@@ -69,7 +70,7 @@ namespace TestApp.Controls.Events
         {
             // 0 selects imperial labels, and any other value selects metric. Values already typed
             // in are not converted.
-            if (units == 0)
+            if (units == (int)EngineeringUnits.Imperial)
             {
                 label3.Text = "Std. Resistance (IN. W.G./cfm2):";
             }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using MFireDLL;
 
 namespace TestApp.Controls.Events
 {
@@ -188,7 +189,7 @@ namespace TestApp.Controls.Events
         {
             // 0 selects imperial labels, and any other value selects metric. Only the label text
             // changes; values already typed in are not converted.
-            if (units == 0)
+            if (units == (int)EngineeringUnits.Imperial)
             {
                 label2.Text = "Air Flow (ft3/min):";
                 label10.Text = "Pressure (IN. W.G.):";

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using MFireDLL;
 using TestApp.Util;
 
 namespace TestApp.Controls.Events
@@ -72,7 +73,7 @@ namespace TestApp.Controls.Events
         {
             // 0 selects imperial labels, and any other value selects metric. Values already typed
             // in are not converted.
-            if (units == 0)
+            if (units == (int)EngineeringUnits.Imperial)
             {
                 label3.Text = "Heat Input (Btu/min):";
             }
