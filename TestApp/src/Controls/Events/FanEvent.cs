@@ -85,8 +85,8 @@ namespace TestApp.Controls.Events
                 try
                 {
                     // ParseMinutes errors are caught as ArgumentException below. FormatException
-                    // derives from ArgumentException, but a FormatException thrown here is caught
-                    // by the inner handler, so it is reported as "Invalid Time Format".
+                    // does not derive from ArgumentException, so a FormatException thrown here
+                    // reaches the outer handler and is reported as "Invalid Input Format".
                     var timestamp = CommonFunctions.ParseMinutes(txtEventTimestamp.Text);
 
                     // Check that event goes into the valid time range
