@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using MFireDLL;
 
 namespace TestApp.Controls.Events
 {
@@ -84,8 +85,8 @@ namespace TestApp.Controls.Events
                 try
                 {
                     // ParseMinutes errors are caught as ArgumentException below. FormatException
-                    // derives from ArgumentException, but a FormatException thrown here is caught
-                    // by the inner handler, so it is reported as "Invalid Time Format".
+                    // does not derive from ArgumentException, so a FormatException thrown here
+                    // reaches the outer handler and is reported as "Invalid Input Format".
                     var timestamp = CommonFunctions.ParseMinutes(txtEventTimestamp.Text);
 
                     // Check that event goes into the valid time range
@@ -188,7 +189,7 @@ namespace TestApp.Controls.Events
         {
             // 0 selects imperial labels, and any other value selects metric. Only the label text
             // changes; values already typed in are not converted.
-            if (units == 0)
+            if (units == (int)EngineeringUnits.Imperial)
             {
                 label2.Text = "Air Flow (ft3/min):";
                 label10.Text = "Pressure (IN. W.G.):";
