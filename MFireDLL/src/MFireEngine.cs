@@ -1529,10 +1529,9 @@ namespace MFireDLL
 				double deltaT = m_Config.TimeIncrement * 1000; //Timeframe of MFire2 in ms
 				double maxMFire2ComputeTime = 1000;
 				double engineScale = 1000;
-				double elapsedWallTime = 0;
+				double timeSinceStep = 0;
 				double deltaTime = 0;
 				double timeElapsed = 0;
-				double tempTimeElapsed = 0;
 				startms = DateTime.Now.TimeOfDay.Milliseconds;
 				currentms = startms;
 				while (m_CurrentState != EngineState.COMPLETED && m_CurrentState != EngineState.STOPPED)
@@ -1576,13 +1575,13 @@ namespace MFireDLL
 						}
 
 						timeElapsed += deltaTime;
-						elapsedWallTime += deltaTime; //(in ms).
+						timeSinceStep += deltaTime; //(in ms).
 
 						// MFire2 runs once per deltaT of accumulated simulated time. Time beyond
 						// deltaT is carried into the next step rather than dropped. Example: with
 						// deltaT 2000 and 1000 added per pass, MFire2 runs on every second pass.
 						deltaT = m_Config.TimeIncrement * 1000; // follows a changed time increment
-						if (elapsedWallTime >= deltaT) //Compute MFire2
+						if (timeSinceStep >= deltaT) //Compute MFire2
 						{
 							if (!m_Config.DoMFire2())
 							{
@@ -1598,7 +1597,7 @@ namespace MFireDLL
 							// timeElapsed is in milliseconds. Dividing by 1000 and then by 60
 							// gives minutes, the unit of event timestamps and TimeSpan. Example:
 							// 90000 ms is 1.5 minutes.
-							m_CurrentTime = timeElapsed / 1000.0 / 60.0;//Convert current task elapsedWallTime to minutes
+							m_CurrentTime = timeElapsed / 1000.0 / 60.0;//Convert current task time to minutes
 							raise_OnEngineTick(m_CurrentTime);
 							// Once time reaches TimeSpan, no monitor snapshot is sent from here;
 							// the final snapshot is published after MFire1B.
@@ -1607,13 +1606,12 @@ namespace MFireDLL
 								dataList = GetSimulationSnapshot();
 								raise_OnEngineMonitorPublished(dataList);
 							}
-							tempTimeElapsed = elapsedWallTime - deltaT; //Keep extra elapsed time after deltaT
-							elapsedWallTime = tempTimeElapsed;
+							timeSinceStep = timeSinceStep - deltaT; //Keep extra elapsed time after deltaT
 							CLogger.LogMsg(LogSeverityLevel.DEBUG, "Sleeping MFire Task " + (m_Config.TimeIncrement / engineScale) + " sec");
 
-						}//if(elapsedWallTime >= deltaT)
+						}//if(timeSinceStep >= deltaT)
 
-						m_CurrentTime = timeElapsed / 1000.0 / 60.0;//Convert current task elapsedWallTime to minutes
+						m_CurrentTime = timeElapsed / 1000.0 / 60.0;//Convert current task time to minutes
 						raise_OnEngineTick(m_CurrentTime);
 
 					}//if(m_CurrentState == EngineState.RUNNING)
