@@ -855,8 +855,8 @@ namespace MFireDLL
                 {
                     tableLine = " ";
                     tableCount = 0;
-                    // The table always prints 130 entries. It only runs when airFlow is 0, which
-                    // is exactly when all 130 points were computed.
+                    // The table always prints 130 entries. It only runs when FanOperatingPointMode
+                    // is 0, which is exactly when all 130 points were computed.
                     for (tableIdx = 0; tableIdx < 130; ++tableIdx)
                     {
                         tablePressure = curvePressure[tableIdx];

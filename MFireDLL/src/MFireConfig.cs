@@ -836,7 +836,7 @@ namespace MFireDLL
         /// <summary>
         /// Parses with 0.0 as the fallback value passed to the two-argument overload.
         /// </summary>
-        private ValueType ParseFloat(string lineToParse)
+        private double ParseFloat(string lineToParse)
         {
             return this.ParseFloat(lineToParse, 0.0);
         }
