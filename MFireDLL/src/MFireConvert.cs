@@ -33,8 +33,7 @@ namespace MFireDLL
         /// Example: 20 C gives 1.8 * 20 + 32 = 68 F.
         /// </summary>
         public static double CelciusToFarenheit(double c) {
-            double t = 1.8 * c + 32;
-            return t;
+            return 1.8 * c + 32;
         }
 
         /// <summary>
@@ -42,32 +41,27 @@ namespace MFireDLL
         /// F gives 20 C.
         /// </summary>
         public static double FarenheitToCelcius(double f) {
-            double t = (f - 32) * (5.0 / 9.0);
-            return t;
+            return (f - 32) * (5.0 / 9.0);
         }
 
         public static double PascalsToInWG(double pa) {
             // The result is in inches of water gauge. Example:
             // 1000 Pa gives about 4.01 in.
-            double inWG = pa * MFireConvert.PASCALS_TO_INCH_WATER_GAUGE;
-            return inWG;
+            return pa * MFireConvert.PASCALS_TO_INCH_WATER_GAUGE;
         }
 
         public static double MetersToFeet(double m) {
-            double f = m * MFireConvert.METERS_TO_FEET;
-            return f;  
+            return m * MFireConvert.METERS_TO_FEET;
         }
 
         public static double SquareMetersToSquareFeet(double m) {
             // Area scales with the square of the length factor, so 1 m² is about 10.76 ft².
-            double f = m * Math.Pow(MFireConvert.METERS_TO_FEET, 2);
-            return f;
+            return m * Math.Pow(MFireConvert.METERS_TO_FEET, 2);
         }
 
         public static double CubicMetersToCubicFeet(double m) {
             // Volume scales with the cube of the length factor, so 1 m³ is about 35.31 ft³.
-            double f = m * Math.Pow(MFireConvert.METERS_TO_FEET, 3);
-            return f;
+            return m * Math.Pow(MFireConvert.METERS_TO_FEET, 3);
         }
     }
 }

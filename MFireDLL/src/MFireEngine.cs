@@ -211,8 +211,7 @@ namespace MFireDLL
 				}
 				queued = m_PendingEvents.ToArray();
 			}
-			double ts = e.TS;
-			CLogger.LogMsg(LogSeverityLevel.DEBUG,((EventType)e.EventType).ToString() + " event added (TS=" + ts.ToString("F3") + " min)");
+			CLogger.LogMsg(LogSeverityLevel.DEBUG,((EventType)e.EventType).ToString() + " event added (TS=" + e.TS.ToString("F3") + " min)");
 			CLogger.LogMsg(LogSeverityLevel.DEBUG, "Event Queue:");
 			for (int i = 0; i < queued.Length; i++)
 			{
